@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Edittopbar : MonoBehaviour
+{
+
+    public void GotoInfoApply()
+    {
+    }
+}

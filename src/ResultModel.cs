@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+using HighlightingSystem;
+using UI;
+
+/// <summary>
+/// Base type required for every result type passed to DoRequest.
+/// </summary>
+public class ResultModel
+{
+    public int? total;
+    public int result;
+    public string message;
+}
