@@ -84,68 +84,68 @@ public class ActivityItemUIList : UIList
         itemFrefab.GetComponent<PreFabClickParamScript>().SetClickParam(itemData.id, Click);
         //活动名称
 
-        ZlyTool.SetChildLabelText(itemFrefab, "ActivityName", itemData.name, false, 32);
+        ObletroTool.SetChildLabelText(itemFrefab, "ActivityName", itemData.name, false, 32);
         //活动状态是 报名中
         if (itemData.phase == 0)
         {
-             UILabel lbState= ZlyTool.SetChildLabelText(itemFrefab, "LabelState", "报名中", true, 14);
+             UILabel lbState= ObletroTool.SetChildLabelText(itemFrefab, "LabelState", "报名中", true, 14);
             lbState.color = this.baoMingColor;
             //活动的费用文字
-            ZlyTool.SetChildLabelText(itemFrefab, "LabelVarName", "费用：", true, 14);
+            ObletroTool.SetChildLabelText(itemFrefab, "LabelVarName", "费用：", true, 14);
             //活动的费用数值
 
             if (itemData.price != null && itemData.price != "0.0")
             {
-                UILabel lbContent = ZlyTool.SetChildLabelText(itemFrefab, "LabelVarContent",itemData.price+"元", true, 14);
+                UILabel lbContent = ObletroTool.SetChildLabelText(itemFrefab, "LabelVarContent",itemData.price+"元", true, 14);
                 lbContent.color = this.feiyongColor;
             }
             else
             {
-                UILabel lbContent = ZlyTool.SetChildLabelText(itemFrefab, "LabelVarContent", "0元", true, 14);
+                UILabel lbContent = ObletroTool.SetChildLabelText(itemFrefab, "LabelVarContent", "0元", true, 14);
                 lbContent.color = this.feiyongColor;
             }
 
             
             //视频的显示
-            ZlyTool.SetChildLabelText(itemFrefab, "LabelShipin", "", true, 14);
+            ObletroTool.SetChildLabelText(itemFrefab, "LabelShipin", "", true, 14);
 
             
                 // Only the signup phase shows days left; the other branches clear LabelRest so a
                 // reused prefab shows no stale value.
-                ZlyTool.SetChildLabelText(itemFrefab, "LabelRest", "剩余："+itemData.rest+"天", true, 14);
+                ObletroTool.SetChildLabelText(itemFrefab, "LabelRest", "剩余："+itemData.rest+"天", true, 14);
         }
         else //活动状态是 活动进行中或已结束
         {
             //新闻的显示
-            ZlyTool.SetChildLabelText(itemFrefab, "LabelVarName", "新闻：", true, 14);
-            UILabel lableTempV = ZlyTool.SetChildLabelText(itemFrefab, "LabelVarContent",""+itemData.newsCount, true, 14);
+            ObletroTool.SetChildLabelText(itemFrefab, "LabelVarName", "新闻：", true, 14);
+            UILabel lableTempV = ObletroTool.SetChildLabelText(itemFrefab, "LabelVarContent",""+itemData.newsCount, true, 14);
             lableTempV.color = this.normalColor;
 
 
 
             //视频的显示
-            ZlyTool.SetChildLabelText(itemFrefab, "LabelShipin", "视频："+itemData.videoCount, true, 14);
+            ObletroTool.SetChildLabelText(itemFrefab, "LabelShipin", "视频："+itemData.videoCount, true, 14);
 
             //活动状态
             if (itemData.phase == 1)
             {
-                UILabel lbState= ZlyTool.SetChildLabelText(itemFrefab, "LabelState", "进行中", true, 14);
+                UILabel lbState= ObletroTool.SetChildLabelText(itemFrefab, "LabelState", "进行中", true, 14);
                 lbState.color = this.jinxingzhongColor;
 
-                ZlyTool.SetChildLabelText(itemFrefab, "LabelRest", "", true, 14);
+                ObletroTool.SetChildLabelText(itemFrefab, "LabelRest", "", true, 14);
             }
             else
             {
                 
-                UILabel lbState= ZlyTool.SetChildLabelText(itemFrefab, "LabelState", "已结束", true, 14);
+                UILabel lbState= ObletroTool.SetChildLabelText(itemFrefab, "LabelState", "已结束", true, 14);
                 lbState.color = this.jieshuColor;
-                ZlyTool.SetChildLabelText(itemFrefab, "LabelRest", "", true, 14);
+                ObletroTool.SetChildLabelText(itemFrefab, "LabelRest", "", true, 14);
             }
         }
         //活动的时间
         DateTime startDate = TimeUtil.GetDateTime(itemData.start_time.Value);
         DateTime endDate = TimeUtil.GetDateTime(itemData.end_time.Value);
-        ZlyTool.SetChildLabelText(itemFrefab, "LabeTime", "时间：" + startDate.ToString("yyyy.MM.dd") + "~" + endDate.ToString("yyyy.MM.dd"), true, 14);
+        ObletroTool.SetChildLabelText(itemFrefab, "LabeTime", "时间：" + startDate.ToString("yyyy.MM.dd") + "~" + endDate.ToString("yyyy.MM.dd"), true, 14);
 
         //是否是精华活动
         itemFrefab.transform.Find("SpriteStar").gameObject.SetActive(itemData.star == 0);

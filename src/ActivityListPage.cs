@@ -94,7 +94,7 @@ public class ActivityListPage : YXPage
         {
             return;
         }
-        ZlyTool.UIListPageHideLoading(gameObject);
+        ObletroTool.UIListPageHideLoading(gameObject);
         this.isRequestList = false;
         // A failed result or missing rows still clears the request flag above, so scrolling can
         // request again.
@@ -124,7 +124,7 @@ public class ActivityListPage : YXPage
 
     private void SearchErrorOrFailedCallback(string message)
     {
-        ZlyTool.UIListPageHideLoading(gameObject);
+        ObletroTool.UIListPageHideLoading(gameObject);
         isRequestList = false;
     }
 
@@ -151,14 +151,14 @@ public class ActivityListPage : YXPage
             if (isRequestList == false)
             {
                 Search_Org_Course_Experience_Activity_Param.page++;
-                ZlyTool.UIListPageShowLoading(gameObject, LoadingStateEnum.Loading, 70);
+                ObletroTool.UIListPageShowLoading(gameObject, LoadingStateEnum.Loading, 70);
 
                 this.RequestInterface();
             }
         }
         else
         {
-            ZlyTool.UIListPageShowLoading(gameObject, LoadingStateEnum.LoadAll, 70);
+            ObletroTool.UIListPageShowLoading(gameObject, LoadingStateEnum.LoadAll, 70);
         }
     }
 
@@ -175,10 +175,11 @@ public class ActivityListPage : YXPage
         }
     }
 
-    void OnDestroy()
+    protected override void OnDestroy()
     {
         // Clears the activity type held for this page so another page does not inherit it.
         UserAccountInformation.tempActType = null;
+        base.OnDestroy();
     }
 
 }

@@ -45,7 +45,7 @@ public class ActivityTimerShaft : YXPage {
 		UIDatalist = new List<UIListItemDataStruct>();
 		timerShaftUIList.Init(GetComponent<ActivityTimerShaft>(),185);
 
-		timerShaftUIList.SetPrefab(ItemPrefab,1,rows);
+		timerShaftUIList.SetPrefab(ItemPrefab,1,rows,true,20);
 
 
 		// The first request is delayed 0.2 s, after the page has opened.

@@ -48,9 +48,9 @@ public class Activity_Pinlun : YXPage
 
         PinlunList_UIList listScript = listContainer.GetComponent<PinlunList_UIList>();
 
-        listScript.Init(this, pageUiType: 183, addFirstLoadingGameObjectYDistance: 0);
+        listScript.Init(this, 183, 0);
 
-        listScript.SetPrefab(itemPrefab: itemPrefabContainer, viewCount: 1, getDataCount: requestRows, isCutdownTrueComplementFlase: true, IntervalBetweenTwoItems: 20);
+        listScript.SetPrefab(itemPrefabContainer, 1, requestRows, true, 20);
 
         currmentPage = 1;
         // The first request is delayed 0.26 s rather than sent at once, and it shows no loading
@@ -63,7 +63,7 @@ public class Activity_Pinlun : YXPage
     void RequestList()
     {
         isRequestList = true;
-        ObletroTool.RequestActivityPinlun(activityId, currmentPage, requestRows, RequestSuccCallback, isAppendFields: false, requestFailCallBack: RequestErrorOrFail, requestErrorCallBack: RequestErrorOrFail);
+        ObletroTool.RequestActivityPinlun(activityId, currmentPage, requestRows, RequestSuccCallback, false, RequestErrorOrFail, RequestErrorOrFail);
     }
     /// <summary>
     /// 发评论

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Ionic.Zlib;
 
 
 /// <summary>
@@ -103,7 +102,7 @@ public class Activity_XuanshouXiangqinPage : YXPage
         }
         else
         {
-            ZlyTool.ShowLoginpage();
+            ObletroTool.ShowLoginpage();
         }
     }
 
@@ -190,7 +189,7 @@ public class Activity_XuanshouXiangqinPage : YXPage
             
             // After login the page reloads the contestant details, so the vote state shown is
             // refreshed.
-            ZlyTool.ShowLoginpage(new Dictionary<string,object>(){{"updateInterface", urls}});
+            ObletroTool.ShowLoginpage(new Dictionary<string,object>(){{"updateInterface", urls}});
         }
 
         
@@ -261,17 +260,17 @@ public class Activity_XuanshouXiangqinPage : YXPage
                     initLabels[i].text = "报名日期：" + dtTemp.Year + "-" + dtTemp.Month + "-" + dtTemp.Day;
                     break;
                 case 5:
-                    initLabels[i].text = "年龄：" + ZlyTool.GetAge(data.age.Value) + "岁";
+                    initLabels[i].text = "年龄：" + ObletroTool.GetAge(data.age.Value) + "岁";
                     break;
                 case 6:
-                    ZlyTool.SetLabelText(initLabels[i], "正在参加的活动：" + data.aname, false, 22);
+                    ObletroTool.SetLabelText(initLabels[i], "正在参加的活动：" + data.aname, false, 22);
                     break;
                 //title
                 case 7:
-                    ZlyTool.SetLabelText(initLabels[i], data.name + "的个人主页", false, 16);
+                    ObletroTool.SetLabelText(initLabels[i], data.name + "的个人主页", false, 16);
                     break;
                 case 8:
-                    ZlyTool.SetLabelText(initLabels[i], data.name + "的作品", false, 16);
+                    ObletroTool.SetLabelText(initLabels[i], data.name + "的作品", false, 16);
                     break;
             }
         }

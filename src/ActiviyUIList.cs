@@ -28,7 +28,7 @@ public class ActiviyUIList : UIList
                 go.transform.localPosition = new Vector3(0, -go.GetComponent<UIWidget>().height / 2 - 30);
                 // Only the enrollment view of My_activity keeps the empty-state button working,
                 // and it leads to the activity main page; elsewhere its collider is turned off.
-                if (pageScript is My_activity && (pageScript as My_activity).pageType == My_activity.PageType.ENROLLMENT)
+                if (pageScript is My_activity && (pageScript as My_activity).pageType == My_activity.ActivityPageType.My_Join_Collect_ActivityPage)
                 {
                     UIEventListener.Get(go.transform.FindChild("Btn").gameObject).onClick = MyPage_EmptyResultBtnClick;
                 }

@@ -422,21 +422,23 @@ public class ApplyActivity : YXPage
     /// The place picked on the place page is read back from a shared static each time this page is
     /// enabled again. OnDestroy clears that value so it does not carry over to the next sign-up.
     /// </summary>
-    private void OnEnable()
+    protected override void OnEnable()
     {
         if (UserAccountInformation.placeName != null)
         {
             Place.text = UserAccountInformation.placeName.ToString();
         }
+        base.OnEnable();
     }
 
-    private void OnDestroy()
+    protected override void OnDestroy()
     {
         UserAccountInformation.placeName = null;
         if (updateVersion.gameObject.activeInHierarchy)
         {
             updateVersion.gameObject.SetActive(false);
         }
+        base.OnDestroy();
     }
     /// <summary>
     /// Returning the list asks the named requests to be refreshed after close; null asks for none.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using yxcomponent;
 using System;
-using SimpleJSON;
 using System.Text.RegularExpressions;
 
 /// <summary>

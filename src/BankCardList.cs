@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using System.EnhancedNet;
 using System;
 
 /// <summary>
@@ -44,7 +43,7 @@ public class BankCardList : YXPage
         // The list is set up before the request is sent so that GetBindListSuccess always has a
         // ready list to add rows to.
         bankUIList.Init(this, 90, 0);
-        bankUIList.SetPrefab(bankItem, UIListOrientation.Vertical, rows, false, 20);
+        bankUIList.SetPrefab(bankItem, 1, rows, false, 20);
         uiListItemDataStruct = new UIListItemDataStruct();
         bankUIList.bankCardListScript = this;
         // The request is delayed by 0.2 seconds instead of being sent inside PreOpen, so it fires

@@ -51,7 +51,7 @@ public class CityList : YXPage
 
 		UserAccountInformation.cityId = id;
 		UserAccountInformation.currentCityName = CityName;
-		ZlyTool.SaveCityIdToLocale();
+		ObletroTool.SaveCityIdToLocale();
 
         #region 进入主界面
         // Below 2 the page returns either to Home or back, depending on isMenu. 2 and above open

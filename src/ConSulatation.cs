@@ -18,8 +18,8 @@ public class ConSulatation : YXPage
     public override void OnOpen(Dictionary<string, object> data)
     {
         this.organizationId = (long)data["organizationId"];
-        base.AddTopBarChild("TopBtnBack", null, false);
-        base.AddTopBarChild("TopTitle", null, false).GetComponent<TopTitle>().SetTitle("预约咨询");
+        base.AddTopBarChild("TopBtnBack");
+        base.AddTopBarChild("TopTitle").GetComponent<TopTitle>().SetTitle("预约咨询");
         UIEventListener.Get(this.Confirm).onClick = new UIEventListener.VoidDelegate(this.Apply);
         // Climbs four levels to the frame that owns the shared background, so this only works
         // inside that page hierarchy.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LitJson;
 
 /// <summary>
 /// Shared confirm dialog, created lazily under the parent of YXFrame and then reused.
@@ -103,19 +102,19 @@ public class ConfirmTip : MonoBehaviour
         {
             ConfirmBtn.GetComponent<UISprite>().color = new Color32(81, 210, 190, 255);
             CancelBtn.GetComponent<UISprite>().color = new Color32(160, 160, 160, 255);
-            ConfirmBtn.GetComponent<PressChangeColor>().pressedColor = new Color32(81, 210, 190, 180);
-            ConfirmBtn.GetComponent<PressChangeColor>().unPressedColor = new Color32(81, 210, 190, 255);
-            CancelBtn.GetComponent<PressChangeColor>().pressedColor = new Color32(160, 160, 160, 180);
-            CancelBtn.GetComponent<PressChangeColor>().unPressedColor = new Color32(160, 160, 160, 255);
+            ConfirmBtn.GetComponent<WidgetPressColor>().pressedColor = new Color32(81, 210, 190, 180);
+            ConfirmBtn.GetComponent<WidgetPressColor>().unPressedColor = new Color32(81, 210, 190, 255);
+            CancelBtn.GetComponent<WidgetPressColor>().pressedColor = new Color32(160, 160, 160, 180);
+            CancelBtn.GetComponent<WidgetPressColor>().unPressedColor = new Color32(160, 160, 160, 255);
         }
         else
         {
             ConfirmBtn.GetComponent<UISprite>().color = new Color32(160, 160, 160, 255);
             CancelBtn.GetComponent<UISprite>().color = new Color32(81, 210, 190, 255);
-            CancelBtn.GetComponent<PressChangeColor>().pressedColor = new Color32(81, 210, 190, 180);
-            CancelBtn.GetComponent<PressChangeColor>().unPressedColor = new Color32(81, 210, 190, 255);
-            ConfirmBtn.GetComponent<PressChangeColor>().pressedColor = new Color32(160, 160, 160, 180);
-            ConfirmBtn.GetComponent<PressChangeColor>().unPressedColor = new Color32(160, 160, 160, 255);
+            CancelBtn.GetComponent<WidgetPressColor>().pressedColor = new Color32(81, 210, 190, 180);
+            CancelBtn.GetComponent<WidgetPressColor>().unPressedColor = new Color32(81, 210, 190, 255);
+            ConfirmBtn.GetComponent<WidgetPressColor>().pressedColor = new Color32(160, 160, 160, 180);
+            ConfirmBtn.GetComponent<WidgetPressColor>().unPressedColor = new Color32(160, 160, 160, 255);
         }
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using hls;
 
 /// <summary>
 /// Order detail page. An order is loaded by consumeId, and then its activity or course detail is
@@ -575,7 +574,7 @@ public class ConsumeDetails : YXPage
         else
         {
             YXFrame.Instanse().ShowMsgBox("请先登录");
-            ZlyTool.ShowLoginpage();
+            ObletroTool.ShowLoginpage();
         }
     }
     /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using hls;
 
 /// <summary>
 /// One row in the order list. Init fills it; a tap on the parent object opens ConsumeDetails.

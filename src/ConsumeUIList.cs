@@ -1,5 +1,4 @@
 using UnityEngine;
-using hls;
 
 public class ConsumeUIList : UIList
 {

@@ -168,6 +168,6 @@ public class DownloadText : MonoBehaviour {
 	{
 		citysText = CityListStr.cityListStr;
 		SearcityHttpGetModel JsonObject = (SearcityHttpGetModel)JsonConvert.DeserializeObject(citysText, typeof (SearcityHttpGetModel));
-		ZlyTool.ParseCityCode(JsonObject.rows);
+		ObletroTool.ParseCityCode(JsonObject.rows);
 	}
 }

@@ -231,7 +231,7 @@ public class FileUploadController : MonoBehaviour {
 
 	void KeepSession()
 	{
-		Http.Get<ResultModel>(string.Empty,"keepSession.do");
+		Http.Get<ResultModel>(string.Empty,"keepSession.do", null);
 	}
 	
 	IEnumerator upload(byte[] b)
@@ -322,7 +322,7 @@ public class FileUploadController : MonoBehaviour {
 		            
 		             YXFrame.Instanse().HideLoading();
 		               
-		            YXKit.PageJump.ToPage("Login/LoginPage");
+		            PageJump.ToPage("Login/LoginPage");
 				}
 	        }
         }

@@ -104,7 +104,7 @@ public class Home : YXPage
     }
 
     //记，这个函数会在Unity组键显示时被调用。
-    void OnEnable()
+    protected override void OnEnable()
     {
             //定位成功重新加载机构数据
         if (UserAccountInformation.cityId != null)
@@ -125,6 +125,7 @@ public class Home : YXPage
                 }
             }
         }
+        base.OnEnable();
     }
 
     //为true会调用Start函数

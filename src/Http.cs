@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 using HTTP;
-using UI;
 
 /// <summary>
 /// HTTP 客户端
@@ -227,7 +226,7 @@ public class Http
             // The request is dropped without any callback when the page that issued it is no
             // longer on top after the wait. Clearing _currRequest lets a later call start the next
             // queued request.
-            if (yxPage.name == null || yxPage.name != YXWinOpenCloseMgr.GetTopPage().name)
+            if (yxPage.name == null || yxPage.name != YXFrame.Instanse().GetCurrentYXPageRoot().GetComponent<YXPageRoot>().GetPage().name)
             {
                 _currRequest = null;
                 yield break;
@@ -376,12 +375,12 @@ public class Http
                 // event next fires.
                 if (res != null && res.response_code == (int)HttpResult<T>.ResType.NEED_AUTH)
                 {
-                    if(JsonConvert.SerializeObject(Instance().coroutineTarget).Contains(typeof(LoginPage).Name) == false)
+                    if(YXFrame.Instanse().GetCurrmentPagePath() != "Login/LoginPage")
                     {
                         EventDelegate.Callback func = null;
                         func = () =>
                         {
-                            YXFrame.Instanse().OpenPage(typeof(LoginPage), PageShowType.HIDE_OPEN);
+                            YXFrame.Instanse().ToPage("Login/LoginPage", null);
                             ++requestCount;
 
                             EventDelegate.Remove(Statics.EVENT_INPUT_USER_ACCOUNT_SUCCESSFUL, func);

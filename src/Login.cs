@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Http;
+using static Http;
 using System.IO;
 using System;
 using System.Text.RegularExpressions;
@@ -326,7 +326,7 @@ public class Login : YXPage
 			phoneNo = GetLabelText("UserNameFindPage");
 		}
 		Regex phoneNoRegex=new Regex(@"^1[3,4,5,7,8]\d{9}$");
-		if(phoneNoRegex.IsMatch(phoneNo) == false || phoneNo == null || phoneNo.Length != 11)
+		if(phoneNo == null || phoneNoRegex.IsMatch(phoneNo) == false || phoneNo.Length != 11)
 		{
 			ShowServerResponseState("用户名格式不正确");
 			return;
@@ -528,8 +528,8 @@ public class Login : YXPage
 
 	void RegisterErrCallback(string message)
 	{
-		message.Replace("\r", string.Empty);
-		message.Replace("\n", string.Empty);
+		message = message.Replace("\r", string.Empty);
+		message = message.Replace("\n", string.Empty);
 		if (message.IndexOf("验证码不正确，请重新获取") == -1)
 		{
 			inputLabelMoveupScript.ClearValue();
@@ -779,8 +779,9 @@ public class Login : YXPage
 		loadingObject1.SetActive(false);
 	}
 
-	void OnDisable()
+	protected override void OnDisable()
 	{
+		base.OnDisable();
 		TouchScreenKeyboard.hideInput=false;
 	}
 

@@ -15,8 +15,9 @@ public class Mine_topbar : YXPage
     /// <summary>
     /// Runs on every enable so the header reflects the current account after login or edits.
     /// </summary>
-    void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         if (UserAccountInformation.faceImg != null && UserAccountInformation.faceImg != string.Empty)
         {
             Headphoto.gameObject.GetComponent<HeadPhoto>().init();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.EnhancedNet;
 
 /// <summary>
 /// Page showing the user's bound cards; with no cards it shows only the add card button instead.

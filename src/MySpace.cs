@@ -1,9 +1,6 @@
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
-using Ionic.Zlib;
-using KechenModel;
-using Exhibition;
 
 //我的空间
 public class MySpace : YXPage
@@ -129,11 +126,11 @@ public class MySpace : YXPage
 		_dic.Add("type", 0);
 		// type 0 asks the same endpoint for normal courses. type 1, in RequestTehuiKechen, asks
 		// for discounted ones.
-		Http.Post<KechenModel.KechenModel>(string.Empty, "my/v2/joinCB.do", _dic, new Http.HttpRequestSuccCallback<KechenModel.KechenModel>(KechenSuccessCallback), FailCallback, ErrCallback);
+		Http.Post<KechenModel>(string.Empty, "my/v2/joinCB.do", _dic, new Http.HttpRequestSuccCallback<KechenModel>(KechenSuccessCallback), FailCallback, ErrCallback);
 	}
 	
 	//我的课程
-	void KechenSuccessCallback(KechenModel.KechenModel result)
+	void KechenSuccessCallback(KechenModel result)
 	{
 		if(result.rows != null && result.rows.Count != 0)
 		{
@@ -265,10 +262,10 @@ public class MySpace : YXPage
 		_dic.Add("page", 1);
 		_dic.Add("personId", id);		
 		_dic.Add("type", 1);
-		Http.Post<KechenModel.KechenModel>(string.Empty, "my/v2/joinCB.do", _dic, new Http.HttpRequestSuccCallback<KechenModel.KechenModel>(TehuiKechenSuccessCallback), FailCallback, ErrCallback);
+		Http.Post<KechenModel>(string.Empty, "my/v2/joinCB.do", _dic, new Http.HttpRequestSuccCallback<KechenModel>(TehuiKechenSuccessCallback), FailCallback, ErrCallback);
 	}
 	
-	void TehuiKechenSuccessCallback(KechenModel.KechenModel result)
+	void TehuiKechenSuccessCallback(KechenModel result)
 	{
 		if(result.rows != null && result.rows.Count != 0)
 		{

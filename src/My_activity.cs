@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using yxcomponent;
 
 /// <summary>
 /// Page listing a member's activities: either their own joined and bookmarked lists with a tab and

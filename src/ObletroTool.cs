@@ -123,7 +123,7 @@ public class ObletroTool
         }
         string jwd = null;
         GetMyPosition(out jwd);
-        p.Add("pt", jwd);
+        if (jwd != null) p.Add("pt", jwd);
         // Other search types carry a one-digit subtype as their last character, e.g. "course2"
         // sends t="course" and type=2.
         if (searchType == "org" || searchType == "act")
@@ -461,9 +461,9 @@ public class ObletroTool
         DateTime date = TimeUtil.GetDateTime(birthMillSecond);
         DateTime today = System.DateTime.Today;
         int age = today.Year - date.Year;
-        if (date.Month < today.Month || (date.Month == today.Month && date.Date < today.Date))
+        if (today.Month < date.Month || (today.Month == date.Month && today.Day < date.Day))
         {
-            age++;
+            age--;
         }
         return age;
     }
@@ -514,7 +514,7 @@ public class ObletroTool
     }
 
     //在UIList终底加载数据提示信息
-    public static void UIListPageShowLoading(GameObject page, LoadingStateEnum loadingState, int vPos)
+    public static void UIListPageShowLoading(GameObject page, LoadingStateEnum loadingState, int vPos = UIlistPageNoBottomLoadingPos)
     {
         UIListPageShowLoading loadingComp = page.gameObject.GetComponent<UIListPageShowLoading>();
         if (loadingComp == null)

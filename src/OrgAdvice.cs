@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using yxcomponent;
 
 /// <summary>
 /// Page for writing advice to an institution; it sends the text to the shared preview page.

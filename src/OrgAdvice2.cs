@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using yxcomponent;
 
 /// <summary>
 /// Preview page for advice; it only sets up the top bar.

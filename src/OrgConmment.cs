@@ -520,7 +520,7 @@ public class OrgConmment : YXPage
             param.Add("oid", orgId);
 
             // Both failure handlers clear ID so the user can try again after a failed post.
-            Http.Post<ResultModel>(string.Empty, "comment/ addOrg.do", param, SendCommentCallBack, s => { Debug.LogWarning(s);ID = null; }, s => { Debug.LogWarning(s); ID = null; });
+            Http.Post<ResultModel>(string.Empty, "comment/addOrg.do", param, SendCommentCallBack, s => { Debug.LogWarning(s);ID = null; }, s => { Debug.LogWarning(s); ID = null; });
 
             // ID is set right after the post starts and before any reply, so repeat taps during
             // the request are rejected.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using yxcomponent;
 
 /// <summary>
 /// One enquiry row from an institution message list.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using yxcomponent;
 
 /// <summary>
 /// Shows the text to submit; Type 1 posts to the institution and Type 2 to the platform.

@@ -146,12 +146,12 @@ public class OrgCourseDetail2 : YXPage
     {
         if (this.pageType == OrgCourseDetail2.CourseType.Kechen)
         {
-            ObletroTool.UmenEvent_liulanPage(this.id, "课程：" + list.cb.name, Umen_LiulanPage_PageType.KECHEN, null, null, null, null);
+            ObletroTool.UmenEvent_liulanPage(this.id, "课程：" + list.cb.name, Umen_LiulanPage_PageType.KECHEN);
             ObletroTool.UmenEvent_liulanPageTime(this.id, "课程：" + list.cb.name, Umen_LiulanPage_PageType.KECHEN, true);
         }
         else if (this.pageType == OrgCourseDetail2.CourseType.TehuiKechen)
         {
-            ObletroTool.UmenEvent_liulanPage(this.id, "特惠课程：" + list.cb.name, Umen_LiulanPage_PageType.TEHUIKECHEN, null, null, null, null);
+            ObletroTool.UmenEvent_liulanPage(this.id, "特惠课程：" + list.cb.name, Umen_LiulanPage_PageType.TEHUIKECHEN);
             ObletroTool.UmenEvent_liulanPageTime(this.id, "特惠课程：" + list.cb.name, Umen_LiulanPage_PageType.TEHUIKECHEN, true);
         }
         YXFrame.Instanse().HideLoading();
@@ -533,8 +533,9 @@ public class OrgCourseDetail2 : YXPage
     /// Closes the timing event opened in CBOrgDetail with the same id. The course name is read back
     /// from the Name label.
     /// </summary>
-    private void OnDestroy()
+    protected override void OnDestroy()
     {
+        base.OnDestroy();
         if (this.pageType == OrgCourseDetail2.CourseType.Kechen)
         {
             ObletroTool.UmenEvent_liulanPageTime(this.id, this.Name.text, Umen_LiulanPage_PageType.KECHEN, false);

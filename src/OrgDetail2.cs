@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LitJson;
 using System;
 using System.Collections;
 
@@ -101,8 +100,8 @@ public class OrgDetail2 : YXPage
         // inside the coroutine are not caught here.
         try
         {
-            ZlyTool.UmenEvent_liulanPage(orgID, "机构：" + list.org.name, Umen_LiulanPage_PageType.ORGNAZATION);
-            ZlyTool.UmenEvent_liulanPageTime(orgID, "机构：" + list.org.name, Umen_LiulanPage_PageType.ORGNAZATION,true);
+            ObletroTool.UmenEvent_liulanPage(orgID, "机构：" + list.org.name, Umen_LiulanPage_PageType.ORGNAZATION);
+            ObletroTool.UmenEvent_liulanPageTime(orgID, "机构：" + list.org.name, Umen_LiulanPage_PageType.ORGNAZATION,true);
             StartCoroutine(GetOrgDetail(list));
 
         }
@@ -132,8 +131,8 @@ public class OrgDetail2 : YXPage
         }
 
         // 展示地图(地址坐标，地址名称)
-        ZlyTool.InitMapScript(addressObj, list.org.latitude.ToString() + ",".ToString() + list.org.longitude.ToString(), list.org.name);
-        ZlyTool.SetLabelText(orgName, list.org.name);
+        ObletroTool.InitMapScript(addressObj, list.org.latitude.ToString() + ",".ToString() + list.org.longitude.ToString(), list.org.name);
+        ObletroTool.SetLabelText(orgName, list.org.name);
 
 
         topShare.shareType = ShareTypeEnum.Pic;
@@ -223,8 +222,8 @@ public class OrgDetail2 : YXPage
             addrObj.GetComponent<UILabel>().text = list.org.addr;
 
             string jwd = list.org.latitude + "," + list.org.longitude;
-            ZlyTool.InitMapScript(mapObj, jwd, list.org.name);
-            ZlyTool.InitMapScript(addrObj, jwd, list.org.name);
+            ObletroTool.InitMapScript(mapObj, jwd, list.org.name);
+            ObletroTool.InitMapScript(addrObj, jwd, list.org.name);
 
 
             // Reposition runs after each added card so the list grows as items appear.
@@ -245,19 +244,19 @@ public class OrgDetail2 : YXPage
 
                 StartCoroutine(DownLoadPic.GetImg(list.disCourseBriefList[i].img, prefab.transform.FindChild("TextureKechen").GetComponent<UITexture>(), null, null, null, 0.6F));
 
-                ZlyTool.SetChildLabelText(prefab, "LabelKechenName", list.disCourseBriefList[i].name, false, 12);
-                ZlyTool.SetChildLabelText(prefab, "LabelPrice", "价格：" + list.disCourseBriefList[i].amount + "元", false, 16); 
+                ObletroTool.SetChildLabelText(prefab, "LabelKechenName", list.disCourseBriefList[i].name, false, 12);
+                ObletroTool.SetChildLabelText(prefab, "LabelPrice", "价格：" + list.disCourseBriefList[i].amount + "元", false, 16); 
                 // discountType and discount are nullable; .Value throws if either is missing,
                 // ending the coroutine for the rest of the page.
-                ZlyTool.SetChildLabelText(prefab, "LabelYouhuiDescription", ZlyTool.GetPriceYouhuiDescription(list.disCourseBriefList[i].discountType.Value, list.disCourseBriefList[i].discount.Value),true,14);
+                ObletroTool.SetChildLabelText(prefab, "LabelYouhuiDescription", ObletroTool.GetPriceYouhuiDescription(list.disCourseBriefList[i].discountType.Value, list.disCourseBriefList[i].discount.Value),true,14);
 
-                ZlyTool.SetChildLabelText(prefab, "LabelNumSee", list.disCourseBriefList[i].click + "人浏览",true,14);
+                ObletroTool.SetChildLabelText(prefab, "LabelNumSee", list.disCourseBriefList[i].click + "人浏览",true,14);
                 // Checks for null before comparing; labelVip == 0 means certified.
                 prefab.transform.FindChild("SpriteRenzhenFlag").gameObject.SetActive(list.disCourseBriefList[i].labelVip != null && list.disCourseBriefList[i].labelVip == 0);
 
                 // Distance is measured to the organization's coordinates, with longitude passed
                 // first.
-                ZlyTool.SetChildLabelText(prefab, "LabelDistance", ZlyTool.GetStringdistanceFromJWD(list.org.longitude, list.org.latitude), true, 14);
+                ObletroTool.SetChildLabelText(prefab, "LabelDistance", ObletroTool.GetStringdistanceFromJWD(list.org.longitude, list.org.latitude), true, 14);
 
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 param.Add("id", list.disCourseBriefList[i].id);                               
@@ -443,7 +442,7 @@ public class OrgDetail2 : YXPage
         // The login page is passed this key so this page can refresh after login.
         updateInterface.Add("orgDetail/refresh");
         data.Add("updateInterface", updateInterface);
-        ZlyTool.ShowLoginpage(data);
+        ObletroTool.ShowLoginpage(data);
     }
 
 
@@ -512,10 +511,11 @@ public class OrgDetail2 : YXPage
         base.OnEnable();
     }
 
-    void OnDestroy()
+    protected override void OnDestroy()
     {
+        base.OnDestroy();
         // Pairs with the start-timer call at load; uses the label text because the model is not
         // kept.
-        ZlyTool.UmenEvent_liulanPageTime(orgID, "机构：" + orgName.text, Umen_LiulanPage_PageType.ORGNAZATION, false);
+        ObletroTool.UmenEvent_liulanPageTime(orgID, "机构：" + orgName.text, Umen_LiulanPage_PageType.ORGNAZATION, false);
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using zlylib.tools;
 
 /// <summary>
 /// Bottom bar of organisation and course pages; the right button's action depends on

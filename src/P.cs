@@ -1,4 +1,3 @@
-using Ionic.Zlib;
 using System.Security.Cryptography;
 using System.Net.Sockets;
 

@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class PageJump
 {
-    public static void ToPage(string path, Dictionary<string, object> data,bool subPageNoEffect=false,bool isPlaySound = true, bool AddPageOnZero = false)
+    public static void ToPage(string path, Dictionary<string, object> data = null,bool subPageNoEffect=false,bool isPlaySound = true, bool AddPageOnZero = false)
     {   
         if(isPlaySound)
         {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using System.EnhancedNet;
 
 /// <summary>
 /// Result page after a recharge or order payment; on close it tells the previous pages which data

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Phoenix.Library;
 using System.Text.RegularExpressions;
 
 /// <summary>
@@ -26,7 +25,7 @@ public class PersonInfo : YXPage
     public GameObject showBrithdy;
 
     public long id;
-    private Phoenix.Templet.Registration registration;
+    private Registration registration;
 
     private ActivityBottomBar activityBottomBar;
     GameObject topBtnBack;
@@ -49,7 +48,7 @@ public class PersonInfo : YXPage
         UIEventListener.Get(selectAdvantage).onClick = ShowAdvantage;
         UIEventListener.Get(selectBrithdy).onClick = ShowBrithdy;
 
-        registration = new Phoenix.Templet.Registration();
+        registration = new Registration();
         if (UserAccountInformation.name != null)
         {
             Name.text = UserAccountInformation.name;
@@ -138,7 +137,7 @@ public class PersonInfo : YXPage
             YXFrame.Instanse().ShowMsgBox("请输入正确的手机号码");
             return;
         }
-        registration = new Phoenix.Templet.Registration();
+        registration = new Registration();
         registration.personId = UserAccountInformation.id;
         registration.contact = Phone.text;
         registration.name = Name.text;

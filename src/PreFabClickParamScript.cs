@@ -1,5 +1,4 @@
 using UnityEngine;
-using Extend;
 /// <summary>
 /// Stores a value on a prefab instance so a shared click handler can read which item was tapped.
 /// </summary>

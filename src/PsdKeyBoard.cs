@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.EnhancedNet;
 
 /// <summary>
 /// Numeric keypad that slides up from the bottom bar. It forwards key presses, and in input mode it

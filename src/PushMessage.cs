@@ -7,7 +7,7 @@ public class PushMessage : MonoBehaviour {
 	/// </summary>
 	public void PushmessageClicked (string strType_relationId_messageId)
 	{
-        ZlyTool.ReadPushmessage(strType_relationId_messageId);
+        ObletroTool.ReadPushmessage(strType_relationId_messageId);
 	}
 
 

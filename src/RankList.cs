@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Phoenix.Templet;
 
 /// <summary>
 /// Weekly learner ranking page. It loads one batch from person/findRank.do and shows it in a

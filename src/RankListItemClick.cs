@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Phoenix.Library;
 
 /// <summary>
 /// One ranking row: name, years, level, speciality and weekly rank. Tapping the photo opens that

@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using HighlightingSystem;
-using UI;
 
 /// <summary>
 /// Base type required for every result type passed to DoRequest.

@@ -176,8 +176,9 @@ public class SearchCityInput : YXPage
 		IsDelete = true;
 		YXFrame.Instanse().Back();
 	}
-	public void OnDisable()//结束时保存历史记录
+	protected override void OnDisable()//结束时保存历史记录
 	{
+		base.OnDisable();
 		// Saves only if a search matched this session and the history was not cleared.
 		if (IsDelete == false)
 		{

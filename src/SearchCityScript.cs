@@ -1,5 +1,4 @@
 using UnityEngine;
-using ForJSON;
 using System.Collections.Generic;
 
 /// <summary>
@@ -85,13 +84,14 @@ public class SearchCityScript : YXPage {
          UIEventListener.Get(TopInputSearchCity).onClick = PageJump_searchcity;
     }
 
-    void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         currentCity.text = UserAccountInformation.currentCityName;
        
     }
 
-    public void OnDestroy()
+    protected override void OnDestroy()
     {
         base.OnDestroy();
     }

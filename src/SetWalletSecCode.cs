@@ -20,7 +20,7 @@ public class SetWalletSecCode : YXPage
     void ChangePayPwdOnClick(GameObject go)
     {
         Dictionary<string, object> data = new Dictionary<string, object>();
-        data.Add("Type", VerificationPhoneTypeEnum.ChangePayPwd);
+        data.Add("PageType", VerificationPhoneTypeEnum.ChangePayPwd);
         PageJump.ToPage("Wallet/VerificationPhone", data);
     }
 }

@@ -233,7 +233,7 @@ public class Share : MonoBehaviour {
 		
 		WWWForm form = new WWWForm();
 		form.headers.Add("Cookie", Http.Instance().session);
-		form.AddBinaryData("file", imageData, "screenShot.jpg", "image/png");
+		form.AddBinaryData("file", imageData, "screenShot.jpg", "image/jpeg");
 		var url = "";
 		if (!WithQR) {
 			url =  "http://"+Http.Instance().hostAndwp + "saveShaPho.do";
@@ -243,6 +243,7 @@ public class Share : MonoBehaviour {
 		YXFrame.Instanse().ShowLoading("正在处理",null);
 		
 		var postwww = new HTTP.Request("post", url, form);
+		postwww.AddHeader("Cookie", Http.Instance().session);
 		Debug.LogError(url);
 		postwww.Send();
 		float? timeOut = null;
@@ -405,7 +406,7 @@ public class Share : MonoBehaviour {
                 if (user.ContainsKey("sex"))
                 {
                     int sex = int.Parse(user["sex"].ToString());//男 1 女 2
-                    if (sex == 0) sex = 1;
+                    if (sex == 2) sex = 1;
                     else sex = 0;
                     thirdPlatformLoginInfoParam.Add("sex", sex);
                 }

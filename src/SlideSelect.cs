@@ -158,7 +158,7 @@ public class SlideSelect : MonoBehaviour
     /// <summary>
     /// Resets the first-frame flag so reopening the picker plays no sound.
     /// </summary>
-    void Enable()
+    void OnEnable()
     {
         isFirst = true;
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LitJson;
 
 /// <summary>
 /// Sponsor page: two requests run in parallel, one for details and one for similar activities, and
@@ -137,7 +136,7 @@ public class SponsorDetail : YXPage
         else
         {
             YXFrame.Instanse().ShowMsgBox("请先登录");
-            ZlyTool.ShowLoginpage();
+            ObletroTool.ShowLoginpage();
         }
     }
 }

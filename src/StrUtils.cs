@@ -1,5 +1,4 @@
 using System;
-using Ionic.Zlib;
 using System.Security.Cryptography;
 using System.Net.Sockets;
 

@@ -85,7 +85,7 @@ public class TopInputSearchMenu : MonoBehaviour
     /// </summary>
     public void SetSearchClick()
     {
-        OnSearchInput(KeyWord.text);
+        if (OnSearchInput != null) OnSearchInput(KeyWord.text);
     }
 
     void OnEnable() {

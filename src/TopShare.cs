@@ -19,7 +19,7 @@ public class TopShare : MonoBehaviour
     public ShareTypeEnum shareType;
 	// Use this for initialization
 	void Start () {
-        GetComponent<UIEventListener>().onClick = ToShare;
+        UIEventListener.Get(gameObject).onClick = ToShare;
 	}
 	
     /// <summary>

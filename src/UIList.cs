@@ -177,7 +177,7 @@ public class UIList : MonoBehaviour {
 	/// Must run before any data is added: it resolves the scroll view, panel and scroll bar and
 	/// records the panel's starting Y and clip offset that every later position reset returns to.
 	/// </summary>
-	public void Init(YXPage script,int height,int vDistance){
+	public void Init(YXPage script,int height,int vDistance = 0){
 		InitScrollViewParam();
 		listActionFinished = false;
 		pageScript = script;
@@ -270,7 +270,7 @@ public class UIList : MonoBehaviour {
 			currDataIndex ++;
 		}
 		if (emptyGoIndex != -1) {
-			currmentValid_Dic_DataIndex_GameObjectIndex.Remove(emptyGoIndex);	
+			currmentValid_Dic_DataIndex_GameObjectIndex.Remove(requestDatas.Count);	
 			if(emptyGo != null)
 			{
 				//将最后2行删除后下一页会被删除的那行缓存下来 导致滑动的时候会刷新
@@ -295,7 +295,7 @@ public class UIList : MonoBehaviour {
 				if(GetItemPrefab(currmentValid_Dic_DataIndex_GameObjectIndex[dataIndex]).Equals(itemPrefab))
 					return dataIndex;
 			}else if(dataIndex > maxIndex){
-				break;
+				continue;
 			}
 		}
 		return -1;

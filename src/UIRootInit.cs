@@ -67,7 +67,7 @@ public class UIRootInit : MonoBehaviour {
 	//安卓调用推送过来的城市名字
 	public void PushMyCityNameFromAndroid(string cityName)
 	{
-		ZlyTool.GetMyPosition();
+		ObletroTool.GetMyPosition();
 		if((UserAccountInformation.GPSPushCityName ==null)||(UserAccountInformation.GPSPushCityName == string.Empty))
 		{
 				P.LogGreen("cityName111111111111111111111111111111111111:" + cityName);
@@ -103,7 +103,7 @@ public class UIRootInit : MonoBehaviour {
 		}
 		//每次更新弄都先更新一下位置
 		if (UserAccountInformation.longitude == null || UserAccountInformation.latitude == null) {
-			ZlyTool.GetMyPosition ();		
+			ObletroTool.GetMyPosition ();		
 		}
 		if (UserAccountInformation.longitude == null || UserAccountInformation.latitude == null) {
 			return 0.0f;		

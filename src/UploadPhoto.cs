@@ -137,6 +137,7 @@ public class UploadPhoto : MonoBehaviour
 
 			string url = "http://" + Http.Instance().hostAndwp + "SavePhoto.do";
 			HTTP.Request postwww = new HTTP.Request("post", url, form);
+			postwww.AddHeader("Cookie", Http.Instance().session);
 			postwww.Send();
 
 			// timeOut stays null here, so the resend branch inside the loop never runs.

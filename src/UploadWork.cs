@@ -280,8 +280,8 @@ public class UploadWork : YXPage
                 workNumInfoLabel.text = string.Format("请上传{0}个视频，作为您的作品", num);
                 break;
             case 2://音频
-                P.LogGreen("视频类型");
-                workNumInfoLabel.text = string.Format("请上传{0}个视频，作为您的作品", num);
+                P.LogGreen("音频类型");
+                workNumInfoLabel.text = string.Format("请上传{0}个音频，作为您的作品", num);
                 break;
             case 3://文字
                 P.LogGreen("文字类型");
@@ -563,7 +563,7 @@ public class UploadWork : YXPage
 
                 if (currWorkItem != null)
                 {
-                    currWorkItem.GetComponent<UploadWorkItem>().sliderLabel.text = string.Format("上传中...  {0}", Math.Round(sliderBarValue * 100, 0));
+                    currWorkItem.GetComponent<UploadWorkItem>().sliderLabel.text = string.Format("上传中...  {0}%", Math.Round(sliderBarValue * 100, 0));
                 }
 
             }
@@ -792,6 +792,7 @@ public class UploadWork : YXPage
             form.AddField("content", content);
             form.AddField("title", title);
             HTTP.Request postwww = new HTTP.Request("post", address, form);
+            postwww.AddHeader("Cookie", Http.Instance().session);
             postwww.Send();
             while (!postwww.isDone)
             {
@@ -1017,9 +1018,8 @@ public class UploadWork : YXPage
 
     void writeLog(string text)
     {
-        // There is no separator before "log.txt", so the file sits beside the persistentDataPath
-        // folder rather than inside it.
-        string localPath = Application.persistentDataPath + "log.txt";
+        // The log file sits inside the persistentDataPath folder.
+        string localPath = Application.persistentDataPath + "/log.txt";
 
 
 

@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LuaInterface;
-using LuaFramework;
-using LitJson;
 using System.Security.Cryptography;
 
 /// <summary>
@@ -393,7 +390,7 @@ public class UploadWorkItem : MonoBehaviour {
 
 	private void playTextContent()
 	{
-		if(!data.workId.Equals(string.Empty))
+		if(data.workId != 0)
 		{
 			var option = new Dictionary<string,object>();
 			option.Add("url","http://"+ Http.Instance().hostAndwp + "PlayerPhaseWork/openText.do?id="+ this.data.workId);

@@ -31,9 +31,9 @@ public class VerificationPhone : YXPage
             {
                 type = (VerificationPhoneTypeEnum)data["PageType"];
             }
-            if (data.ContainsKey("backTopPage"))
+            if (data.ContainsKey("backToPage"))
             {
-                backToPage = (int)data["backTopPage"];
+                backToPage = (int)data["backToPage"];
             }
         }
 
@@ -53,7 +53,7 @@ public class VerificationPhone : YXPage
     void GetCodeOnClick(GameObject go)
     {
         // Eleven characters, starting with 1 and then one of 3, 4, 5, 7 or 8.
-        System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex("^1[3,4,5,7,8]\\d{9}$");
+        System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex("^1[34578]\\d{9}$");
         // phoneNum comes only from page data. If it was not passed, IsMatch throws on null.
         if (!rex.IsMatch(phoneNum) || phoneNum.Length != 11)
         {

@@ -73,11 +73,9 @@ public class VotePage : YXPage {
     /// </summary>
     public void HttpPost() {
         Dictionary<string, object> parame = new Dictionary<string, object>();
-        // A name search always asks for page 1, so scrolling during a search reloads the first
-        // page.
+        // A name search filters by name; DoPost has already reset page to 1 for a new search.
         if (keyValue != null && keyValue != string.Empty) {
             parame.Add("name", keyValue);
-            page = 1;
         }
         parame.Add("page", page);
         parame.Add("rows", rows);

@@ -109,7 +109,7 @@ public class Withdraw : YXPage
     {
         Dictionary<string, object> data = new Dictionary<string, object>();
         data.Add("phoneNum", phoneNum);
-        data.Add("type", VerificationPhoneTypeEnum.ForgetPayPwd);
+        data.Add("PageType", VerificationPhoneTypeEnum.ForgetPayPwd);
         PageJump.ToPage("Wallet/VerificationPhone", data);
     }
 

@@ -82,7 +82,7 @@ public class WrappingBankCard : YXPage
 
     void GetCodeOnClick(GameObject go)
     {
-        System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex("^1[3,4,5,7,8]\\d{9}$");
+        System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex("^1[34578]\\d{9}$");
         if (!rex.IsMatch(Phone.value) || Phone.value.Length != 11)
         {
             YXFrame.Instanse().ShowMsgBox("请输入正确的手机号码");
@@ -154,7 +154,7 @@ public class WrappingBankCard : YXPage
     void ConfirmOnClick(GameObject go)
     {
         // Spaces are stripped before matching and before comparing the two entries.
-        System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex("^\\d{16}|\\d{19}$");
+        System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex("^(\\d{16}|\\d{19})$");
         if (!rex.IsMatch(CardNum.value.Replace(" ", "")))
         {
             YXFrame.Instanse().ShowMsgBox("银行卡格式不正确");
@@ -166,7 +166,7 @@ public class WrappingBankCard : YXPage
             return;
         }
 
-        System.Text.RegularExpressions.Regex rex1 = new System.Text.RegularExpressions.Regex("^1[3,4,5,7,8]\\d{9}$");
+        System.Text.RegularExpressions.Regex rex1 = new System.Text.RegularExpressions.Regex("^1[34578]\\d{9}$");
         if (!rex1.IsMatch(Phone.value) || Phone.value.Length != 11)
         {
             YXFrame.Instanse().ShowMsgBox("请输入正确的手机号码");

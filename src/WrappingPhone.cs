@@ -27,7 +27,7 @@ public class WrappingPhone : YXPage
 
     void WrappingOnClick(GameObject go)
     {
-        System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex("^1[3,4,5,7,8]\\d{9}$");
+        System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex("^1[34578]\\d{9}$");
         if (!rex.IsMatch(Phone.value) || Phone.value.Length != 11)
         {
             YXFrame.Instanse().ShowMsgBox("请输入正确的手机号码");
@@ -60,7 +60,7 @@ public class WrappingPhone : YXPage
 
     void GetCodeOnClick(GameObject go)
     {
-        System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex("^1[3,4,5,7,8]\\d{9}$");
+        System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex("^1[34578]\\d{9}$");
         if (!rex.IsMatch(Phone.value) || Phone.value.Length != 11)
         {
             YXFrame.Instanse().ShowMsgBox("请输入正确的手机号码");

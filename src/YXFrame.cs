@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Ionic.Zlib;
 
 //整个应用框架的启动入口
 public class YXFrame : MonoBehaviour
@@ -231,7 +230,7 @@ public class YXFrame : MonoBehaviour
     /// <param name="data">页面上下文作用域，传送字典数据用</param>
     /// <param name="subPageNoEffect">如果是子页面，是否有页面切换动画</param>
     /// <param name="AddPageOnZero">Add page on zero 是，主界面进入子界面  否，子界面关闭显示主界面</param>
-    public void ToPage(string path, Dictionary<string, object> data, bool subPageNoEffect = false, bool AddPageOnZero = false)
+    public void ToPage(string path, Dictionary<string, object> data = null, bool subPageNoEffect = false, bool AddPageOnZero = false)
     {
         
         // The side bar is closed and pending HTTP loads are stopped before the click throttle is
@@ -477,7 +476,7 @@ public class YXFrame : MonoBehaviour
     }
 
     //产生Http加载动画，适用于拿东西拿不到要等一下, txt可选
-    public void ShowLoading(string txt = null , Transform target = null , Vector3? offset = null , bool needBoxclider = true )
+    public void ShowLoading(string txt = null , Transform target = null , Vector3? offset = null , bool blockInput = true )
     {
         if (httpLoading == null)
         {
@@ -513,9 +512,9 @@ public class YXFrame : MonoBehaviour
             httpLoading.transform.localPosition = Vector3.zero;
         }
 
-        // needBoxclider controls whether the loading overlay blocks touches on the page
+        // blockInput controls whether the loading overlay blocks touches on the page
         // underneath.
-        httpLoading.gameObject.GetComponent<BoxCollider>().enabled = needBoxclider;
+        httpLoading.gameObject.GetComponent<BoxCollider>().enabled = blockInput;
     }
     //结束加载动画
     public void HideLoading()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BindingDataSystem.DataBinding.Core;
 
 //遮罩，点击时按遮罩类型处理
 public class YXMark : MonoBehaviour{

@@ -213,18 +213,27 @@ public class YXPage : MonoBehaviour
 
     }
 
-    //在TopBar上面存放一个对象 path为Resoucrs中的路径
-    protected GameObject AddTopBarChild(string path)
+    //在TopBar上面存放一个对象 path为Resoucrs中的路径 (parent: 放在该物体下而不是TopBar下; onlyOne: 已有同名对象时返回它)
+    protected GameObject AddTopBarChild(string path, GameObject parent = null, bool onlyOne = false)
     {
         GameObject child = ResourcesManager.GetTopPrefab(path);
-        return pageRoot.GetYXTopbarScript().AddChild(child);
+        return AddBarChild(pageRoot.GetYXTopbarScript(), child, parent, onlyOne);
     }
 
     //在BottomnBar上面存放一个对象 path为Resoucrs中的路径
-    protected GameObject AddBottomBarChild(string path)
+    protected GameObject AddBottomBarChild(string path, GameObject parent = null, bool onlyOne = false)
     {
         GameObject child = ResourcesManager.GetBottomPrefab(path);
-        return pageRoot.GetYXBottombarScript().AddChild(child);
+        return AddBarChild(pageRoot.GetYXBottombarScript(), child, parent, onlyOne);
+    }
+
+    private GameObject AddBarChild(YXBar bar, GameObject child, GameObject parent, bool onlyOne)
+    {
+        Transform container = parent != null ? parent.transform : bar.transform;
+        Transform same = onlyOne ? container.Find(child.name + "(Clone)") : null;
+        if (same != null)
+            return same.gameObject;
+        return parent != null ? NGUITools.AddChild(parent, child) : bar.AddChild(child);
     }
 
     /// <summary>
@@ -257,7 +266,7 @@ public class YXPage : MonoBehaviour
         //限定仅在以下页面中生效
         if (pageName == "Chance/Chance_Main" || pageName == "Org/OrgFirst/OrgFirst" || pageName == "Home/MianfeiShiting")
         {
-            OnFrameBodyScroll(sd);
+            if (OnFrameBodyScroll != null) OnFrameBodyScroll(sd);
         }
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 public class YXPageInfo : MonoBehaviour {
 
 	//页面类型
-	public PageType pageType;
+	public YXPageType pageType;
 
 	//隐藏顶尖   
 	public bool hideTopbar;

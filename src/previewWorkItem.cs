@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LuaInterface;
-using LuaFramework;
-using LitJson;
 public class previewWorkItem : MonoBehaviour {
 	public UITexture previewTexture;
 	public UILabel titleLabel;
@@ -166,7 +163,7 @@ public class previewWorkItem : MonoBehaviour {
 
 	private void playTextContent()
 	{
-		if(!data.workId.Equals(string.Empty))
+		if(data.workId != 0)
 		{
 			var option = new Dictionary<string,object>();
 			option.Add("url","http://"+ Http.Instance().hostAndwp + "PlayerPhaseWork/openText.do?id="+ this.data.workId);

@@ -1,0 +1,10 @@
+/// <summary>
+/// 报名需要的步骤: Both = 上传作品并支付, Work = 只上传作品, Pay = 只支付, Neither = 都不需要.
+/// </summary>
+public enum ApplyStateEnum
+{
+    Both,
+    Work,
+    Pay,
+    Neither,
+}
