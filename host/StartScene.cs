@@ -34,6 +34,7 @@ public class StartScene
         frame.quit = Dialog(camera, "Quit");
         frame.quit.SetActive(false);
         frame.erWeima = Child(camera, "ErWeima", typeof(UIWidget), typeof(TweenAlpha));
+        frame.erWeima.GetComponent<TweenAlpha>().enabled = false;
         using (EngineLoop.BuildingAssets())
         {
             frame.YXPageRootPrefab = PageRootPrefab();
@@ -83,6 +84,7 @@ public class StartScene
     static GameObject PageRootPrefab()
     {
         var go = new GameObject("YXPageRoot", typeof(TweenPosition));
+        go.GetComponent<TweenPosition>().enabled = false;
         Child(go, "Background", typeof(UIWidget));
         var pageRoot = go.AddComponent<YXPageRoot>();
         pageRoot.YXTopbar = Child(go, "YXTopbar", typeof(UIWidget), typeof(YXTopbar));
@@ -93,6 +95,8 @@ public class StartScene
         pageRoot.YXBody = Child(go, "YXBody");
         var body = pageRoot.YXBody.AddComponent<YXBody>();
         body.scrollView = Child(pageRoot.YXBody, "ScrollView", typeof(UIPanel), typeof(UIScrollView), typeof(SpringPanel), typeof(YXBodyScrollView));
+        body.scrollView.GetComponent<SpringPanel>().enabled = false;
+        body.scrollView.GetComponent<UIPanel>().clipping = UIPanel.Clipping.SoftClip;
         body.subPageContainer = Child(body.scrollView, "Container");
         body.DragScrollView = Child(pageRoot.YXBody, "DragScrollView", typeof(BoxCollider), typeof(UIDragScrollView));
         return go;

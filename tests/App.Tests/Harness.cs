@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Server;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Shared test set-up: one server stand-in for the run (API on 443, as c.txt's wi names no port), an app
+/// restarted per test (engine reset, the app's statics back to their start values, fresh data folder),
+/// the start-up scene of host/, page prefabs built in code, and frames stepped until something holds.
+/// </summary>
+public static class Harness
+{
+    static ServerHost server;
+    public static readonly List<string> ServerLog = new List<string>();
+
+    public static ServerHost Server
+    {
+        get
+        {
+            if (server == null)
+            {
+                server = ServerHost.Start(443, 0);
+                server.Log = line => { lock (ServerLog) ServerLog.Add(line); };
+            }
+            return server;
+        }
+    }
+
+    static Dictionary<FieldInfo, object> startValues;
+
+    /// <summary>
+    /// A fresh app process: the engine reset and every static field of the app set back to the value it had
+    /// before the first test ran (collections and arrays copied, so later changes to them don't carry over).
+    /// </summary>
+    public static void Restart()
+    {
+        EngineLoop.Reset();
+        if (startValues == null)
+        {
+            startValues = new Dictionary<FieldInfo, object>();
+            foreach (var type in typeof(YXFrame).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!f.IsLiteral && !f.IsInitOnly)
+                    {
+                        startValues[f] = Copy(f.GetValue(null));
+                    }
+                }
+            }
+        }
+        foreach (var pair in startValues)
+        {
+            pair.Key.SetValue(null, Copy(pair.Value));
+        }
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "app-tests", Guid.NewGuid().ToString("N"));
+        lock (ServerLog) ServerLog.Clear();
+    }
+
+    static object Copy(object value)
+    {
+        if (value is Array array)
+        {
+            return array.Clone();
+        }
+        if (value is System.Collections.IDictionary dictionary)
+        {
+            var copy = (System.Collections.IDictionary)Activator.CreateInstance(value.GetType());
+            foreach (System.Collections.DictionaryEntry e in dictionary) copy.Add(e.Key, e.Value);
+            return copy;
+        }
+        if (value is System.Collections.IList list)
+        {
+            var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+            foreach (var item in list) copy.Add(item);
+            return copy;
+        }
+        return value;
+    }
+
+    /// <summary>Restarts the app, builds the start-up scene and steps until the start has set the hosts.</summary>
+    public static StartScene Start(string mainPage, Action prefabs = null)
+    {
+        Restart();
+        prefabs?.Invoke();
+        var scene = StartScene.Build(Server.ConfigUrl, mainPage);
+        Until(() => DownloadText.IpIsOK);
+        return scene;
+    }
+
+    /// <summary>Steps frames of 1/30 s until the condition holds; fails after 15 s of wall clock.</summary>
+    public static void Until(Func<bool> condition, string what = null)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!condition())
+        {
+            if (clock.Elapsed > TimeSpan.FromSeconds(15))
+            {
+                throw new TimeoutException("not reached: " + (what ?? "condition"));
+            }
+            EngineLoop.Step(1f / 30f);
+            System.Threading.Thread.Sleep(1);
+        }
+    }
+
+    /// <summary>Steps the given seconds of frames.</summary>
+    public static void Frames(float seconds)
+    {
+        for (float t = 0; t < seconds; t += 1f / 30f)
+        {
+            EngineLoop.Step(1f / 30f);
+        }
+    }
+
+    /// <summary>Builds a page prefab (YXPageInfo and the page script) and registers it under PagePrefabs/path.</summary>
+    public static GameObject Page(string path, Type script, YXPageType type = YXPageType.SubPage, Action<GameObject> build = null)
+    {
+        using (EngineLoop.BuildingAssets())
+        {
+            var go = new GameObject(path.Split('/').Last());
+            go.AddComponent<YXPageInfo>().pageType = type;
+            go.AddComponent(script);
+            build?.Invoke(go);
+            Resources.Register("PagePrefabs/" + path, go);
+            return go;
+        }
+    }
+
+    public static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        return StartScene.Child(parent, name, components);
+    }
+
+    /// <summary>The texts that the frame's message boxes show now.</summary>
+    public static List<string> Messages()
+    {
+        return UnityEngine.Object.FindObjectsOfType<TipDialog>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.lab.text).ToList();
+    }
+
+    public static List<string> Served()
+    {
+        lock (ServerLog) return ServerLog.ToList();
+    }
+}
