@@ -190,14 +190,41 @@ public class Http
         {
             P.Log("TryRequestNext");
             _currRequest = _requestQueue[0];
+            _requestQueue.RemoveAt(0);
             // DoRequest is found by name through reflection, so it must stay public, static and
             // named exactly "DoRequest". MakeGenericMethod throws if resultType does not derive
             // from ResultModel.
             var mi = typeof(Http).GetMethod("DoRequest");
             var mi2 = mi.MakeGenericMethod(_currRequest.resultType);
-            Instance().coroutineTarget.StartCoroutine((IEnumerator) mi2.Invoke(null, _currRequest.args));
+            Instance().coroutineTarget.StartCoroutine(RunOne(_currRequest, (IEnumerator) mi2.Invoke(null, _currRequest.args)));
         }
 
+    }
+
+    // 一个请求结束（无论成功、失败或异常）后开始队列中的下一个
+    private static IEnumerator RunOne(RequestParam param, IEnumerator request)
+    {
+        while (true)
+        {
+            try
+            {
+                if (!request.MoveNext())
+                {
+                    break;
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                break;
+            }
+            yield return request.Current;
+        }
+        if (_currRequest == param)
+        {
+            _currRequest = null;
+        }
+        TryRequestNext();
     }
         
 
@@ -386,6 +413,7 @@ public class Http
                             EventDelegate.Remove(Statics.EVENT_INPUT_USER_ACCOUNT_SUCCESSFUL, func);
                         };
                         EventDelegate.Add(Statics.EVENT_INPUT_USER_ACCOUNT_SUCCESSFUL, func);
+                        EventDelegate.Execute(Statics.EVENT_INPUT_USER_ACCOUNT_SUCCESSFUL);
                         UserAccountInformation.isLogin = false;
 
                         NativeStorage.Put(Statics.KEY_NAME_UACCOUNT_SESSION, "");
@@ -432,12 +460,7 @@ public class Http
                 // does not start from here.
                 _currRequest = null;
 
-                if (requestCount > 0)
-                {
-                    P.Log("requestCount = " + requestCount);
-                    TryAgain();
-                }
-                else
+                if (_requestQueue.Count == 0)
                 {
                     // _OnOneLoadFinished is called without a null check, so it must be set before
                     // the first request succeeds.
@@ -652,6 +675,11 @@ public class HttpLoadingCtrl : MonoBehaviour
 
     private float showTimeLeft;
     private string tempText;
+
+    void Awake()
+    {
+        Http.Instance().loadingCtrl = this;
+    }
 
     /// <summary>
     /// With a positive delay the overlay is active at once but its text stays hidden until the

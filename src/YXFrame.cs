@@ -157,6 +157,9 @@ public class YXFrame : MonoBehaviour
         // their own Awake, which may run earlier.
         instanse = this;
         pageMap = new Dictionary<int,GameObject>();
+        // 每个请求结束后隐藏加载提示
+        Http.SetOnOneLoadFinishedFunc(HideLoading);
+        Http.SetOnOneLoadFinishedBeforeFunc(() => Http.Instance().loadingCtrl.HideLoading());
     }
 	public static float sessionTime;
 	public static void RanSessionTime()

@@ -172,7 +172,7 @@ public class EventDelegate
     }
 
     /// <summary>Runs every valid delegate of the list; a one-shot one is removed after.</summary>
-    internal static void Execute(List<EventDelegate> list)
+    public static void Execute(List<EventDelegate> list)
     {
         if (list == null) return;
         for (int i = 0; i < list.Count; )

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void StartFetchesConfigSetsHostsAndOpensMainPage()
+    {
+        var scene = Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+        Assert.Equal("127.0.0.1/selbevex", Http.Instance().host);
+        Assert.Equal("http://127.0.0.1:" + Harness.Server.HttpPort + "/", DownLoadPic.path);
+        Assert.Equal("Test/Main", scene.frame.GetCurrmentPagePath());
+        Harness.Until(() => scene.frame.GetCurrentYXPageRoot().GetComponentInChildren<ProbePage>()?.openCount == 1, "main page open");
+        Assert.False(scene.updateVersion.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void OtherVersionOffersTheUpdateAndStops()
+    {
+        var config = Harness.Server.Store.Config;
+        string version = (string)config["v"];
+        config["v"] = "9.9.9";
+        try
+        {
+            Harness.Restart();
+            var scene = StartScene.Build(Harness.Server.ConfigUrl, "Test/Main");
+            Harness.Until(() => scene.updateVersion.gameObject.activeSelf, "update offered");
+            Assert.Equal("有新版本9.9.9版，请下载更新！", scene.updateVersion.textLabel.text);
+            Harness.Frames(1f);
+            Assert.False(DownloadText.IpIsOK);
+        }
+        finally
+        {
+            config["v"] = version;
+        }
+    }
+
+    [Fact]
+    public void QueuedRequestsRunOnceEachInOrderWhateverTheirOutcome()
+    {
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+        Harness.Frames(1f);
+        int servedBefore = Harness.Served().Count;
+        var outcomes = new List<string>();
+        Http.Post<PersionAccountHttpPostModel>("", "personAccount/login.do",
+            new Dictionary<string, object> { { "accountNo", "13800000001" }, { "password", "wrong-one" } },
+            r => outcomes.Add("login ok"), null, msg => outcomes.Add("login: " + msg));
+        Http.Post<ResultModel>("", "sendSMSVerification.do",
+            new Dictionary<string, object> { { "mobile", "13900000002" }, { "type", "0" } },
+            r => outcomes.Add("sms " + r.result), null, msg => outcomes.Add("sms: " + msg));
+        Harness.Until(() => outcomes.Count == 2 && Http.queueSize() == 0, "both answered");
+        Harness.Frames(1f);
+
+        Assert.Equal(new[] { "login: 用户名或密码错误", "sms 1" }, outcomes);
+        var served = Harness.Served().Skip(servedBefore).ToList();
+        Assert.Equal(new[] { "POST personAccount/login.do -> 2 用户名或密码错误", "POST sendSMSVerification.do -> ok" },
+            served.Where(l => l.StartsWith("POST")).ToArray());
+    }
+}
