@@ -137,6 +137,26 @@ public static class Harness
         return StartScene.Child(parent, name, components);
     }
 
+    /// <summary>
+    /// Logs in for tests whose job needs a user (the account job's own test goes through the login page):
+    /// the app's login request, so the session cookie the server sets is kept, and the logged-in state that
+    /// the login page's success callback sets.
+    /// </summary>
+    public static void LogIn(string phone = "13800000001", string password = "123456")
+    {
+        bool done = false;
+        Http.Post<PersionAccountHttpPostModel>("", "personAccount/login.do",
+            new Dictionary<string, object> { { "accountNo", phone }, { "password", password } },
+            r =>
+            {
+                UserAccountInformation.isLogin = true;
+                UserAccountInformation.id = r.person.id;
+                UserAccountInformation.name = r.person.name;
+                done = true;
+            });
+        Until(() => done, "logged in");
+    }
+
     /// <summary>The texts that the frame's message boxes show now.</summary>
     public static List<string> Messages()
     {
