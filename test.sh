@@ -4,4 +4,6 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build App.sln
-SSL_CERT_FILE="$PWD/stubs/Server/cert.pem" dotnet test App.sln --no-build
+log="$(mktemp)"
+SSL_CERT_FILE="$PWD/stubs/Server/cert.pem" dotnet test App.sln --no-build | tee "$log"
+sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\).*/tests: \2 passed, \1 failed/p' "$log" | tail -n 1
