@@ -75,7 +75,7 @@ public class OrgCourseDetail2 : YXPage
         // CBOrgDetail sets alpha to 1.
         this.widget.alpha = 0.01f;
         this.id = (long)data["id"];
-        base.AddTopBarChild("TopBtnBack", null, false);
+        base.AddTopBarChild("TopBtnBack");
         // Delayed by 0.3 seconds so the page has opened before the request and the loading overlay
         // start.
         base.Invoke("DoPost", 0.3f);
@@ -88,8 +88,8 @@ public class OrgCourseDetail2 : YXPage
     public void init()
     {
         base.transform.parent.parent.GetComponent<UIScrollView>().enabled = false;
-        this.topBtnCollection = base.AddTopBarChild("TopBtnCollection", null, false);
-        this.odb = base.AddBottomBarChild("OrgDetailsBottom", null, false).GetComponent<OrgDetailsBottom>();
+        this.topBtnCollection = base.AddTopBarChild("TopBtnCollection");
+        this.odb = base.AddBottomBarChild("OrgDetailsBottom").GetComponent<OrgDetailsBottom>();
         this.odb.data = new Dictionary<string, object>();
         this.odb.data.Add("id", this.id);
         this.odb.SetCoursePage();
@@ -99,7 +99,7 @@ public class OrgCourseDetail2 : YXPage
             // order parameters use type 2 in both cases until ApplyStateSuccCallback rewrites
             // them.
             this.odb.data.Add("type", 3);
-            base.AddTopBarChild("TopTitle", null, false).GetComponent<TopTitle>().SetTitle("特惠课程详情");
+            base.AddTopBarChild("TopTitle").GetComponent<TopTitle>().SetTitle("特惠课程详情");
             Dictionary<string, object> dictionary = new Dictionary<string, object>();
             dictionary.Add("activityId", this.id);
             dictionary.Add("type", 2);
@@ -114,10 +114,10 @@ public class OrgCourseDetail2 : YXPage
             dictionary2.Add("activityId", this.id);
             dictionary2.Add("type", 2);
             this.odb.data.Add("orderInfoPageParam", dictionary2);
-            base.AddTopBarChild("TopTitle", null, false).GetComponent<TopTitle>().SetTitle("课程详情");
+            base.AddTopBarChild("TopTitle").GetComponent<TopTitle>().SetTitle("课程详情");
             this.Tab.transform.GetChild(1).GetComponent<UIPanel>().SetAnchor(this.odb.gameObject, 10, 80, -10, -465);
         }
-        this.topShare = base.AddTopBarChild("TopShare", null, false).GetComponentInChildren<TopShare>();
+        this.topShare = base.AddTopBarChild("TopShare").GetComponentInChildren<TopShare>();
         UIEventListener.Get(this.Text).onClick = new UIEventListener.VoidDelegate(this.ShowText);
         if (UserAccountInformation.isLogin)
         {

@@ -213,27 +213,18 @@ public class YXPage : MonoBehaviour
 
     }
 
-    //在TopBar上面存放一个对象 path为Resoucrs中的路径 (parent: 放在该物体下而不是TopBar下; onlyOne: 已有同名对象时返回它)
-    protected GameObject AddTopBarChild(string path, GameObject parent = null, bool onlyOne = false)
+    //在TopBar上面存放一个对象 path为Resoucrs中的路径
+    protected GameObject AddTopBarChild(string path)
     {
         GameObject child = ResourcesManager.GetTopPrefab(path);
-        return AddBarChild(pageRoot.GetYXTopbarScript(), child, parent, onlyOne);
+        return pageRoot.GetYXTopbarScript().AddChild(child);
     }
 
     //在BottomnBar上面存放一个对象 path为Resoucrs中的路径
-    protected GameObject AddBottomBarChild(string path, GameObject parent = null, bool onlyOne = false)
+    protected GameObject AddBottomBarChild(string path)
     {
         GameObject child = ResourcesManager.GetBottomPrefab(path);
-        return AddBarChild(pageRoot.GetYXBottombarScript(), child, parent, onlyOne);
-    }
-
-    private GameObject AddBarChild(YXBar bar, GameObject child, GameObject parent, bool onlyOne)
-    {
-        Transform container = parent != null ? parent.transform : bar.transform;
-        Transform same = onlyOne ? container.Find(child.name + "(Clone)") : null;
-        if (same != null)
-            return same.gameObject;
-        return parent != null ? NGUITools.AddChild(parent, child) : bar.AddChild(child);
+        return pageRoot.GetYXBottombarScript().AddChild(child);
     }
 
     /// <summary>
