@@ -44,7 +44,7 @@ public class ApplyOrg : YXPage
         }
         // Fills the speciality id from its name when missing; the loop has no break, so the last
         // match wins.
-        if (UserAccountInformation.advantage == 0)
+        if (UserAccountInformation.advantage == 0 && UserAccountInformation.listProfession != null)
         {
             for (int i = 0; i < UserAccountInformation.listProfession.Count; i++)
             {
@@ -139,9 +139,8 @@ public class ApplyOrg : YXPage
      
     public void Apply()
     {
-        // The Regex takes 11 digits starting with 1 and one of 3,4,5,7,8; the comma inside the
-        // brackets is also matched as a character.
-        Regex phone = new Regex(@"^1[3,4,5,7,8]\d{9}$");
+        // The Regex takes 11 digits starting with 1 and one of 3,4,5,7,8.
+        Regex phone = new Regex(@"^1[34578]\d{9}$");
         if (Name.text == null ||
             Sex.text == null ||
             Brithdy.text == null||

@@ -28,9 +28,8 @@ public class ConSulatation : YXPage
 
     public void Apply(GameObject go)
     {
-        // Accepts 11 digits starting with 1 followed by 3, 4, 5, 7 or 8. The comma inside the
-        // brackets is also accepted as the second character.
-        Regex regex = new Regex("^1[3,4,5,7,8]\\d{9}$");
+        // Accepts 11 digits starting with 1 followed by 3, 4, 5, 7 or 8.
+        Regex regex = new Regex("^1[34578]\\d{9}$");
         if (this.Name.text == string.Empty || this.Tel.text == string.Empty)
         {
             YXFrame.Instanse().ShowMsgBox("请完善你所需要填写的信息");

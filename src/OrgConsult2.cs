@@ -54,13 +54,12 @@ public class OrgConsult2 : YXPage
         switch (type)
         {
             case 1:
-                // Add throws if Content is already there, so a second Confirm after a failed post
-                // throws; success swaps in Button2 to block repeats.
-                need.Add("Content", Content.text);
+                // Success swaps in Button2 to block repeats; a second Confirm after a failed post sends again.
+                need["Content"] = Content.text;
                 Http.Post<Conust_1HttpGetModel>(string.Empty, "feedbackOrg/feedbackOrgAdd.do", need, CH1SuccedCallBack, FailCallback, ErrCallback);
                 break;
             case 2:
-                need2.Add("Content", Content.text);
+                need2["Content"] = Content.text;
                 Http.Post<Conust_2HttpGetModel>(string.Empty, "feedbackPlatform/feedbackPlatfromAdd.do", need2, CH2SuccedCallBack, FailCallback, ErrCallback);
                 break;
             default:

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 搜索类型栏 (top-bar prefab "SearchTopBar2.0") of the search result page: 机构 / 课程 / 活动 buttons.
+/// 搜索类型栏 (top-bar prefab "SearchTopBar2.0") of the search result page: 机构 / 课程 / 特惠课程 buttons.
 /// Select marks a button and sets the search type that TopInputSearch reads (searchTypeEnum and
-/// the request type SearchType "org" / "cou0" / "act", AdvantageId the subject filter, null = all);
+/// the request type SearchType "org" / "cou0" / "cou1", AdvantageId the subject filter, null = all);
 /// a tap on another button resets the result page to that type and runs the search again.
 /// </summary>
 public class SearchTopBar2 : MonoBehaviour
@@ -60,9 +60,9 @@ public class SearchTopBar2 : MonoBehaviour
                 SearchType = "cou0";
                 break;
             default:
-                // The type after 特惠课程: SearchResult shows it with the "act" request.
-                searchTypeEnum = (SearchTypeEnum)3;
-                SearchType = "act";
+                // 第三个按钮是首页第三个入口的特惠课程 (SearchResult selects it for every type after 课程).
+                searchTypeEnum = SearchTypeEnum.tehuikechen;
+                SearchType = "cou1";
                 break;
         }
 

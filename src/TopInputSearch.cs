@@ -64,6 +64,11 @@ public class TopInputSearch : MonoBehaviour
         {
             return;
         }
+        // 机会搜索页没有结果页可搜 (no SetSearchCallback there)
+        if (target == null)
+        {
+            return;
+        }
         SearchTopBar2 st = GameObject.Find("SearchTopBar2.0(Clone)").GetComponent<SearchTopBar2>();
         // Without a filter bar, price, form and sort are sent as null.
         if (BarShort == null)
