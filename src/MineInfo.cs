@@ -101,9 +101,8 @@ public class MineInfo :YXPage
         {
             long birth = (long)UserAccountInformation.birth;
             DateTime now = TimeUtil.GetDateTime(birth);
-            // Age is the difference of calendar years only, so someone born late in the year shows
-            // one year older before the birthday.
-            Age.text = DateTime.Now.Year - now.Year + "";
+            // Age in whole years, one more on each birthday.
+            Age.text = ObletroTool.GetAge(birth) + "";
             //生日
             UserAccountInformation.year = now.Year;
             UserAccountInformation.month = now.Month;

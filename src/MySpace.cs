@@ -381,7 +381,7 @@ public class MySpace : YXPage
 			}
 			
 			//等级
-			lv.text=GetLv( (int)result.step.time/1000/3600 );
+			lv.text=GetLv( (int)(result.step.time/1000/3600) );
 			
 			// On your own space, the avatar and title were already set in OnOpen. Only a visitor
 			// gets the remote avatar, the follow buttons and a "<name>的空间" title.

@@ -145,7 +145,7 @@ public class My_Main_Page : YXPage {
 
 			// step.time is treated as milliseconds and turned into whole hours before the level
 			// lookup.
-			numLabels[2].text = ObletroTool.GetLv((int)result.step.time/1000/3600).ToString();
+			numLabels[2].text = ObletroTool.GetLv((int)(result.step.time/1000/3600)).ToString();
 		
 			string rank = "0";
 			// Rank falls back to "0" when the server sends no last or no rank.

@@ -75,11 +75,11 @@ public class PersonInfo : YXPage
         {
             Year.text = UserAccountInformation.yiAge;
         }
-        // birth is read as DateTime ticks. It is shown only when set and non-zero, and it is
+        // birth is in milliseconds (TimeUtil). It is shown only when set and non-zero, and it is
         // copied into applyBirth because Apply sends applyBirth, not the label text.
         if ((UserAccountInformation.birth != null) && (UserAccountInformation.birth != 0) && (UserAccountInformation.birth != null))
         {
-            Brithdy.text = new DateTime((long)UserAccountInformation.birth).ToString("yyy-MM-dd");
+            Brithdy.text = TimeUtil.GetDateTime((long)UserAccountInformation.birth).ToString("yyyy-MM-dd");
             UserAccountInformation.applyBirth = UserAccountInformation.birth;
         }
         // The profession list is fetched after a short delay and only once per session, because
@@ -183,12 +183,14 @@ public class PersonInfo : YXPage
 
     private void ApplySucessBack(ActivityModels result)
     {
-        // Only name, sex and yiAge are written back to the cached account. Contact, speciality and
-        // birth keep their old cached values.
+        // The submitted fields are written back to the cached account (the speciality picker has
+        // already cached the speciality).
         YXFrame.Instanse().ShowMsgBox("提交成功");
         UserAccountInformation.name = registration.name;
         UserAccountInformation.sex = registration.sex;
         UserAccountInformation.yiAge = registration.yiAge;
+        UserAccountInformation.contact = registration.contact;
+        UserAccountInformation.birth = registration.birth;
         Invoke("ScenceInvoking", 0.5f);
     }
 

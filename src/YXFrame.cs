@@ -357,6 +357,7 @@ public class YXFrame : MonoBehaviour
             // The closing page is destroyed by its root once its move-out finishes, not here.
             pageMap[currentPageKey].GetComponent<YXPageRoot>().MoveOut(YXPageRoot.MoveType.Right, YXPageRoot.MovedState.destroy);
             currentPageKey = pageKeyIndex;
+            currmentPagePath = pageMap[pageKeyIndex].GetComponentInChildren<YXPage>().pageName;
         }
         catch (KeyNotFoundException e)
         {

@@ -60,6 +60,12 @@ public static class Harness
             pair.Key.SetValue(null, Copy(pair.Value));
         }
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "app-tests", Guid.NewGuid().ToString("N"));
+        // DownLoadPic's picture folder is initialised from the data folder: a new process gets the new one
+        typeof(DownLoadPic).GetField("localPath", BindingFlags.Static | BindingFlags.NonPublic)
+            .SetValue(null, Application.persistentDataPath + "/ImageCache/");
+        // a new process starts without cookies (the jar is a static readonly instance, not reset above)
+        var jar = typeof(HTTP.CookieJar).GetField("cookies", BindingFlags.Instance | BindingFlags.NonPublic);
+        ((System.Collections.IDictionary)jar.GetValue(HTTP.CookieJar.Instance)).Clear();
         lock (ServerLog) ServerLog.Clear();
     }
 

@@ -1,0 +1,333 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 13: the my page, a person's space, completing the profile and the profile page.</summary>
+public class MyPageTests
+{
+    static GameObject Button(GameObject parent, string name, params Type[] more)
+    {
+        var go = Harness.Child(parent, name, typeof(BoxCollider));
+        foreach (var t in more) go.AddComponent(t);
+        return go;
+    }
+
+    static UILabel Label(GameObject parent, string name, string text = "")
+    {
+        var label = Harness.Child(parent, name, typeof(UILabel)).GetComponent<UILabel>();
+        label.text = text;
+        return label;
+    }
+
+    static void Bar(string path, Action<GameObject> build)
+    {
+        using (EngineLoop.BuildingAssets())
+        {
+            var go = new GameObject(path.Split('/').Last(), typeof(UIWidget));
+            build(go);
+            Resources.Register("CommonPrefabs/" + path, go);
+        }
+    }
+
+    /// <summary>The app with the pages of this job and the top/bottom bar pieces they add.</summary>
+    static StartScene StartApp()
+    {
+        var scene = Harness.Start("Test/Main", () =>
+        {
+            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
+            AccountTests.LoginPrefab();
+            HomePrefabs.Home();
+            Harness.Page("My_MainPage", typeof(My_Main_Page), YXPageType.Normal, go =>
+            {
+                var p = go.GetComponent<My_Main_Page>();
+                p.face = Harness.Child(go, "Face", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
+                p.labelName = Label(go, "Name");
+                p.numLabels = new List<UILabel>();
+                foreach (var n in new[] { "Fans", "Follows", "Level", "Rank" })
+                {
+                    var label = Label(go, n);
+                    Button(label.gameObject, "Bg");
+                    p.numLabels.Add(label);
+                }
+                p.kongjianYulan = Button(go, "Space");
+                p.exitButton = Button(go, "Exit");
+                p.mainClickItem = Enumerable.Range(0, 11).Select(i => Button(go, "Item" + i)).ToList();
+            });
+            Harness.Page("Mine/MySpace", typeof(MySpace), YXPageType.SubPage, go =>
+            {
+                var p = go.GetComponent<MySpace>();
+                p.UserInfo = Harness.Child(go, "UserInfo");
+                p.photo = Harness.Child(p.UserInfo, "Photo", typeof(UITexture)).GetComponent<UITexture>();
+                p.name = Label(p.UserInfo, "Name");
+                p.speciality = Label(p.UserInfo, "Speciality");
+                p.yiAge = Label(p.UserInfo, "YiAge");
+                p.lv = Label(p.UserInfo, "Lv");
+                foreach (var n in new[] { "Fans", "Follows", "Rank" })
+                {
+                    var box = Harness.Child(p.UserInfo, n + "Box");
+                    Button(box, "bg");
+                    var label = Label(box, n, "0");
+                    if (n == "Fans") p.fance = label; else if (n == "Follows") p.attention = label; else p.rank = label;
+                }
+                p.AttBtn = Button(go, "AttBtn");
+                p.CalAttBtn = Button(go, "CalAttBtn");
+                p.AttBtn.SetActive(false);
+                p.CalAttBtn.SetActive(false);
+                p.Map = Harness.Child(go, "Map");
+                p.Line = Harness.Child(go, "Line");
+                p.moreBtn = new List<GameObject> { Button(go, "morePhoto"), Button(go, "moreOrg") };
+                p.textureList = Enumerable.Range(0, 4).Select(i => Harness.Child(go, "Pic" + i, typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>()).ToList();
+                p.GroupUp = Harness.Child(go, "GroupUp", typeof(UITexture)).GetComponent<UITexture>();
+                p.OrgInfo = Card(go, "Org");
+                p.CourseInfo = Card(go, "Course");
+                p.ActivityInfo = Card(go, "Activity");
+                p.FreeInfo = Card(go, "Free");
+            });
+            Harness.Page("Mine1.0/MineInfo", typeof(MineInfo), YXPageType.SubPage, go =>
+            {
+                var p = go.GetComponent<MineInfo>();
+                p.QuitBtn = Button(go, "Quit");
+                p.Headphoto = Harness.Child(go, "Head", typeof(UITexture)).GetComponent<UITexture>();
+                p.Name = Label(go, "Name");
+                p.Tel = Label(go, "Tel");
+                p.Sex = Label(go, "Sex");
+                p.Age = Label(go, "Age");
+                p.Addr = Label(go, "Addr");
+                p.Major = Label(go, "Major");
+                p.Yiage = Label(go, "Yiage");
+            });
+            Harness.Page("Mine/PersonInfo", typeof(PersonInfo), YXPageType.SubPage, go =>
+            {
+                var p = go.GetComponent<PersonInfo>();
+                p.Name = Label(go, "Name");
+                p.Sex = Label(go, "Sex");
+                p.Brithdy = Label(go, "Brithdy");
+                p.Phone = Label(go, "Phone");
+                p.Advantage = Label(go, "Advantage");
+                p.Year = Label(go, "Year");
+                p.selectSex = Button(go, "SelectSex");
+                p.selectAdvantage = Button(go, "SelectAdvantage");
+                p.selectBrithdy = Button(go, "SelectBrithdy");
+                p.showSex = Harness.Child(go, "ShowSex");
+                Button(p.showSex, "Male", typeof(UILabel)).GetComponent<UILabel>().text = "男";
+                Button(p.showSex, "Female", typeof(UILabel)).GetComponent<UILabel>().text = "女";
+                p.showSex.SetActive(false);
+
+                p.showAdvantage = Harness.Child(go, "ShowAdvantage");
+                var advantage = p.showAdvantage.AddComponent<SelectAdvantage>();
+                advantage.AdvantageLabel = p.Advantage;
+                advantage.Grid = Harness.Child(p.showAdvantage, "Grid", typeof(UIGrid));
+                advantage.ItemPrefab = Button(null, "Item");
+                Label(advantage.ItemPrefab, "Label");
+                p.showAdvantage.SetActive(false);
+
+                p.showBrithdy = Harness.Child(go, "ShowBrithdy");
+                var birthday = p.showBrithdy.AddComponent<SelectBrithday>();
+                birthday.Date = p.Brithdy;
+                birthday.Year = Wheel(p.showBrithdy, "Year");
+                birthday.Month = Wheel(p.showBrithdy, "Month");
+                birthday.Day = Wheel(p.showBrithdy, "Day");
+                birthday.ConfirmBtn = Button(p.showBrithdy, "Confirm");
+                p.showBrithdy.SetActive(false);
+            });
+        });
+        // the bar pieces these pages add besides Home's (the top back button's tap area is its child "Icon")
+        Bar("YXTopbar/TopBtnBack", go => Harness.Child(go, "Icon", typeof(BoxCollider), typeof(TopBtnBack)));
+        Bar("YXTopbar/TopTitle", go => { go.AddComponent<UILabel>(); go.AddComponent<TopTitle>(); });
+        Bar("YXTopbar/TopBtnMsg", go => go.AddComponent<TopBtnMessage>().spriteState = Harness.Child(go, "Dot"));
+        Bar("YXTopbar/Edit_topbar", go => go.AddComponent<EditBtn>());
+        Bar("YXBottombar/ActivityBottomBar", go =>
+        {
+            var bar = go.AddComponent<ActivityBottomBar>();
+            bar.LeftBtn = Button(go, "Left", typeof(UISprite));
+            bar.RightBtn = Button(go, "Right", typeof(UISprite));
+            Label(bar.LeftBtn, "name");
+            Label(bar.RightBtn, "name");
+        });
+        Harness.Frames(0.5f);
+        return scene;
+    }
+
+    static MySpaceItemInfo Card(GameObject parent, string name)
+    {
+        var card = Harness.Child(parent, name).AddComponent<MySpaceItemInfo>();
+        card.MainTitle = Label(card.gameObject, "Title");
+        card.SubTitle = Label(card.gameObject, "Sub");
+        card.Distance = Label(card.gameObject, "Distance");
+        card.Time = Label(card.gameObject, "Time");
+        card.numSee = Label(card.gameObject, "See");
+        card.Photo = Harness.Child(card.gameObject, "Photo", typeof(UITexture)).GetComponent<UITexture>();
+        card.Mark = Enumerable.Range(0, 3).Select(i => Harness.Child(card.gameObject, "Mark" + i)).ToList();
+        return card;
+    }
+
+    /// <summary>A picker wheel: the test scrolls it by setting the centred label.</summary>
+    static SlideSelect Wheel(GameObject parent, string name)
+    {
+        var wheel = Harness.Child(parent, name).AddComponent<SlideSelect>();
+        wheel.enabled = false;
+        wheel.CenterLabel = Label(wheel.gameObject, "Center");
+        return wheel;
+    }
+
+    static T Open<T>(string path, Dictionary<string, object> data = null) where T : YXPage
+    {
+        PageJump.ToPage(path, data);
+        T page = null;
+        Harness.Until(() => (page = UnityEngine.Object.FindObjectOfType<T>()) != null, path + " open");
+        Harness.Frames(0.6f);
+        return page;
+    }
+
+    /// <summary>A person with a phone account (password 123456) made on the server, logged in through the login page.</summary>
+    static long NewUserLoggedIn(string phone, string name, long fans = 0, long follows = 0, long? birth = null)
+    {
+        var store = Harness.Server.Store;
+        lock (store.Sync)
+        {
+            if (store.Find("accounts", "accountNo", phone) == null)
+            {
+                var person = store.Insert("persons", new JObject
+                {
+                    ["name"] = name, ["sex"] = 0, ["contact"] = phone, ["place"] = null, ["speciality"] = null, ["height"] = null,
+                    ["weight"] = null, ["birth"] = birth, ["yiAge"] = null, ["img"] = null, ["fansCount"] = fans, ["attentionCount"] = follows,
+                });
+                store.Insert("accounts", new JObject { ["accountNo"] = phone, ["password"] = "123456", ["personId"] = person["id"] });
+            }
+        }
+        var login = Open<Login>("Login/LoginPage");
+        GameObject.Find("SpriteUserNameBg").GetComponent<UIInput>().value = phone;
+        GameObject.Find("LoginSpriteMimaBg").GetComponent<UIInput>().value = "123456";
+        UICamera.Tap(login.loginButton);
+        Harness.Until(() => UserAccountInformation.isLogin && login == null, "logged in");
+        Harness.Frames(0.5f);
+        return UserAccountInformation.id;
+    }
+
+    static long Ms(DateTime local)
+    {
+        return new DateTimeOffset(local).ToUnixTimeMilliseconds();
+    }
+
+    [Fact]
+    public void CompletedProfileIsStoredAndShownWithTheRightAge()
+    {
+        StartApp();
+        long id = NewUserLoggedIn("13900000088", "新学员", birth: Ms(new DateTime(2001, 3, 4)));
+        var page = Open<PersonInfo>("Mine/PersonInfo");
+        Harness.Until(() => UserAccountInformation.listProfession != null, "professions fetched");
+        Assert.Equal("新学员", page.Name.text);
+        Assert.Equal("13900000088", page.Phone.text);
+        Assert.Equal("2001-03-04", page.Brithdy.text);
+
+        page.Name.text = "王小明";
+        page.Year.text = "2";
+        UICamera.Tap(page.selectSex);
+        UICamera.Tap(page.showSex.transform.Find("Female").gameObject);
+        Assert.Equal("女", page.Sex.text);
+
+        // a birthday that comes tomorrow, 20 years back: 19 years old today
+        DateTime birthday = DateTime.Today.AddYears(-20).AddDays(1);
+        UICamera.Tap(page.selectBrithdy);
+        Harness.Frames(0.1f);
+        var picker = page.showBrithdy.GetComponent<SelectBrithday>();
+        picker.Year.CenterLabel.text = birthday.Year.ToString();
+        picker.Month.CenterLabel.text = birthday.Month.ToString();
+        picker.Day.CenterLabel.text = birthday.Day.ToString();
+        UICamera.Tap(picker.ConfirmBtn);
+        Assert.Equal(birthday.ToString("yyyy-MM-dd"), page.Brithdy.text);
+
+        UICamera.Tap(page.selectAdvantage);
+        Harness.Frames(0.1f);
+        var dance = page.showAdvantage.GetComponent<SelectAdvantage>().Grid.GetComponentsInChildren<UILabel>().First(l => l.text == "舞蹈");
+        UICamera.Tap(dance.transform.parent.gameObject);
+        Assert.Equal("舞蹈", page.Advantage.text);
+
+        // a phone in the wrong form: the page's message, nothing sent
+        page.Phone.text = "12345678901";
+        var submit = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<ActivityBottomBar>().RightBtn;
+        UICamera.Tap(submit);
+        Assert.Contains("请输入正确的手机号码", Harness.Messages());
+        Assert.DoesNotContain(Harness.Served(), l => l.Contains("personedit.do"));
+
+        page.Phone.text = "13900000089";
+        UICamera.Tap(submit);
+        Harness.Until(() => Harness.Messages().Contains("提交成功"), "submitted");
+        var row = Harness.Server.Store.FindById("persons", id);
+        Assert.Equal("王小明", (string)row["name"]);
+        Assert.Equal(1, (int)row["sex"]);
+        Assert.Equal(Ms(birthday), (long)row["birth"]);
+        Assert.Equal("舞蹈", (string)row["speciality"]);
+        Assert.Equal("2", (string)row["yiAge"]);
+        Assert.Equal("13900000089", (string)row["contact"]);
+        Harness.Until(() => Application.loadedLevelName == "Index", "back to the start scene");
+
+        var info = Open<MineInfo>("Mine1.0/MineInfo");
+        Assert.Equal("王小明", info.Name.text);
+        Assert.Equal("女", info.Sex.text);
+        Assert.Equal("舞蹈", info.Major.text);
+        Assert.Equal("2", info.Yiage.text);
+        Assert.Equal("13900000089", info.Tel.text);
+        Assert.Equal("19", info.Age.text);
+
+        // log out from the profile page
+        Assert.True(NativeStorage.HasKey("password"));
+        UICamera.Tap(info.QuitBtn);
+        Harness.Until(() => Harness.Messages().Contains("您已成功退出登录!"), "logged out");
+        Assert.Contains("POST personAccount/exit.do -> ok", Harness.Served());
+        Assert.False(UserAccountInformation.isLogin);
+        Assert.False(NativeStorage.HasKey("password"));
+    }
+
+    [Fact]
+    public void MyPageShowsTheServersCountsLevelAndRank()
+    {
+        StartApp();
+        long id = NewUserLoggedIn("13900000090", "计数学员", fans: 3, follows: 5);
+        // 27 days of practice long ago (more than 2^31 ms) and 10 hours this week: 658 hours, level 35
+        long now = Ms(DateTime.Now);
+        long weekStart = Server.Practice.WeekStart(now).ToUnixTimeMilliseconds();
+        lock (Harness.Server.Store.Sync)
+        {
+            Harness.Server.Store.Insert("practices", new JObject { ["personId"] = id, ["startTime"] = now - 60L * 86400000, ["endTime"] = now - 33L * 86400000 });
+            Harness.Server.Store.Insert("practices", new JObject { ["personId"] = id, ["startTime"] = weekStart + 60000, ["endTime"] = weekStart + 60000 + 10L * 3600000 });
+        }
+
+        var page = Open<My_Main_Page>("My_MainPage");
+        Harness.Until(() => page.numLabels[0].text == "3", "counts shown");
+        Assert.Equal("计数学员", page.labelName.text);
+        Assert.Equal("5", page.numLabels[1].text);
+        Assert.Equal("35", page.numLabels[2].text);
+        Assert.Equal("1", page.numLabels[3].text);
+        Assert.Contains("POST my/myIndex.do -> ok", Harness.Served());
+    }
+
+    [Fact]
+    public void AnotherPersonsSpaceShowsThemAndFollowsAndUnfollows()
+    {
+        StartApp();
+        long me = NewUserLoggedIn("13900000091", "访客");
+        var space = Open<MySpace>("Mine/MySpace", new Dictionary<string, object> { { "id", 2L } });
+        Harness.Until(() => space.name.text == "李小雨", "their space shown");
+        Assert.Equal("舞蹈", space.speciality.text);
+        Assert.Equal("李小雨的空间", space.GetComponentInParent<YXPageRoot>().GetComponentInChildren<TopTitle>().GetComponent<UILabel>().text);
+        Assert.True(space.AttBtn.activeSelf);
+        Assert.False(space.CalAttBtn.activeSelf);
+        int fans = int.Parse(space.fance.text);
+
+        UICamera.Tap(space.AttBtn);
+        Harness.Until(() => space.CalAttBtn.activeSelf, "followed");
+        Assert.False(space.AttBtn.activeSelf);
+        Assert.Equal((fans + 1).ToString(), space.fance.text);
+        Assert.NotNull(Server.Fans.Find(Harness.Server.Store, me, 2));
+        Assert.Equal(fans + 1, (int)Harness.Server.Store.FindById("persons", 2)["fansCount"]);
+
+        UICamera.Tap(space.CalAttBtn);
+        Harness.Until(() => space.AttBtn.activeSelf, "unfollowed");
+        Assert.Equal(fans.ToString(), space.fance.text);
+        Assert.Null(Server.Fans.Find(Harness.Server.Store, me, 2));
+    }
+}
