@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,6 +14,7 @@ public class StartScene
     public DownloadText downloadText;
     public UpdateVersion updateVersion;
     public TipDialog msgBox;
+    public LeftSideBarScript sideBar;
 
     public static StartScene Build(string configUrl, string mainPage = "Home/Home")
     {
@@ -24,7 +26,8 @@ public class StartScene
         root.AddComponent<UIPanel>();
         root.AddComponent<UIRootInit>();
         Child(root, "ViewAnchor", typeof(UIWidget));
-        new GameObject("BackGroundEffectsCamera", typeof(Camera));
+        // the side bar is drawn by the background camera, which the frame shows while it is slid aside
+        s.sideBar = SideBar(new GameObject("BackGroundEffectsCamera", typeof(Camera)));
         new GameObject("FrontGroundEffectsCamera", typeof(Camera));
         var camera = Child(root, "Camera", typeof(Camera), typeof(UICamera));
 
@@ -43,12 +46,23 @@ public class StartScene
             frame.YXMarkPrefab = new GameObject("YXMark", typeof(UIWidget), typeof(YXMark));
             frame.YXMarkNoBgPrefab = new GameObject("YXMarkNoBg", typeof(UIWidget), typeof(YXMark));
             var confirm = new GameObject("ConfirmTip").AddComponent<ConfirmTip>();
-            confirm.ConfirmBtn = Child(confirm.gameObject, "Confirm", typeof(BoxCollider));
-            confirm.CancelBtn = Child(confirm.gameObject, "Cancel", typeof(BoxCollider));
+            confirm.ConfirmBtn = Child(confirm.gameObject, "Confirm", typeof(BoxCollider), typeof(UISprite), typeof(WidgetPressColor));
+            confirm.CancelBtn = Child(confirm.gameObject, "Cancel", typeof(BoxCollider), typeof(UISprite), typeof(WidgetPressColor));
             confirm.CloseBtn = Child(confirm.gameObject, "Close", typeof(BoxCollider));
             confirm.textLabel = Child(confirm.gameObject, "Text", typeof(UILabel)).GetComponent<UILabel>();
             confirm.titleLabel = Child(confirm.gameObject, "Title", typeof(UILabel)).GetComponent<UILabel>();
+            confirm.gameObject.SetActive(false);
             Resources.Register("CommonPrefabs/ConfirmTip", confirm.gameObject);
+            frame.MsgCenter = new GameObject("MsgCenter", typeof(UIWidget));
+            var photo = new GameObject("PhotoGround", typeof(UIWidget), typeof(BoxCollider)).AddComponent<PhotoGround>();
+            photo.photo = Child(photo.gameObject, "Photo", typeof(UITexture)).GetComponent<UITexture>();
+            photo.pageLabel = Label(photo.gameObject, "Page");
+            frame.PhotoGroundPrefab = photo.gameObject;
+            var comment = new GameObject("TipDialogForComment", typeof(UIWidget)).AddComponent<TipDialogForComment>();
+            comment.Name = Label(comment.gameObject, "Name");
+            comment.Time = Label(comment.gameObject, "Time");
+            comment.CommentDetail = Label(comment.gameObject, "CommentDetail");
+            frame.tipDialogForComment = comment.gameObject;
             // missing art: a blank placeholder for the picture Share saves for sharing
             Resources.Register("3", new Texture2D(8, 8));
         }
@@ -74,7 +88,7 @@ public class StartScene
         dt.UpdateVersion = update;
         s.msgBox = dt.mbox = Dialog(root, "MsgBox").GetComponent<TipDialog>();
         dt.loadOnce = Child(root, "LoadOnce");
-        Child(root, "Share").AddComponent<Share>();
+        camera.AddComponent<Share>();
 
         root.SetActive(true);
         return s;
@@ -85,7 +99,7 @@ public class StartScene
     {
         var go = new GameObject("YXPageRoot", typeof(TweenPosition));
         go.GetComponent<TweenPosition>().enabled = false;
-        Child(go, "Background", typeof(UIWidget));
+        Child(go, "Background", typeof(UISprite));
         var pageRoot = go.AddComponent<YXPageRoot>();
         pageRoot.YXTopbar = Child(go, "YXTopbar", typeof(UIWidget), typeof(YXTopbar));
         Child(pageRoot.YXTopbar, "BG", typeof(UISprite));
@@ -100,6 +114,29 @@ public class StartScene
         body.subPageContainer = Child(body.scrollView, "Container");
         body.DragScrollView = Child(pageRoot.YXBody, "DragScrollView", typeof(BoxCollider), typeof(UIDragScrollView));
         return go;
+    }
+
+    /// <summary>The left side bar: five menus Item1..Item5 (news, feedback, clear cache, terms, about), each with its Bg.</summary>
+    static LeftSideBarScript SideBar(GameObject parent)
+    {
+        var go = Child(parent, "LeftSideBar", typeof(UIWidget));
+        var bar = go.AddComponent<LeftSideBarScript>();
+        bar.mSidebarMenus = new List<GameObject>();
+        var bgs = new List<UISprite>();
+        for (int i = 1; i <= 5; i++)
+        {
+            var item = Child(go, "Item" + i, typeof(UIWidget), typeof(BoxCollider));
+            bgs.Add(Child(item, "Bg", typeof(UISprite)).GetComponent<UISprite>());
+            bar.mSidebarMenus.Add(item);
+        }
+        bar.bgSprites = bgs.ToArray();
+        bar.cacheSizeLabel = Label(bar.mSidebarMenus[2], "Size");
+        return bar;
+    }
+
+    static UILabel Label(GameObject parent, string name)
+    {
+        return Child(parent, name, typeof(UILabel)).GetComponent<UILabel>();
     }
 
     static GameObject LoadingPrefab()

@@ -595,6 +595,7 @@ public class HttpLoading : MonoBehaviour
     public void show(string txt = null)
     {
         Reset();
+        infoLabel.text = txt;
         // If the overlay is already visible, Reset still restarts the 15 s countdown and the dots.
         if (this.gameObject.activeSelf)
         {
@@ -662,6 +663,7 @@ public class HttpLoading : MonoBehaviour
             {
                 symbol = string.Empty;
             }
+            textLabel.text = symbol;
         }
 
         // Rotates by a fixed 35 degrees per frame, so the spin speed follows the frame rate.

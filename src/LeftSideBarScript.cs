@@ -37,9 +37,8 @@ public class LeftSideBarScript : MonoBehaviour
         m_transform = transform;
         yxFrame_transform = (YXFrame.Instanse()).transform;
         effectCamera = GameObject.Find("BackGroundEffectsCamera").GetComponent<Camera>();
-        // Only the first four menus get click handlers and colliders; index 4 is reached only
-        // through the raycast in Update.
-        for (int i = 0; i < 4; i++)
+        // Every menu, the fifth (about) too, gets its click handler and collider.
+        for (int i = 0; i < mSidebarMenus.Count; i++)
         {
             UIEventListener.Get(mSidebarMenus[i]).onClick = SideBarMenuClick;
         }
@@ -51,8 +50,8 @@ public class LeftSideBarScript : MonoBehaviour
     /// </summary>
     private void AllBoxcolliders()
     {
-        boxColliders = new BoxCollider[4];
-        for (int i = 0; i < 4; i++)
+        boxColliders = new BoxCollider[mSidebarMenus.Count];
+        for (int i = 0; i < mSidebarMenus.Count; i++)
         {
             boxColliders[i] = mSidebarMenus[i].GetComponent<BoxCollider>();
         }
@@ -238,7 +237,7 @@ public class LeftSideBarScript : MonoBehaviour
         m_transform.localPosition = new Vector3(posX, m_transform.localPosition.y, z);
         if (yxFrame_transform.localPosition.x <= 0f)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < mSidebarMenus.Count; i++)
             {
                 mSidebarMenus[i].SetActive(false);
             }
@@ -246,7 +245,7 @@ public class LeftSideBarScript : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < mSidebarMenus.Count; i++)
             {
                 mSidebarMenus[i].SetActive(true);
             }

@@ -38,7 +38,8 @@ namespace UnityEngine
             {
                 if (address != null && address.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
                 {
-                    string path = new Uri(address).LocalPath;
+                    // As Unity reads them: "file://" + an absolute path, however many slashes ("file:////data/x.png").
+                    string path = "/" + address.Substring(5).TrimStart('/');
                     if (File.Exists(path)) data = await File.ReadAllBytesAsync(path, cancel.Token);
                     else err = "Couldn't open file " + path;
                     return;
@@ -79,7 +80,7 @@ namespace UnityEngine
         public float progress { get { return done ? 1f : 0f; } }
         public float uploadProgress { get { return done ? 1f : 0f; } }
         public string error { get { return done ? err : null; } }
-        public byte[] bytes { get { return done ? data : new byte[0]; } }
+        public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
         public int bytesDownloaded { get { return bytes.Length; } }
         public string text
         {
