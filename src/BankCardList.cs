@@ -95,7 +95,7 @@ public class BankCardList : YXPage
             }
         }
 
-        bankUIList.AddData(UIDatalist);
+        bankUIList.AddData(UIDatalist, true);
     }
 
     #region==通用接口========

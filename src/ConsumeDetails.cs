@@ -253,6 +253,7 @@ public class ConsumeDetails : YXPage
         CountDown.SetAnchor(bottomBtn.transform.parent.gameObject, 0, 100, 0, 60);
         tipInfo = value;
         CountDown.text = GetMSTime(rest) + tipInfo;
+        InvokeRepeating("CodeTimer", 1f, 1f);
     }
     string GetMSTime(long msTime)
     {

@@ -298,7 +298,7 @@ public class PayPasswordPage : YXPage
     private void ForgetPwdOnClick(GameObject go)
     {
         Dictionary<string, object> data = new Dictionary<string, object>();
-        data.Add("type", VerificationPhoneTypeEnum.ForgetPayPwd);
+        data.Add("PageType", VerificationPhoneTypeEnum.ForgetPayPwd);
         // The verification page is one level deeper, so its back jump needs one more step to
         // return to the same page.
         data.Add("backToPage", backToPage+1);
