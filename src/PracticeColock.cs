@@ -89,7 +89,7 @@ public class PracticeColock : YXPage
     public override void OnOpen(Dictionary<string, object> data)
     {
         Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
-        if (data["AllTime"] != null)
+        if (data != null && data.ContainsKey("AllTime") && data["AllTime"] != null)
         {
             allTime = (long)data["AllTime"];
         }
@@ -323,7 +323,7 @@ public class PracticeColock : YXPage
     //计算升级时间
     long GetNextLevelTime(int hour)
     {
-        return (GetLv(hour)+1) * (GetLv(hour) + 2) / 2 * 3600*1000-allTime;
+        return (GetLv(hour)+1L) * (GetLv(hour) + 2) / 2 * 3600-allTime/1000-Time_;
     }
 
     //获取当前等级
@@ -984,7 +984,7 @@ public class PracticeColock : YXPage
         System.DateTime time;
         System.DateTime startTime = new System.DateTime(1970, 1, 1, 0, 0, 0);
         long t = startTime.Ticks;
-        time = new System.DateTime(t + java_time * 10000 + 288000000000);
+        time = TimeUtil.GetDateTime(java_time);
         return time.Ticks;
     }
 

@@ -105,6 +105,7 @@ public class WebPage : YXPage
         }
         string val2 = null;
         UIRootInit.rootInstance.CallAndroidFunction("getNavigationBarHeight", string.Empty, out val2);
+        if (val2 == null) val2 = "0";
         // The web view's top inset is status bar plus navigation bar plus the scaled top bar; both
         // native values must parse as integers.
         int height = int.Parse(val) + int.Parse(val2);

@@ -1,0 +1,206 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job 21: the news page (SelbevexZixunList: banner and category tabs), the web page (WebPage in the UniWebView
+/// stand-in) and the assessment list (EvaluatePage).
+/// </summary>
+public class NewsTests
+{
+    /// <summary>The web page: WebPage with the WebviewContainer that holds its web view.</summary>
+    public static void WebPagePrefab()
+    {
+        Harness.Page("WebPage", typeof(WebPage), YXPageType.SubPage, go => go.AddComponent<WebviewContainer>());
+        ActivityPrefabs.Top("TopShare", go => Harness.Child(go, "Icon", typeof(BoxCollider), typeof(TopShare)));
+    }
+
+    /// <summary>The web view of the web page shown now, once it was given its URL.</summary>
+    public static UniWebView WebView()
+    {
+        UniWebView web = null;
+        Harness.Until(() => (web = ActivityPrefabs.Current<WebPage>()?.GetComponent<UniWebView>()) != null && web.currentUrl != null, "web page loaded");
+        return web;
+    }
+
+    /// <summary>The banner prefab pages add (AddBanner): one picture and one dot that BannerSelectState copies.</summary>
+    static void BannerPrefab()
+    {
+        using (EngineLoop.BuildingAssets())
+        {
+            var go = new GameObject("Banner 1", typeof(UIWidget));
+            var focus = Harness.Child(go, "Focus");
+            Harness.Child(focus, "RedDot");
+            var view = Harness.Child(go, "ScrollView", typeof(UIPanel), typeof(UIScrollView));
+            view.GetComponent<UIPanel>().clipping = UIPanel.Clipping.SoftClip;
+            view.GetComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 720, 313);
+            var container = Harness.Child(view, "Container", typeof(UICenterOnChild));
+            var picture = Harness.Child(container, "Picture", typeof(UITexture), typeof(BoxCollider));
+            var dots = Harness.Child(go, "Dots");
+            var banner = go.AddComponent<BannerScript>();
+            banner.bannerScrollViewer = view;
+            banner.bannerContainer = container;
+            banner.bannerFocus = focus;
+            var state = go.AddComponent<BannerSelectState>();
+            state.Container = container.GetComponent<UICenterOnChild>();
+            state.texList = new List<GameObject> { picture };
+            state.stateList = new List<GameObject> { Harness.Child(dots, "Dot", typeof(UISprite)) };
+            state.State = dots;
+            state.bannerObject = go;
+            Resources.Register("CommonPrefabs/Banner/Banner 1", go);
+        }
+    }
+
+    static List<string> Items(YixunzixunList_UIList list)
+    {
+        return ActivityPrefabs.Shown<YixunzixunListItemClick>(list).OrderBy(i => -i.transform.parent.localPosition.y).ThenBy(i => i.transform.localPosition.x)
+            .Select(i => i.transform.GetChild(0).GetComponent<UILabel>().text).ToList();
+    }
+
+    [Fact]
+    public void CategoriesFromTheDictionaryShowTheirNewsAndItemsOpenInTheWebPage()
+    {
+        try
+        {
+            Harness.Start("Test/Main", () =>
+            {
+                Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
+                MinePrefabs.TitleAndBack();
+                WebPagePrefab();
+                BannerPrefab();
+                Harness.Page("SelbevexZixun/SelbevexZixunList", typeof(SelbevexZixunList), YXPageType.SubPage, page =>
+                {
+                    var news = page.GetComponent<SelbevexZixunList>();
+                    news.listContainer = Harness.Child(page, "List", typeof(YixunzixunList_UIList), typeof(WrapC));
+                    news.listRowPrefab = ActivityPrefabs.Row(2, item =>
+                    {
+                        ActivityPrefabs.Label(item, "Title");
+                        item.AddComponent<YixunzixunListItemClick>();
+                    });
+                    news.titleLabels = new List<UILabel>();
+                    for (int i = 0; i < 2; i++)
+                    {
+                        var tab = ActivityPrefabs.Label(page, "Tab" + i);
+                        tab.gameObject.AddComponent<BoxCollider>();
+                        Harness.Child(tab.gameObject, "Selected").SetActive(false);
+                        news.titleLabels.Add(tab);
+                    }
+                    news.PageContainer = Harness.Child(page, "PageContainer");
+                    news.PageContainer.SetActive(false);
+                });
+            });
+            AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
+            Harness.Frames(0.5f);
+            var page = ActivityPrefabs.Open<SelbevexZixunList>("SelbevexZixun/SelbevexZixunList", null);
+            var list = page.listContainer.GetComponent<YixunzixunList_UIList>();
+            Harness.Until(() => Items(list).Count == 2, "first category's news");
+            Assert.Equal(new[] { "艺术资讯", "考级资讯" }, page.titleLabels.Select(l => l.text));
+            Assert.True(page.titleLabels[0].transform.GetChild(0).gameObject.activeSelf);
+            Assert.Equal(new[] { "[展览]全国少儿美术作品展开幕", "[活动]暑期艺术夏令营报名开始" }, Items(list));
+            Assert.True(page.PageContainer.activeSelf);
+
+            // the other tab shows the other category's news, the first tab again its own
+            Assert.True(UICamera.Tap(page.titleLabels[1].gameObject));
+            Harness.Until(() => Items(list).Count == 1, "second category's news");
+            Assert.Equal(new[] { "[考级]2025年钢琴考级报名通知" }, Items(list));
+            Assert.True(page.titleLabels[1].transform.GetChild(0).gameObject.activeSelf);
+            Assert.False(page.titleLabels[0].transform.GetChild(0).gameObject.activeSelf);
+            Assert.True(UICamera.Tap(page.titleLabels[0].gameObject));
+            Harness.Until(() => Items(list).Count == 2, "first category's news again");
+            Assert.True(UICamera.Tap(page.titleLabels[1].gameObject));
+            Harness.Until(() => Items(list).Count == 1, "second category's news again");
+            Harness.Frames(0.1f);
+
+            // an item opens its page on the web host in the web page's view
+            var item = ActivityPrefabs.Shown<YixunzixunListItemClick>(list).Single();
+            Assert.True(UICamera.Tap(item.gameObject));
+            var web = WebView();
+            Assert.Equal("http://" + Http.Instance().hostAndwp + "information/3.html", web.currentUrl);
+            Assert.True(web.isShown);
+            Assert.Contains("2025年钢琴考级报名通...", YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentsInChildren<UILabel>().Select(l => l.text));
+
+            // back on the news page, a banner picture opens the news item it names (informationImg/getInformation.do)
+            YXFrame.Instanse().Back();
+            Harness.Until(() => ActivityPrefabs.Current<SelbevexZixunList>() == page, "news page again");
+            var banner = page.GetComponentInChildren<BannerSelectState>();
+            Assert.Equal(2, banner.texList.Count);
+            Harness.Frames(0.5f);
+            Assert.True(UICamera.Tap(banner.texList[0]));
+            web = WebView();
+            Assert.Equal("http://" + Http.Instance().hostAndwp + "information/1.html", web.currentUrl);
+        }
+        finally
+        {
+            AndroidJavaObject.Answers.Remove("getStatusBarHeight");
+        }
+    }
+
+    [Fact]
+    public void AssessmentListShowsTheQuestionsAndOneOpensWithItsShareButton()
+    {
+        try
+        {
+            Harness.Start("Test/Main", () =>
+            {
+                Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
+                MinePrefabs.TitleAndBack();
+                WebPagePrefab();
+                Harness.Page("Evaluate/EvaluatePage", typeof(EvaluatePage), YXPageType.SubPage, page =>
+                {
+                    var eva = page.GetComponent<EvaluatePage>();
+                    eva.evaUiList = Harness.Child(page, "List", typeof(EvaItemUiList), typeof(WrapC)).GetComponent<EvaItemUiList>();
+                    eva.EvaItemPrefab = ActivityPrefabs.Row(1, item =>
+                    {
+                        var row = item.AddComponent<EvaItem>();
+                        row.indexLabel = ActivityPrefabs.Label(item, "Index");
+                        row.titlelabel = ActivityPrefabs.Label(item, "Title");
+                    });
+                });
+            });
+            AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
+            Harness.Frames(0.5f);
+            var page = ActivityPrefabs.Open<EvaluatePage>("Evaluate/EvaluatePage", null);
+            Harness.Until(() => ActivityPrefabs.Shown<EvaItem>(page.evaUiList).Count == 3, "assessments shown");
+            var rows = ActivityPrefabs.Shown<EvaItem>(page.evaUiList).OrderBy(r => -r.transform.parent.localPosition.y).ToList();
+            Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.indexLabel.text));
+            Assert.Equal(new[] { "孩子的音乐天赋测评", "孩子的绘画天赋测评", "孩子的舞蹈天赋测评" }, rows.Select(r => r.titlelabel.text));
+            var share = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<TopShare>();
+            Assert.Equal("http://127.0.0.1:" + Harness.Server.HttpPort + "/selbevex/wechat.do?page=review/review", share.url);
+
+            // a question opens on the picture host, with the page's own share button instead of TopShare's
+            Assert.True(UICamera.Tap(rows[1].gameObject));
+            var web = WebView();
+            Assert.Equal(DownLoadPic.path + "test/art.html", web.currentUrl);
+            var icon = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<TopShare>(true);
+            Assert.False(icon.enabled);
+        }
+        finally
+        {
+            AndroidJavaObject.Answers.Remove("getStatusBarHeight");
+        }
+    }
+
+    [Fact]
+    public void ActivityNewsRowOpensItsDetailPageInTheWebPage()
+    {
+        try
+        {
+            ActivityTests.Open();
+            WebPagePrefab();
+            AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
+            var detail = ActivityTests.OpenDetail(1);
+            detail.PubilcPageJump(detail.dian.transform.parent.gameObject);
+            var news = ActivityPrefabs.Current<ActivityTimerShaft>();
+            Harness.Until(() => news != null && news.timerShaftUIList.GetListActionFinished(), "news listed");
+            Harness.Frames(0.5f);
+            var row = ActivityPrefabs.Shown<TimerShaftItemClick>(news.timerShaftUIList).Single(t => t.title == "报名通道已开启");
+            Assert.True(UICamera.Tap(row.gameObject));
+            Assert.Equal("Http://" + Http.Instance().hostAndwp + "activityNews/detail1.html", WebView().currentUrl);
+        }
+        finally
+        {
+            AndroidJavaObject.Answers.Remove("getStatusBarHeight");
+        }
+    }
+}
