@@ -185,7 +185,7 @@ public class MineAlbum : YXPage
 
     public override bool isEnd()
     {
-        if (hasNext == 0)
+        if (hasNext != 0)
         {
             return false;
         }

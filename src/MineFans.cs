@@ -173,7 +173,7 @@ public class MineFans : YXPage
         }
 
         // isFirstRequest tells the list whether to replace its contents or append this page.
-        fansItemList.AddData(UIDatalist, isFirstRequest);
+        fansItemList.AddData(UIDatalist, Total.Value, isFirstRequest);
 
         SetEnable(true);
         LastGameObject = null;
@@ -231,12 +231,12 @@ public class MineFans : YXPage
     }
 
     /// <summary>
-    /// Returns true when hasNext is nonzero, and UIListRefresh stops on true; hasNext 0 lets more
-    /// pages load.
+    /// Returns true when hasNext is 0 (no next page), and UIListRefresh stops on true; hasNext 1
+    /// lets more pages load.
     /// </summary>
     public override bool isEnd()
     {
-        if (hasNext == 0)
+        if (hasNext != 0)
         {
             return false;
         }
@@ -278,11 +278,12 @@ public class MineFans : YXPage
 
     public override void UpdateInterface(List<string> list)
     {
-        // Only the user's own list reloads on notification; DataId is not reset here.
+        // Only the user's own list reloads on notification, from its first page.
         if (personId != UserAccountInformation.id)
             return;
         if (list != null && list.Contains("attention/listFans.do"))
         {
+            DataId = 0;
             AllDataCache.Clear();
             isFirstRequest = true;
             GetFansList(HttpPostAdderss);

@@ -1,0 +1,259 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 14: my joined and collected activities (My_activity) and organisations (My_Org_Tiyan_Kechen_Page), my reviews (MyComment).</summary>
+public class MyListTests
+{
+    const string Phone = "13900001401";
+
+    /// <summary>The activity jobs' pages (detail with its collect star, sign-up) and this job's list pages, logged in as a person
+    /// who has joined, collected and written nothing yet.</summary>
+    static long Open()
+    {
+        ActivityTests.Open(logIn: false);
+        MinePrefabs.TopTabControl();
+        using (EngineLoop.BuildingAssets())
+        {
+            var loading = new GameObject("LoadingItems", typeof(UIWidget));
+            MinePrefabs.Label(loading, "Label");
+            Resources.Register("CommonPrefabs/LoadingItems", loading);
+        }
+        MinePrefabs.TopBar("TopActType", go =>
+        {
+            var types = go.AddComponent<TopActType>();
+            types.typeButtons = new[] { "0", "1", "3" }.Select(id =>
+            {
+                var button = Harness.Child(go, id, typeof(BoxCollider), typeof(UILabel));
+                Harness.Child(button, "Selected", typeof(UISprite));
+                return button;
+            }).ToList();
+        });
+        Harness.Page("My_activity", typeof(My_activity), YXPageType.SubPage, page =>
+        {
+            var p = page.GetComponent<My_activity>();
+            var list = Harness.Child(page, "List", typeof(ActiviyUIList), typeof(WrapC));
+            list.GetComponent<WrapC>().itemSize = 277;
+            list.GetComponent<ActiviyUIList>().searchResultEmptyUi = MinePrefabs.Empty();
+            p.listContainer = list;
+            p.labelEmpty = Harness.Child(page, "Bottom");
+            p.listItemContainer = MinePrefabs.Row(1, item =>
+            {
+                item.AddComponent<PreFabClickParamScript>();
+                foreach (var name in new[] { "ActivityName", "LabelState", "LabelVarName", "LabelVarContent", "LabelShipin", "LabelRest", "LabeTime" })
+                    MinePrefabs.Label(item, name);
+                Harness.Child(item, "SpriteStar", typeof(UISprite));
+                Harness.Child(item, "Img", typeof(UITexture));
+            });
+        });
+        Harness.Page("My_Org_Tiyan_KechenPage", typeof(My_Org_Tiyan_Kechen_Page), YXPageType.SubPage, page =>
+        {
+            var p = page.GetComponent<My_Org_Tiyan_Kechen_Page>();
+            var list = Harness.Child(page, "List", typeof(SearchResultUIList), typeof(WrapC));
+            list.GetComponent<WrapC>().itemSize = 183;
+            list.GetComponent<SearchResultUIList>().searchResultEmptyUi = MinePrefabs.Empty();
+            p.listContainer = list;
+            p.emptylabel = Harness.Child(page, "Bottom");
+            p.preFabs = Enumerable.Range(0, 4).Select(i => MinePrefabs.Row(1, item =>
+            {
+                var row = item.AddComponent<SearchItemDataScript>();
+                foreach (var name in new[] { "LabelOrgName", "LabelKechenName", "LabelKechenPrice", "LabelNumSee", "LabelOrgAddress", "LabelDistance", "LabelTitle", "LabelTime" })
+                    MinePrefabs.Label(item, name);
+                row.renzheng = Harness.Child(item, "renzheng");
+                row.youhui = Harness.Child(item, "youhui");
+                row.pinji = Harness.Child(item, "pinji");
+                Harness.Child(item, "Img", typeof(UITexture));
+            })).ToList();
+        });
+        Harness.Page("Mine/MyComment", typeof(MyComment), YXPageType.SubPage, page =>
+        {
+            var p = page.GetComponent<MyComment>();
+            p.orgTab = Harness.Child(page, "OrgTab", typeof(BoxCollider));
+            p.activityTab = Harness.Child(page, "ActivityTab", typeof(BoxCollider));
+            p.commentUIList_org = MinePrefabs.List<MyCommentUIList>(Harness.Child(page, "Org"), "List", 300);
+            p.commentUIList_activity = MinePrefabs.List<MyCommentUIList>(Harness.Child(page, "Activity"), "List", 200);
+            p.orgItemPrefab = CommentRow();
+            p.activityItemPrefab = CommentRow();
+        });
+        // a page carrying the organisation page's collect button, as OrgDetail2 adds it to its top bar
+        Harness.Page("Test/OrgCollect", typeof(ProbePage), YXPageType.SubPage, page =>
+            Harness.Child(page, "TopBtnCollection", typeof(BoxCollider), typeof(UISprite), typeof(TopBtnCollection)));
+
+        var store = Harness.Server.Store;
+        long me;
+        lock (store.Sync)
+        {
+            var account = store.Find("accounts", "accountNo", Phone);
+            if (account == null)
+            {
+                var person = store.Insert("persons", new JObject { ["name"] = "列表学员", ["sex"] = 0, ["contact"] = Phone, ["fansCount"] = 0, ["attentionCount"] = 0 });
+                account = store.Insert("accounts", new JObject { ["accountNo"] = Phone, ["password"] = "123456", ["personId"] = person["id"] });
+            }
+            me = (long)account["personId"];
+            foreach (var table in new[] { "collects", "players", "orgRegistrations", "comments", "activityComments" })
+            {
+                store.Table(table).RemoveAll(row => (long?)row["personId"] == me);
+            }
+        }
+        Harness.LogIn(Phone, "123456");
+        // what the sign-up form fills in from the user's profile
+        UserAccountInformation.contact = Phone;
+        UserAccountInformation.sex = 0;
+        UserAccountInformation.birth = new DateTimeOffset(2012, 5, 1, 0, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds();
+        return me;
+    }
+
+    /// <summary>A review row: its text, the item's picture, name, time, state, delete button and four ratings.</summary>
+    static GameObject CommentRow()
+    {
+        return MinePrefabs.Row(1, item =>
+        {
+            var row = item.AddComponent<MyCommentItemClick>();
+            row.CommentLabel = Harness.Child(item, "Content", typeof(UILabel), typeof(UIDragScrollView)).GetComponent<UILabel>();
+            row.HeadPhoto = Harness.Child(item, "Photo", typeof(UITexture)).GetComponent<UITexture>();
+            row.Name = MinePrefabs.Label(item, "Name");
+            row.Time = MinePrefabs.Label(item, "Time");
+            row.State = MinePrefabs.Label(item, "State");
+            row.DeleteBtn = Harness.Child(item, "Delete", typeof(BoxCollider));
+            SelectStar Rating(string name)
+            {
+                var rating = Harness.Child(item, name).AddComponent<SelectStar>();
+                rating.stars = Enumerable.Range(0, 5).Select(i =>
+                {
+                    var star = Harness.Child(rating.gameObject, "Star" + i);
+                    Harness.Child(star, "start_y").SetActive(false);
+                    return star;
+                }).ToList();
+                return rating;
+            }
+            row.environment = Rating("Env");
+            row.service = Rating("Service");
+            row.quality = Rating("Quality");
+            row.valueOfMonety = Rating("Cost");
+        });
+    }
+
+    static T Current<T>() where T : Component
+    {
+        return YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<T>();
+    }
+
+    /// <summary>Opens a page as the app does and steps until the actions it asks for are answered.</summary>
+    static T OpenPage<T>(string path, Dictionary<string, object> data, params string[] actions) where T : Component
+    {
+        Harness.Frames(0.5f);
+        int served = Harness.Served().Count;
+        PageJump.ToPage(path, data);
+        Harness.Until(() => actions.All(a => Harness.Served().Skip(served).Contains("POST " + a + " -> ok")), path + " loaded");
+        MinePrefabs.Settle();
+        return Current<T>();
+    }
+
+    static void TapAndWait(GameObject go, string action)
+    {
+        int served = Harness.Served().Count;
+        Assert.True(UICamera.Tap(go));
+        Harness.Until(() => Harness.Served().Skip(served).Contains("POST " + action + " -> ok"), action);
+        MinePrefabs.Settle();
+    }
+
+    static List<string> Rows(UIList list, string label)
+    {
+        return MinePrefabs.Shown<Transform>(list).Where(t => t.name == label).Select(t => t.GetComponent<UILabel>().text).ToList();
+    }
+
+    static bool ShowsEmpty(UIList list)
+    {
+        return list.transform.Cast<Transform>().Any(t => t.name.StartsWith("Empty") && t.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void CollectedAndJoinedActivitiesAndCollectedOrganisationAreListedAndMyReviewDeletes()
+    {
+        long me = Open();
+
+        // collect activity 1 with its detail page's star
+        ActivityTests.OpenDetail(1);
+        var star = Current<CollectionTopBar>();
+        TapAndWait(star.gameObject, "collects/collectsadd.do");
+        YXFrame.Instanse().Back();
+
+        // join activity 4 through its sign-up page (the form filled from the profile)
+        SignUpTests.OpenSignUp(4);
+        TapAndWait(Current<ActivitySignUpBottom>().signBtn, "activity/reg.do");
+        Harness.Frames(1f);
+
+        // collect organisation 2 with the organisation page's collect button
+        Harness.Frames(0.5f);
+        PageJump.ToPage("Test/OrgCollect", null);
+        Harness.Frames(0.5f);
+        var orgStar = Current<TopBtnCollection>();
+        orgStar.GetCollectionState(2, 0);
+        Harness.Until(() => Harness.Served().Contains("POST collects/collects.do -> ok"), "collect state");
+        MinePrefabs.Settle();
+        TapAndWait(orgStar.gameObject, "collects/collectsadd.do");
+
+        // my activities: the joined tab, then the collected tab
+        var activities = OpenPage<My_activity>("My_activity", null, "my/v2/joinAct.do", "my/v2/colAct.do");
+        var activityList = activities.listContainer.GetComponent<ActiviyUIList>();
+        Assert.Equal(new[] { "北京少儿合唱节" }, Rows(activityList, "ActivityName"));
+        Assert.True(UICamera.Tap(Current<MyTopTabControl>().topButtons[1]));
+        Harness.Frames(0.3f);
+        Assert.Equal(new[] { "少儿钢琴演奏大赛" }, Rows(activityList, "ActivityName"));
+        Assert.True(UICamera.Tap(Current<MyTopTabControl>().topButtons[0]));
+        Harness.Frames(0.3f);
+        Assert.Equal(new[] { "北京少儿合唱节" }, Rows(activityList, "ActivityName"));
+        YXFrame.Instanse().Back();
+
+        // my organisations: nothing joined (the list's empty state), the collected one on the collected tab
+        var orgs = OpenPage<My_Org_Tiyan_Kechen_Page>("My_Org_Tiyan_KechenPage", new Dictionary<string, object>
+        {
+            { "id", me }, { "pageType", My_Org_Tiyan_Kechen_Page_PageTypeEnum.Org }, { "from", My_Org_Tiyan_Kechen_Page_PageFromEnum.Mine },
+        }, "my/joinOrg.do");
+        var orgList = orgs.listContainer.GetComponent<SearchResultUIList>();
+        Assert.Empty(Rows(orgList, "LabelOrgName"));
+        Assert.True(ShowsEmpty(orgList));
+        TapAndWait(Current<MyTopTabControl>().topButtons[1], "my/colOrg.do");
+        Assert.Equal(new[] { "艺苑舞蹈中心" }, Rows(orgList, "LabelOrgName"));
+        Assert.False(ShowsEmpty(orgList));
+        YXFrame.Instanse().Back();
+
+        // my reviews: an organisation review and an activity comment; deleting the review
+        var store = Harness.Server.Store;
+        long review;
+        lock (store.Sync)
+        {
+            review = (long)store.Insert("comments", new JObject
+            {
+                ["organizationId"] = 2L, ["personId"] = me, ["content"] = "老师很耐心", ["orgEnv"] = 5, ["service"] = 4, ["quality"] = 5, ["cost"] = 3,
+                ["commentTime"] = 1767312000000L, ["status"] = 0,
+            })["id"];
+            store.Insert("activityComments", new JObject
+            {
+                ["activityId"] = 1L, ["personId"] = me, ["name"] = "列表学员", ["content"] = "期待比赛", ["time"] = 1767312000000L, ["status"] = 0,
+            });
+        }
+        var comments = OpenPage<MyComment>("Mine/MyComment", null, "comment/my.do");
+        Harness.Until(() => Harness.Served().Count(l => l == "POST comment/my.do -> ok") >= 2, "both reviews lists");
+        MinePrefabs.Settle();
+        var mine = MinePrefabs.Shown<MyCommentItemClick>(comments.commentUIList_org);
+        Assert.Equal(new[] { "老师很耐心" }, mine.Select(c => c.CommentLabel.text));
+        Assert.Equal("艺苑舞蹈中心", mine[0].Name.text);
+        Assert.Equal(3, mine[0].valueOfMonety.currIndex);
+
+        TapAndWait(mine[0].DeleteBtn, "comment/delete.do");
+        Assert.Empty(MinePrefabs.Shown<MyCommentItemClick>(comments.commentUIList_org));
+        lock (store.Sync)
+        {
+            Assert.Null(store.FindById("comments", review));
+            Assert.Single(store.Table("activityComments"), c => (long?)c["personId"] == me);
+        }
+        Assert.True(UICamera.Tap(comments.activityTab));
+        var activityComments = MinePrefabs.Shown<MyCommentItemClick>(comments.commentUIList_activity);
+        Assert.Equal(new[] { "期待比赛" }, activityComments.Select(c => c.CommentLabel.text));
+        Assert.Equal("少儿钢琴演奏大赛", activityComments[0].Name.text);
+    }
+}
