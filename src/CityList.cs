@@ -19,13 +19,13 @@ public class CityList : YXPage
 
 	void Start()
 	{
-		// When the script is not assigned in the inspector, it is found on a parent object. toPage
-		// is read only in that case.
+		// When the script is not assigned in the inspector (or by the search page), it is found on
+		// a parent object.
 		if (searchCityScript==null)
 		{
 			searchCityScript = this.GetComponentInParent<SearchCityScript>();
-			toPage = searchCityScript.toPage;
 		}
+		toPage = searchCityScript.toPage;
 
 	}
 

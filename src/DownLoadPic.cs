@@ -151,7 +151,7 @@ public class DownLoadPic
 		{
 			Directory.CreateDirectory(localPath);
 		}
-		else//如果目录存在并且存在这个文件就去那取
+		//如果目录存在并且存在这个文件就去那取
 		{
 			if (File.Exists(localPath + picName))
 			{
@@ -160,7 +160,7 @@ public class DownLoadPic
 				{
 					filePath = "file:///" + localPath + picName;
 				}else{
-					filePath = picName;
+					filePath = "file:///" + localPath + picName;
 				}
 				var wwwloc = new WWW(filePath);
 

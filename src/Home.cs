@@ -217,7 +217,7 @@ public class Home : YXPage
         {
             GameObject chlidGameObj = listContainer.transform.GetChild(i).gameObject;
             // Rows outside this range are left as they are, not turned off.
-            if (i >= begin - listContainerVisibleRows && i <= begin + 1)
+            if (i >= begin - 1 && i <= begin + listContainerVisibleRows)
             {
                 chlidGameObj.SetActive(true);
                 if (hotOrgTexture.ContainsKey(i))
@@ -659,7 +659,7 @@ public class Home : YXPage
 
             // 活动：打开活动详情页面
             case LoopType.Huodong:
-                page = "ActivityDetail/ActivityDetail";
+                page = "ActivityDetail/ActivityDetail2";
                 break;
 
             default:

@@ -70,7 +70,10 @@ namespace UnityEngine
         public static void print(object message) { Debug.Log(message); }
 
         // Runs the first step now; a coroutine of an inactive object is refused (as Unity does) and null returned.
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) { return StartRoutine(routine, null); }
+
+        // A routine started by name has that name from its first step on, so it can stop itself by name (as in Unity).
+        Coroutine StartRoutine(IEnumerator routine, string methodName)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (go == null || go.destroyed || !go.activeInHierarchy)
@@ -78,7 +81,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            return EngineLoop.StartRoutine(this, routine, null);
+            return EngineLoop.StartRoutine(this, routine, methodName);
         }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
@@ -86,10 +89,7 @@ namespace UnityEngine
             var m = EngineLoop.FindMethod(GetType(), methodName, value != null);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             var r = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null) as IEnumerator;
-            if (r == null) return null;
-            var c = StartCoroutine(r);
-            if (c != null) c.methodName = methodName;
-            return c;
+            return r == null ? null : StartRoutine(r, methodName);
         }
         public void StopCoroutine(IEnumerator routine) { EngineLoop.StopRoutines(this, c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { EngineLoop.StopRoutines(this, c => c == routine); }
