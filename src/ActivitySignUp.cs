@@ -683,7 +683,7 @@ public class ActivitySignUp : YXPage
             Dictionary<string, object> param = new Dictionary<string, object>();
             param.Add("activityId", activityId);
             // sn is still unset on the first pay request; ActSnCallBack supplies it.
-            param.Add("sn", sn);
+            if (sn != null) param.Add("sn", sn);
             param.Add("title", title);
             param.Add("amount", amount);
             param.Add("backToPage", 2);

@@ -140,7 +140,7 @@ public class Activity_ZuopinPage : YXPage
         if (uiList == null || wrapC == null)
             return;
 
-        this.GetComponent<UIListPageShowLoading>().HiddenLoading();
+        ObletroTool.UIListPageHideLoading(this.gameObject);
         uiList.SetProductionType(this.currmentSelectType);
 
         // Video lists keep empty item objects; the other types have them removed.

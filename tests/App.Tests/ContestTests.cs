@@ -1,0 +1,240 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static ActivityPrefabs;
+
+/// <summary>Job 10: the contest's vote list (counts, one vote, name search) and the activity's comments.</summary>
+public class ContestTests
+{
+    /// <summary>The vote page ("VotePage") and the comment page ("Activity/PinLunPage") with their bars.</summary>
+    static void ContestPages()
+    {
+        SearchUserBar();
+        Harness.Page("Mine/MySpace", typeof(ProbePage));
+        Bottom("VoteBottom", go =>
+        {
+            var bar = go.AddComponent<VoteBottom>();
+            bar.Item = Harness.Child(go, "Item");
+            bar.Label_num = Label(bar.Item, "Num");
+            bar.Label_rank = Label(bar.Item, "Rank");
+        });
+        Bottom("BottomSendMessageCtrl", go =>
+        {
+            var bar = go.AddComponent<BottomSendMessageCtrl>();
+            bar.inputLabel = Input(go, "Input");
+            bar.sendButton = Button(go, "Send");
+            bar.sendButtonBlue = Button(go, "SendBlue");
+        });
+        Harness.Page("VotePage", typeof(VotePage), YXPageType.SubPage, page =>
+        {
+            var p = page.GetComponent<VotePage>();
+            List<VoteUIList>(page, 183).searchResultEmptyUi = Empty();
+            p.emptylabel = Label(page, "Bottom");
+            p.VotePrefab = Row(1, item =>
+            {
+                var v = item.AddComponent<VotePageItem>();
+                v.Photo = Harness.Child(item, "Photo", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
+                v.lab_name = Label(item, "Name");
+                v.lab_voteNum = Label(item, "Votes");
+                v.lab_ranking = Label(item, "Rank");
+                v.btn_vote = Button(item, "Vote");
+                v.lab_Opus = Label(item, "Works").gameObject;
+                v.lab_Opus.AddComponent<BoxCollider>();
+            });
+        });
+        Harness.Page("Activity/PinLunPage", typeof(Activity_Pinlun), YXPageType.SubPage, page =>
+        {
+            var p = page.GetComponent<Activity_Pinlun>();
+            p.listContainer = List<PinlunList_UIList>(page, 183).gameObject;
+            p.emptylabel = Label(page, "Bottom").gameObject;
+            p.itemPrefabContainer = Row(1, item =>
+            {
+                var photo = Harness.Child(item, "Photo", typeof(UITexture), typeof(BoxCollider));
+                Label(item, "LabelName");
+                Label(item, "LabelFloorAndTime");
+                var content = Label(item, "LabelContent").gameObject;
+                content.AddComponent<BoxCollider>();
+                content.AddComponent<PinLunLabelContentClick>().Photo = photo;
+            });
+        });
+    }
+
+    /// <summary>All works of an activity ("Activity_ZuopinPage"): type tabs, the sort drop-down, the user search.</summary>
+    static void WorksPage()
+    {
+        Top("XuanshouZuopinTopControl", go =>
+        {
+            go.AddComponent<TopTabControlScript>().tabs = new[] { "Pictures", "Videos", "Texts" }.Select(name =>
+            {
+                var tab = Harness.Child(go, name, typeof(UILabel), typeof(BoxCollider));
+                Harness.Child(tab, "Selected");
+                return tab;
+            }).ToList();
+        });
+        Harness.Page("DropdownListControl", typeof(DropdownListControl), YXPageType.SubPage, go =>
+        {
+            go.AddComponent<BoxCollider>();
+            var drop = go.GetComponent<DropdownListControl>();
+            drop.selectedText = Label(go, "Selected");
+            drop.selectedText.gameObject.AddComponent<BoxCollider>();
+            drop.dropdownArrow = Harness.Child(go, "Arrow");
+            drop.listItemContainer = Harness.Child(go, "Items");
+            drop.itemPrefab = new GameObject("Item", typeof(UISprite), typeof(BoxCollider));
+            drop.itemPrefab.GetComponent<UISprite>().height = 40;
+            Label(drop.itemPrefab, "Label");
+        });
+        Harness.Page("Activity_ZuopinPage", typeof(Activity_ZuopinPage), YXPageType.SubPage, page =>
+        {
+            var z = page.GetComponent<Activity_ZuopinPage>();
+            z.listContainer = List<Activity_XuanshouZuopin_UIList>(page, 359).gameObject;
+            z.emptyLabel = Label(page, "Bottom").gameObject;
+            string[] labels = { "LabelPlayerName", "LabelTitle", "LabelLiulanCishu" };
+            z.zuopinPicItemContainer = Row(3, item =>
+            {
+                Harness.Child(item, "Img", typeof(UITexture), typeof(BoxCollider));
+                foreach (var name in labels) Label(item, name);
+            });
+            z.zuopinTextItemContainer = Row(1, item =>
+            {
+                Harness.Child(Harness.Child(item, "Face"), "Img", typeof(UITexture), typeof(BoxCollider));
+                foreach (var name in labels) Label(item, name).gameObject.AddComponent<BoxCollider>();
+            });
+        });
+    }
+
+    static StartScene Open()
+    {
+        var scene = ActivityTests.Open();
+        ContestPages();
+        WorksPage();
+        return scene;
+    }
+
+    static List<VotePageItem> Rows(VotePage page)
+    {
+        return Shown<VotePageItem>(page.GetComponentInChildren<VoteUIList>());
+    }
+
+    [Fact]
+    public void VoteListShowsCountsOneVoteRaisesItsCountAndSearchNarrows()
+    {
+        Open();
+        Harness.Server.Store.Table("votes").RemoveAll(v => (long?)v["personId"] == 1);
+        var detail = ActivityTests.OpenDetail(3);
+        var page = Reach<VotePage>(() => Assert.True(UICamera.Tap(detail.Vote)), "activity/vote/list.do");
+        var rows = Rows(page);
+        Assert.Equal(new[] { "王小明", "李小红", "张小华", "测试学员" }, rows.Select(r => r.lab_name.text));
+        Assert.Equal(new[] { "票数：5", "票数：3", "票数：1", "票数：0" }, rows.Select(r => r.lab_voteNum.text));
+        Assert.Equal(new[] { "1", "2", "3", "4" }, rows.Select(r => r.lab_ranking.text));
+        Assert.All(rows, r => Assert.True(r.btn_vote.GetComponent<BoxCollider>().enabled));
+        // the user is an entrant too: his own votes and rank at the bottom
+        var mine = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<VoteBottom>();
+        Assert.Equal("0票", mine.Label_num.text);
+        Assert.Equal("4名", mine.Label_rank.text);
+
+        int served = Harness.Served().Count;
+        Assert.True(UICamera.Tap(rows[1].btn_vote));
+        Shows("投票成功");
+        Served("activity/vote/list.do", served);
+        Assert.Equal(4, Harness.Server.Store.Table("votes").Count(v => (long?)v["playerId"] == 2));
+        rows = Rows(page);
+        Assert.Equal("票数：4", rows.Single(r => r.lab_name.text == "李小红").lab_voteNum.text);
+        // one vote a day: every button is off now, and the server refuses another
+        Assert.All(rows, r => Assert.False(r.btn_vote.GetComponent<BoxCollider>().enabled));
+        string refused = null;
+        Http.Post<ResultModel>("", "activity/vote.do", new Dictionary<string, object> { { "activityId", 3 }, { "playerId", 1 } },
+            r => refused = "ok", null, msg => refused = msg);
+        Harness.Until(() => refused != null, "second vote answered");
+        Assert.Equal("今天已经投过票了，明天再来吧", refused);
+        Assert.Equal(5, Harness.Server.Store.Table("votes").Count(v => (long?)v["playerId"] == 1));
+
+        // search by name (the search box's button)
+        var search = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<TopInputSearchMenu>();
+        served = Harness.Served().Count;
+        search.KeyWord.transform.parent.GetComponent<UIInput>().value = "小";
+        search.SetSearchClick();
+        Served("activity/vote/list.do", served);
+        Assert.Equal(new[] { "王小明", "李小红", "张小华" }, Rows(page).Select(r => r.lab_name.text));
+        search.KeyWord.transform.parent.GetComponent<UIInput>().value = "小红";
+        search.SetSearchClick();
+        Served("activity/vote/list.do", served, 2);
+        Assert.Equal(new[] { "李小红" }, Rows(page).Select(r => r.lab_name.text));
+    }
+
+    [Fact]
+    public void PostedCommentIsStoredAndShownFirstAndAnEmptyOneIsNotSent()
+    {
+        Open();
+        Harness.Server.Store.Table("activityComments").RemoveAll(c => (long?)c["personId"] == 1);
+        string rules = Path.Combine(Application.persistentDataPath, "streaming");
+        Directory.CreateDirectory(rules);
+        File.WriteAllText(Path.Combine(rules, "RuleText.txt"), "赌博,\r\n毒品,");
+        Application.streamingAssetsPath = rules;
+        var detail = ActivityTests.OpenDetail(3);
+        var page = Reach<Activity_Pinlun>(() => detail.PubilcPageJump(Button(null, "comment")), "comment/activity.do");
+        var list = page.listContainer.GetComponent<UIList>();
+        string Content(PinLunLabelContentClick row) => row.GetComponent<UILabel>().text;
+        Assert.Equal(new[] { "期待更多作品。", "孩子们画得真好！" }, Shown<PinLunLabelContentClick>(list).Select(Content));
+        var bar = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<BottomSendMessageCtrl>();
+        Assert.True(bar.sendButton.activeSelf);
+
+        int served = Harness.Served().Count;
+        Assert.True(UICamera.Tap(bar.sendButton));
+        Shows("评论信息为空");
+        Harness.Frames(0.5f);
+        Assert.Empty(Harness.Served().Skip(served));
+
+        bar.inputLabel.value = "画得真棒";
+        Assert.True(UICamera.Tap(bar.sendButton));
+        Shows("评论成功");
+        Served("comment/activity.do", served);
+        var stored = Harness.Server.Store.Table("activityComments").Single(c => (long?)c["personId"] == 1);
+        Assert.Equal("画得真棒", (string)stored["content"]);
+        Assert.Equal(3L, (long)stored["activityId"]);
+        var shown = Shown<PinLunLabelContentClick>(list);
+        Assert.Equal(new[] { "画得真棒", "期待更多作品。", "孩子们画得真好！" }, shown.Select(Content));
+        Assert.StartsWith("第3楼", shown[0].transform.parent.Find("LabelFloorAndTime").GetComponent<UILabel>().text);
+        Assert.Equal("测试学员", shown[0].transform.parent.Find("LabelName").GetComponent<UILabel>().text);
+        // one comment each: the input is locked now
+        Assert.False(bar.sendButton.activeSelf);
+        Assert.True(bar.sendButtonBlue.activeSelf);
+        Assert.Equal("您已评论", bar.inputLabel.defaultText);
+        // the new first row's photo opens its writer's space
+        Assert.True(UICamera.Tap(shown[0].Photo));
+        Harness.Until(() => Current<ProbePage>() != null, "space open");
+        Assert.Equal(1L, Current<ProbePage>().opened["id"]);
+    }
+
+    [Fact]
+    public void WorksPageByTypeSortedAndSearchedByUser()
+    {
+        Open();
+        Harness.Server.Store.Table("works").RemoveAll(w => (long?)w["personId"] == 1);
+        var detail = ActivityTests.OpenDetail(3);
+        var page = Reach<Activity_ZuopinPage>(() => detail.PubilcPageJump(Button(null, "works")), "activity/player/work/list.do");
+        var list = page.listContainer.GetComponent<UIList>();
+        string[] Titles() => list.GetComponentsInChildren<UILabel>().Where(l => l.name == "LabelTitle" && l.gameObject.activeInHierarchy).Select(l => l.text).ToArray();
+        // pictures, newest first
+        Assert.Equal(new[] { "春天", "我的家" }, Titles());
+        // sorted by views
+        var drop = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<DropdownListControl>();
+        Assert.Equal("上传日期", drop.selectedText.text);
+        Assert.True(UICamera.Tap(drop.selectedText.gameObject));
+        Assert.True(UICamera.Tap(drop.listItemContainer.GetComponentsInChildren<UILabel>().First(l => l.text == "浏览次数").transform.parent.gameObject));
+        Settle();
+        Assert.Equal(new[] { "我的家", "春天" }, Titles());
+        // one user's works
+        var search = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<TopInputSearchMenu>();
+        search.KeyWord.transform.parent.GetComponent<UIInput>().value = "李小红";
+        search.SetSearchClick();
+        Settle();
+        Assert.Equal(new[] { "春天" }, Titles());
+        // the text tab
+        var tabs = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<TopTabControlScript>();
+        Assert.True(UICamera.Tap(tabs.tabs[2]));
+        Settle();
+        Assert.Equal(new[] { "画画的故事" }, Titles());
+    }
+}
