@@ -19,9 +19,9 @@ public class UpdateVersion : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		transform.localPosition=new Vector3(0f, -2f, 0f);
-		UIEventListener.Get(Now).onClick = NowClick;
 		if(!flag)
 		{
+			UIEventListener.Get(Now).onClick = NowClick;
 			UIEventListener.Get(Next).onClick = NextClick;
 			UIEventListener.Get(Close).onClick = NextClick;
 		}

@@ -257,7 +257,7 @@ public class YXPage : MonoBehaviour
         //限定仅在以下页面中生效
         if (pageName == "Chance/Chance_Main" || pageName == "Org/OrgFirst/OrgFirst" || pageName == "Home/MianfeiShiting")
         {
-            if (OnFrameBodyScroll != null) OnFrameBodyScroll(sd);
+            OnFrameBodyScroll(sd);
         }
     }
 

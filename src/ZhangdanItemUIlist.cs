@@ -89,7 +89,7 @@ public class ZhangdanItemUIlist : UIList
 		{
 			ObletroTool.SetChildLabelText(itemFrefab, "LabelName", item.title, false, 15);
 		}
-        else if (item.type == 2 && item.plat == "5")
+        else if (item.type == 2 && item.plat.Equals("5"))
         {
             ObletroTool.SetChildLabelText(itemFrefab, "LabelName", "U付充值", false, 15);
         }
