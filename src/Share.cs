@@ -233,7 +233,7 @@ public class Share : MonoBehaviour {
 		
 		WWWForm form = new WWWForm();
 		form.headers.Add("Cookie", Http.Instance().session);
-		form.AddBinaryData("file", imageData, "screenShot.jpg", "image/jpeg");
+		form.AddBinaryData("file", imageData, "screenShot.jpg", "image/png");
 		var url = "";
 		if (!WithQR) {
 			url =  "http://"+Http.Instance().hostAndwp + "saveShaPho.do";
