@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using static Harness;
 
 /// <summary>
 /// Prefabs of the activity jobs' tests (activities, sign-up and works, contest): the top and bottom bar children
@@ -29,13 +30,6 @@ public static class ActivityPrefabs
     public static GameObject Bottom(string name, Action<GameObject> build = null, params Type[] components)
     {
         return Bar("YXBottombar", name, build, components);
-    }
-
-    public static UILabel Label(GameObject parent, string name, string text = null)
-    {
-        var label = Harness.Child(parent, name, typeof(UILabel)).GetComponent<UILabel>();
-        if (text != null) label.text = text;
-        return label;
     }
 
     public static GameObject Button(GameObject parent, string name, params Type[] more)
@@ -143,12 +137,6 @@ public static class ActivityPrefabs
         }
     }
 
-    /// <summary>Items of type T on the rows the list shows.</summary>
-    public static List<T> Shown<T>(UIList list) where T : Component
-    {
-        return list.GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy).ToList();
-    }
-
     /// <summary>The page script of the page shown now.</summary>
     public static T Current<T>() where T : Component
     {
@@ -196,13 +184,6 @@ public static class ActivityPrefabs
     public static void Shows(string text)
     {
         Harness.Until(() => Harness.Messages().Contains(text), "message " + text);
-    }
-
-    /// <summary>Steps until no request is queued or in flight, then a few frames more.</summary>
-    public static void Settle()
-    {
-        Harness.Until(() => Http.queueSize() == 0, "requests answered");
-        Harness.Frames(0.2f);
     }
 
     /// <summary>

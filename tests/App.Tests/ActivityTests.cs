@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static ActivityPrefabs;
+using static Harness;
 
 /// <summary>Job 8: activity types, the list of a type in the city, detail with stages and similar activities,
 /// collect, news timeline, sponsor, venues nearest first.</summary>

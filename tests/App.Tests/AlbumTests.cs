@@ -88,7 +88,7 @@ public class AlbumTests
 
     static List<AlbumItem> Shown(MineAlbum album)
     {
-        return MinePrefabs.Shown<AlbumItem>(album.albumItemList);
+        return Harness.Shown<AlbumItem>(album.albumItemList);
     }
 
     /// <summary>Picks the file through the upload cell: the picker asks the phone's gallery, which answers with the file name.</summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static ActivityPrefabs;
+using static Harness;
 
 /// <summary>Job 10: the contest's vote list (counts, one vote, name search) and the activity's comments.</summary>
 public class ContestTests

@@ -26,10 +26,10 @@ public class FansTests
             {
                 var p = go.GetComponent<MySpace>();
                 p.photo = Harness.Child(go, "Photo", typeof(UITexture)).GetComponent<UITexture>();
-                p.name = MinePrefabs.Label(go, "Name");
-                p.speciality = MinePrefabs.Label(go, "Speciality");
-                p.yiAge = MinePrefabs.Label(go, "YiAge");
-                p.lv = MinePrefabs.Label(go, "Lv");
+                p.name = Harness.Label(go, "Name");
+                p.speciality = Harness.Label(go, "Speciality");
+                p.yiAge = Harness.Label(go, "YiAge");
+                p.lv = Harness.Label(go, "Lv");
                 p.fance = Count(go, "Fans");
                 p.attention = Count(go, "Follows");
                 p.rank = Count(go, "Rank");
@@ -45,11 +45,11 @@ public class FansTests
                 foreach (var n in new[] { "Org", "Course", "Activity", "Free" })
                 {
                     var card = Harness.Child(go, n).AddComponent<MySpaceItemInfo>();
-                    card.MainTitle = MinePrefabs.Label(card.gameObject, "Title");
-                    card.SubTitle = MinePrefabs.Label(card.gameObject, "Sub");
-                    card.Distance = MinePrefabs.Label(card.gameObject, "Distance");
-                    card.Time = MinePrefabs.Label(card.gameObject, "Time");
-                    card.numSee = MinePrefabs.Label(card.gameObject, "See");
+                    card.MainTitle = Harness.Label(card.gameObject, "Title");
+                    card.SubTitle = Harness.Label(card.gameObject, "Sub");
+                    card.Distance = Harness.Label(card.gameObject, "Distance");
+                    card.Time = Harness.Label(card.gameObject, "Time");
+                    card.numSee = Harness.Label(card.gameObject, "See");
                     card.Photo = Harness.Child(card.gameObject, "Photo", typeof(UITexture)).GetComponent<UITexture>();
                     card.Mark = Enumerable.Range(0, 3).Select(i => Harness.Child(card.gameObject, "Mark" + i)).ToList();
                     if (n == "Org") p.OrgInfo = card; else if (n == "Course") p.CourseInfo = card; else if (n == "Activity") p.ActivityInfo = card; else p.FreeInfo = card;
@@ -66,13 +66,13 @@ public class FansTests
                 {
                     var row = item.AddComponent<RankListItemClick>();
                     row.Photo = Harness.Child(item, "Photo", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
-                    row.Name = MinePrefabs.Label(item, "Name");
-                    row.YiAge = MinePrefabs.Label(item, "YiAge");
-                    row.Lv = MinePrefabs.Label(item, "Lv");
-                    row.Rank = MinePrefabs.Label(item, "Rank");
-                    row.Advantage = MinePrefabs.Label(item, "Advantage");
+                    row.Name = Harness.Label(item, "Name");
+                    row.YiAge = Harness.Label(item, "YiAge");
+                    row.Lv = Harness.Label(item, "Lv");
+                    row.Rank = Harness.Label(item, "Rank");
+                    row.Advantage = Harness.Label(item, "Advantage");
                     row.TopRankFlag = Enumerable.Range(0, 4).Select(i => Harness.Child(item, "Flag" + i)).ToList();
-                    MinePrefabs.Label(row.TopRankFlag[3], "Number");
+                    Harness.Label(row.TopRankFlag[3], "Number");
                 });
             });
         });
@@ -90,7 +90,7 @@ public class FansTests
     {
         var box = Harness.Child(page, name + "Box");
         Harness.Child(box, "bg", typeof(BoxCollider));
-        return MinePrefabs.Label(box, name);
+        return Harness.Label(box, name);
     }
 
     /// <summary>A person with a phone account (password 123456) made on the server; its id.</summary>
@@ -126,13 +126,13 @@ public class FansTests
         PageJump.ToPage(path, data);
         var page = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<T>();
         Harness.Until(() => Harness.Served().Skip(served).Contains("POST " + action + " -> ok"), path + " loaded");
-        MinePrefabs.Settle();
+        Harness.Settle();
         return page;
     }
 
     static List<string> Names(MineFans page)
     {
-        return MinePrefabs.Shown<RankListItemClick>(page.fansItemList).Select(r => r.Name.text).ToList();
+        return Harness.Shown<RankListItemClick>(page.fansItemList).Select(r => r.Name.text).ToList();
     }
 
     static long Count(long person, string field)
@@ -145,7 +145,7 @@ public class FansTests
         int served = Harness.Served().Count;
         Assert.True(UICamera.Tap(go));
         Harness.Until(() => Harness.Served().Skip(served).Any(l => l.StartsWith("POST " + action)), action);
-        MinePrefabs.Settle();
+        Harness.Settle();
     }
 
     [Fact]
@@ -172,7 +172,7 @@ public class FansTests
         int served = Harness.Served().Count;
         Assert.True(UICamera.Tap(space.fance.transform.parent.Find("bg").gameObject));
         Harness.Until(() => Harness.Served().Skip(served).Contains("POST attention/listFans.do -> ok"), "B's fans loaded");
-        MinePrefabs.Settle();
+        Harness.Settle();
         var fans = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<MineFans>();
         Assert.Equal(new[] { "关注者甲" }, Names(fans));
         Assert.Equal("被关注乙的粉丝", fans.GetComponentInParent<YXPageRoot>().GetComponentInChildren<My_TopBarTabList>().TabList[0].GetComponent<UILabel>().text);
@@ -180,7 +180,7 @@ public class FansTests
         // back on the space, the counts come again from the server
         YXFrame.Instanse().Back();
         Harness.Until(() => Harness.Served().Contains("POST my/otherSpace.do -> ok"), "space counts refreshed");
-        MinePrefabs.Settle();
+        Harness.Settle();
         Assert.Equal("1", space.fance.text);
 
         // A's follows, as the my page opens them: the fans tab first, then the follows tab
@@ -228,7 +228,7 @@ public class FansTests
             int served = Harness.Served().Count;
             MinePrefabs.DragUp(mine.fansItemList, 4500);
             Harness.Until(() => Harness.Served().Skip(served).Contains("POST attention/listFans.do -> ok"), "second page asked");
-            MinePrefabs.Settle();
+            Harness.Settle();
             Assert.Single(Harness.Served().Skip(served), "POST attention/listFans.do -> ok");
 
             // following someone from a space opened here reloads the fans list when coming back: from its first page
@@ -237,7 +237,7 @@ public class FansTests
             served = Harness.Served().Count;
             YXFrame.Instanse().Back();
             Harness.Until(() => Harness.Served().Skip(served).Contains("POST attention/listFans.do -> ok"), "fans reloaded");
-            MinePrefabs.Settle();
+            Harness.Settle();
             Assert.Equal("粉丝44", Names(mine).First());
         }
         finally

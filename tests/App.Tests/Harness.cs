@@ -138,6 +138,26 @@ public static class Harness
         }
     }
 
+    public static UILabel Label(GameObject parent, string name, string text = null)
+    {
+        var label = Child(parent, name, typeof(UILabel)).GetComponent<UILabel>();
+        if (text != null) label.text = text;
+        return label;
+    }
+
+    /// <summary>The active components of type T in a list's rows.</summary>
+    public static List<T> Shown<T>(UIList list) where T : Component
+    {
+        return list.GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy).ToList();
+    }
+
+    /// <summary>Steps until no request is queued or in flight, then a few frames for the callbacks' effects.</summary>
+    public static void Settle()
+    {
+        Until(() => Http.queueSize() == 0, "requests answered");
+        Frames(0.3f);
+    }
+
     public static GameObject Child(GameObject parent, string name, params Type[] components)
     {
         return StartScene.Child(parent, name, components);

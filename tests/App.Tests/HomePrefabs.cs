@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using static Harness;
 
 /// <summary>
 /// Prefabs of the home and city jobs' tests: the Home page, the bars it adds (TopBtnCity, TopBtnMenu,
@@ -10,15 +11,6 @@ using UnityEngine;
 /// </summary>
 public static class HomePrefabs
 {
-    static GameObject Go(GameObject parent, string name, params Type[] components)
-    {
-        return Harness.Child(parent, name, components);
-    }
-
-    static UILabel Label(GameObject parent, string name)
-    {
-        return Go(parent, name, typeof(UILabel)).GetComponent<UILabel>();
-    }
 
     static GameObject Asset(string path, string name, Action<GameObject> build, params Type[] components)
     {
@@ -40,10 +32,10 @@ public static class HomePrefabs
         Asset("CommonPrefabs/YXTopbar/TopInputSearchMenu", "TopInputSearchMenu", go =>
         {
             var s = go.AddComponent<TopInputSearchMenu>();
-            var input = Go(go, "Input", typeof(UISprite), typeof(BoxCollider), typeof(UIInput));
+            var input = Child(go, "Input", typeof(UISprite), typeof(BoxCollider), typeof(UIInput));
             s.KeyWord = Label(input, "KeyWord");
             input.GetComponent<UIInput>().label = s.KeyWord;
-            s.Msg = Go(go, "Msg");
+            s.Msg = Child(go, "Msg");
             s.TitleMsg = Label(go, "TitleMsg");
         });
         Asset("CommonPrefabs/YXBottombar/BottomMenuBar", "BottomMenuBar", go =>
@@ -52,9 +44,9 @@ public static class HomePrefabs
             var items = new List<GameObject>();
             foreach (var name in new[] { "Home", "Helper", "Activity", "Mine" })
             {
-                var item = Go(go, name);
-                Go(item, "Select").SetActive(false);
-                Go(item, "UnSelect", typeof(UISprite), typeof(BoxCollider));
+                var item = Child(go, name);
+                Child(item, "Select").SetActive(false);
+                Child(item, "UnSelect", typeof(UISprite), typeof(BoxCollider));
                 items.Add(item);
             }
             bar.goHome = items[0];
@@ -74,18 +66,18 @@ public static class HomePrefabs
             var home = go.GetComponent<global::Home>();
             home.label = new List<UILabel>();
             for (int i = 0; i < 4; i++) home.label.Add(Label(go, "Title" + i));
-            home.searchOrgBtn = Go(go, "SearchOrg", typeof(UISprite), typeof(BoxCollider));
-            home.xuanKeBtn = Go(go, "XuanKe", typeof(UISprite), typeof(BoxCollider));
-            home.shitingBtn = Go(go, "Shiting", typeof(UISprite), typeof(BoxCollider));
+            home.searchOrgBtn = Child(go, "SearchOrg", typeof(UISprite), typeof(BoxCollider));
+            home.xuanKeBtn = Child(go, "XuanKe", typeof(UISprite), typeof(BoxCollider));
+            home.shitingBtn = Child(go, "Shiting", typeof(UISprite), typeof(BoxCollider));
             home.guangGaoButtons = new List<GameObject>();
-            for (int i = 0; i < 4; i++) home.guangGaoButtons.Add(Go(go, "Guanggao" + i, typeof(UITexture), typeof(BoxCollider)));
-            home.yiwuGenduoObj = Go(go, "YiwuGenduo");
-            home.listContainer = Go(go, "ListContainer", typeof(UIWidget));
+            for (int i = 0; i < 4; i++) home.guangGaoButtons.Add(Child(go, "Guanggao" + i, typeof(UITexture), typeof(BoxCollider)));
+            home.yiwuGenduoObj = Child(go, "YiwuGenduo");
+            home.listContainer = Child(go, "ListContainer", typeof(UIWidget));
             home.searchOrgPrefab = OrgRow();
             home.ad = Asset(null, "Ad", ad =>
             {
                 ad.GetComponent<TweenScale>().enabled = false;
-                ad.GetComponent<Ad>().closeBtn = Go(ad, "Close", typeof(BoxCollider));
+                ad.GetComponent<Ad>().closeBtn = Child(ad, "Close", typeof(BoxCollider));
             }, typeof(UITexture), typeof(TweenScale), typeof(Ad));
         });
     }
@@ -96,7 +88,7 @@ public static class HomePrefabs
         Asset("CommonPrefabs/YXTopbar/TopBtnCity", "TopBtnCity", go =>
         {
             go.AddComponent<TopBtnCity>().lab = Label(go, "City");
-            Go(go, "Icon", typeof(UISprite), typeof(BoxCollider));
+            Child(go, "Icon", typeof(UISprite), typeof(BoxCollider));
         }, typeof(UIWidget));
     }
 
@@ -108,11 +100,11 @@ public static class HomePrefabs
             go.GetComponent<UIWidget>().height = 183;
             var item = go.AddComponent<SearchItemDataScript>();
             item.itemType = SearchTypeEnum.org;
-            item.renzheng = Go(go, "Renzheng");
-            item.youhui = Go(go, "Youhui");
-            item.pinji = Go(go, "Pinji");
+            item.renzheng = Child(go, "Renzheng");
+            item.youhui = Child(go, "Youhui");
+            item.pinji = Child(go, "Pinji");
             foreach (var name in new[] { "LabelOrgName", "LabelNumSee", "LabelOrgAddress", "LabelDistance" }) Label(go, name);
-            Go(go, "Texture", typeof(UITexture));
+            Child(go, "Texture", typeof(UITexture));
         }, typeof(UIWidget), typeof(BoxCollider), typeof(UIDragScrollView));
     }
 
@@ -121,17 +113,17 @@ public static class HomePrefabs
     {
         Asset("CommonPrefabs/Banner/Banner 1", "Banner 1", go =>
         {
-            var view = Go(go, "BannerScrollView", typeof(UIPanel), typeof(UIScrollView));
+            var view = Child(go, "BannerScrollView", typeof(UIPanel), typeof(UIScrollView));
             var panel = view.GetComponent<UIPanel>();
             panel.clipping = UIPanel.Clipping.SoftClip;
             panel.baseClipRegion = new Vector4(0, 0, 720, 240);
             view.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Horizontal;
-            var container = Go(view, "Container", typeof(UICenterOnChild));
-            var page = Go(container, "Texture", typeof(UITexture), typeof(BoxCollider), typeof(UIDragScrollView));
+            var container = Child(view, "Container", typeof(UICenterOnChild));
+            var page = Child(container, "Texture", typeof(UITexture), typeof(BoxCollider), typeof(UIDragScrollView));
             page.GetComponent<UITexture>().width = 720;
             page.GetComponent<UITexture>().height = 240;
-            var state = Go(go, "State");
-            var dot = Go(state, "Dot", typeof(UISprite));
+            var state = Child(go, "State");
+            var dot = Child(state, "Dot", typeof(UISprite));
             var select = go.AddComponent<BannerSelectState>();
             select.Container = container.GetComponent<UICenterOnChild>();
             select.texList = new List<GameObject> { page };
@@ -153,23 +145,23 @@ public static class HomePrefabs
         Asset("CommonPrefabs/YXTopbar/TopBtnBack", "TopBtnBack", null, typeof(UIWidget), typeof(BoxCollider), typeof(TopBtnBack));
         Asset("CommonPrefabs/YXTopbar/TopInputSearchCity", "TopInputSearchCity", go =>
         {
-            var input = Go(go, "Input", typeof(UISprite), typeof(BoxCollider), typeof(UIInput));
+            var input = Child(go, "Input", typeof(UISprite), typeof(BoxCollider), typeof(UIInput));
             input.GetComponent<UIInput>().label = Label(input, "Text");
         }, typeof(UIWidget), typeof(BoxCollider));
         Asset("CommonPrefabs/YXTopbar/RightCityLine", "RightCityLine", go =>
         {
             var bar = go.AddComponent<RightCityOnpress>();
-            bar.ShowBox = Go(go, "ShowBox", typeof(UIWidget));
+            bar.ShowBox = Child(go, "ShowBox", typeof(UIWidget));
             var show = Label(bar.ShowBox, "Show");
-            var grid = Go(go, "Grid", typeof(UIGrid));
+            var grid = Child(go, "Grid", typeof(UIGrid));
             bar.Gird = grid.GetComponent<UIGrid>();
             bar.Gird.arrangement = UIGrid.Arrangement.Vertical;
             bar._RightCityLine = new List<RightCityLine>();
             foreach (var letter in new[] { "#" }.Concat("ABCDEFGHIJKLMNOPQRSTUVWXYZ".Select(c => c.ToString())))
             {
-                var line = Go(grid, "Line" + letter, typeof(UILabel));
+                var line = Child(grid, "Line" + letter, typeof(UILabel));
                 line.GetComponent<UILabel>().text = letter;
-                Go(line, "Select", typeof(UISprite));
+                Child(line, "Select", typeof(UISprite));
                 var l = line.AddComponent<RightCityLine>();
                 l.Show = show;
                 l.boundary = 10;
@@ -186,19 +178,19 @@ public static class HomePrefabs
         Harness.Page("Home/SearchCity", typeof(SearchCityScript), YXPageType.SubPage, go =>
         {
             var page = go.GetComponent<SearchCityScript>();
-            page.labelCurrentCity = Go(go, "CurrentCity", typeof(UILabel));
+            page.labelCurrentCity = Child(go, "CurrentCity", typeof(UILabel));
             page.currentCity = page.labelCurrentCity.GetComponent<UILabel>();
-            page.hotCityContainer = Go(go, "HotCity");
-            page.CityList = Go(go, "CityList").transform;
+            page.hotCityContainer = Child(go, "HotCity");
+            page.CityList = Child(go, "CityList").transform;
             page.CityList.localPosition = new Vector3(0, -200, 0);
             page.distance = 10;
             page.AreaGameList = new List<GameObject>();
             page.CityListItem = row;
             page.AreaPart = Asset(null, "AreaPart", area =>
             {
-                var head = Go(area, "kindHead");
+                var head = Child(area, "kindHead");
                 Label(head, "TopLabelName");
-                Go(head, "Grid", typeof(UIGrid)).GetComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
+                Child(head, "Grid", typeof(UIGrid)).GetComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
             }, typeof(UIWidget));
         });
 

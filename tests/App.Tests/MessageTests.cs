@@ -31,17 +31,17 @@ public class MessageTests
                     return item;
                 }).ToArray();
                 bar.goHome = items[0]; bar.goHelper = items[1]; bar.goActivity = items[2]; bar.goMine = items[3];
-                bar.labelList = Enumerable.Range(0, 8).Select(i => MinePrefabs.Label(bar.gameObject, "Label" + i)).ToList();
+                bar.labelList = Enumerable.Range(0, 8).Select(i => Harness.Label(bar.gameObject, "Label" + i)).ToList();
                 Resources.Register("CommonPrefabs/YXBottombar/BottomMenuBar", bar.gameObject);
             }
             Harness.Page("My_MainPage", typeof(My_Main_Page), YXPageType.Normal, go =>
             {
                 var p = go.GetComponent<My_Main_Page>();
                 p.face = Harness.Child(go, "Face", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
-                p.labelName = MinePrefabs.Label(go, "Name");
+                p.labelName = Harness.Label(go, "Name");
                 p.numLabels = new[] { "Fans", "Follows", "Level", "Rank" }.Select(n =>
                 {
-                    var label = MinePrefabs.Label(go, n);
+                    var label = Harness.Label(go, n);
                     Harness.Child(label.gameObject, "Bg", typeof(BoxCollider));
                     return label;
                 }).ToList();
@@ -81,7 +81,7 @@ public class MessageTests
         int served = Harness.Served().Count;
         YXFrame.Instanse().ToPage("My_MainPage", null, false, false);
         Harness.Until(() => Harness.Served().Skip(served).Contains("POST messageCenter/getMess.do -> ok"), "messages fetched");
-        MinePrefabs.Settle();
+        Harness.Settle();
         return YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<TopBtnMessage>();
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using static Harness;
 
 /// <summary>
 /// Prefabs of the "mine" jobs' tests (lists, album, fans, messages): the top-bar children those pages add and
@@ -103,21 +104,4 @@ public static class MinePrefabs
         }
     }
 
-    /// <summary>Components of type T under the list, on active rows only (the rows the list shows).</summary>
-    public static List<T> Shown<T>(UIList list) where T : Component
-    {
-        return list.GetComponentsInChildren<T>().Where(c => c.gameObject.activeInHierarchy).ToList();
-    }
-
-    /// <summary>Steps until no request is queued or in flight (their callbacks have run), then a few frames more.</summary>
-    public static void Settle()
-    {
-        Harness.Until(() => Http.queueSize() == 0, "requests answered");
-        Harness.Frames(0.3f);
-    }
-
-    public static UILabel Label(GameObject parent, string name)
-    {
-        return Harness.Child(parent, name, typeof(UILabel)).GetComponent<UILabel>();
-    }
 }

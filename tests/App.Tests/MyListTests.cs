@@ -19,7 +19,7 @@ public class MyListTests
         using (EngineLoop.BuildingAssets())
         {
             var loading = new GameObject("LoadingItems", typeof(UIWidget));
-            MinePrefabs.Label(loading, "Label");
+            Harness.Label(loading, "Label");
             Resources.Register("CommonPrefabs/LoadingItems", loading);
         }
         MinePrefabs.TopBar("TopActType", go =>
@@ -44,7 +44,7 @@ public class MyListTests
             {
                 item.AddComponent<PreFabClickParamScript>();
                 foreach (var name in new[] { "ActivityName", "LabelState", "LabelVarName", "LabelVarContent", "LabelShipin", "LabelRest", "LabeTime" })
-                    MinePrefabs.Label(item, name);
+                    Harness.Label(item, name);
                 Harness.Child(item, "SpriteStar", typeof(UISprite));
                 Harness.Child(item, "Img", typeof(UITexture));
             });
@@ -61,7 +61,7 @@ public class MyListTests
             {
                 var row = item.AddComponent<SearchItemDataScript>();
                 foreach (var name in new[] { "LabelOrgName", "LabelKechenName", "LabelKechenPrice", "LabelNumSee", "LabelOrgAddress", "LabelDistance", "LabelTitle", "LabelTime" })
-                    MinePrefabs.Label(item, name);
+                    Harness.Label(item, name);
                 row.renzheng = Harness.Child(item, "renzheng");
                 row.youhui = Harness.Child(item, "youhui");
                 row.pinji = Harness.Child(item, "pinji");
@@ -114,9 +114,9 @@ public class MyListTests
             var row = item.AddComponent<MyCommentItemClick>();
             row.CommentLabel = Harness.Child(item, "Content", typeof(UILabel), typeof(UIDragScrollView)).GetComponent<UILabel>();
             row.HeadPhoto = Harness.Child(item, "Photo", typeof(UITexture)).GetComponent<UITexture>();
-            row.Name = MinePrefabs.Label(item, "Name");
-            row.Time = MinePrefabs.Label(item, "Time");
-            row.State = MinePrefabs.Label(item, "State");
+            row.Name = Harness.Label(item, "Name");
+            row.Time = Harness.Label(item, "Time");
+            row.State = Harness.Label(item, "State");
             row.DeleteBtn = Harness.Child(item, "Delete", typeof(BoxCollider));
             SelectStar Rating(string name)
             {
@@ -148,7 +148,7 @@ public class MyListTests
         int served = Harness.Served().Count;
         PageJump.ToPage(path, data);
         Harness.Until(() => actions.All(a => Harness.Served().Skip(served).Contains("POST " + a + " -> ok")), path + " loaded");
-        MinePrefabs.Settle();
+        Harness.Settle();
         return Current<T>();
     }
 
@@ -157,12 +157,12 @@ public class MyListTests
         int served = Harness.Served().Count;
         Assert.True(UICamera.Tap(go));
         Harness.Until(() => Harness.Served().Skip(served).Contains("POST " + action + " -> ok"), action);
-        MinePrefabs.Settle();
+        Harness.Settle();
     }
 
     static List<string> Rows(UIList list, string label)
     {
-        return MinePrefabs.Shown<Transform>(list).Where(t => t.name == label).Select(t => t.GetComponent<UILabel>().text).ToList();
+        return Harness.Shown<Transform>(list).Where(t => t.name == label).Select(t => t.GetComponent<UILabel>().text).ToList();
     }
 
     static bool ShowsEmpty(UIList list)
@@ -193,7 +193,7 @@ public class MyListTests
         var orgStar = Current<TopBtnCollection>();
         orgStar.GetCollectionState(2, 0);
         Harness.Until(() => Harness.Served().Contains("POST collects/collects.do -> ok"), "collect state");
-        MinePrefabs.Settle();
+        Harness.Settle();
         TapAndWait(orgStar.gameObject, "collects/collectsadd.do");
 
         // my activities: the joined tab, then the collected tab
@@ -238,21 +238,21 @@ public class MyListTests
         }
         var comments = OpenPage<MyComment>("Mine/MyComment", null, "comment/my.do");
         Harness.Until(() => Harness.Served().Count(l => l == "POST comment/my.do -> ok") >= 2, "both reviews lists");
-        MinePrefabs.Settle();
-        var mine = MinePrefabs.Shown<MyCommentItemClick>(comments.commentUIList_org);
+        Harness.Settle();
+        var mine = Harness.Shown<MyCommentItemClick>(comments.commentUIList_org);
         Assert.Equal(new[] { "老师很耐心" }, mine.Select(c => c.CommentLabel.text));
         Assert.Equal("艺苑舞蹈中心", mine[0].Name.text);
         Assert.Equal(3, mine[0].valueOfMonety.currIndex);
 
         TapAndWait(mine[0].DeleteBtn, "comment/delete.do");
-        Assert.Empty(MinePrefabs.Shown<MyCommentItemClick>(comments.commentUIList_org));
+        Assert.Empty(Harness.Shown<MyCommentItemClick>(comments.commentUIList_org));
         lock (store.Sync)
         {
             Assert.Null(store.FindById("comments", review));
             Assert.Single(store.Table("activityComments"), c => (long?)c["personId"] == me);
         }
         Assert.True(UICamera.Tap(comments.activityTab));
-        var activityComments = MinePrefabs.Shown<MyCommentItemClick>(comments.commentUIList_activity);
+        var activityComments = Harness.Shown<MyCommentItemClick>(comments.commentUIList_activity);
         Assert.Equal(new[] { "期待比赛" }, activityComments.Select(c => c.CommentLabel.text));
         Assert.Equal("少儿钢琴演奏大赛", activityComments[0].Name.text);
     }

@@ -54,7 +54,7 @@ public class NewsTests
 
     static List<string> Items(YixunzixunList_UIList list)
     {
-        return ActivityPrefabs.Shown<YixunzixunListItemClick>(list).OrderBy(i => -i.transform.parent.localPosition.y).ThenBy(i => i.transform.localPosition.x)
+        return Harness.Shown<YixunzixunListItemClick>(list).OrderBy(i => -i.transform.parent.localPosition.y).ThenBy(i => i.transform.localPosition.x)
             .Select(i => i.transform.GetChild(0).GetComponent<UILabel>().text).ToList();
     }
 
@@ -75,13 +75,13 @@ public class NewsTests
                     news.listContainer = Harness.Child(page, "List", typeof(YixunzixunList_UIList), typeof(WrapC));
                     news.listRowPrefab = ActivityPrefabs.Row(2, item =>
                     {
-                        ActivityPrefabs.Label(item, "Title");
+                        Harness.Label(item, "Title");
                         item.AddComponent<YixunzixunListItemClick>();
                     });
                     news.titleLabels = new List<UILabel>();
                     for (int i = 0; i < 2; i++)
                     {
-                        var tab = ActivityPrefabs.Label(page, "Tab" + i);
+                        var tab = Harness.Label(page, "Tab" + i);
                         tab.gameObject.AddComponent<BoxCollider>();
                         Harness.Child(tab.gameObject, "Selected").SetActive(false);
                         news.titleLabels.Add(tab);
@@ -113,7 +113,7 @@ public class NewsTests
             Harness.Frames(0.1f);
 
             // an item opens its page on the web host in the web page's view
-            var item = ActivityPrefabs.Shown<YixunzixunListItemClick>(list).Single();
+            var item = Harness.Shown<YixunzixunListItemClick>(list).Single();
             Assert.True(UICamera.Tap(item.gameObject));
             var web = WebView();
             Assert.Equal("http://" + Http.Instance().hostAndwp + "information/3.html", web.currentUrl);
@@ -153,16 +153,16 @@ public class NewsTests
                     eva.EvaItemPrefab = ActivityPrefabs.Row(1, item =>
                     {
                         var row = item.AddComponent<EvaItem>();
-                        row.indexLabel = ActivityPrefabs.Label(item, "Index");
-                        row.titlelabel = ActivityPrefabs.Label(item, "Title");
+                        row.indexLabel = Harness.Label(item, "Index");
+                        row.titlelabel = Harness.Label(item, "Title");
                     });
                 });
             });
             AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
             Harness.Frames(0.5f);
             var page = ActivityPrefabs.Open<EvaluatePage>("Evaluate/EvaluatePage", null);
-            Harness.Until(() => ActivityPrefabs.Shown<EvaItem>(page.evaUiList).Count == 3, "assessments shown");
-            var rows = ActivityPrefabs.Shown<EvaItem>(page.evaUiList).OrderBy(r => -r.transform.parent.localPosition.y).ToList();
+            Harness.Until(() => Harness.Shown<EvaItem>(page.evaUiList).Count == 3, "assessments shown");
+            var rows = Harness.Shown<EvaItem>(page.evaUiList).OrderBy(r => -r.transform.parent.localPosition.y).ToList();
             Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.indexLabel.text));
             Assert.Equal(new[] { "孩子的音乐天赋测评", "孩子的绘画天赋测评", "孩子的舞蹈天赋测评" }, rows.Select(r => r.titlelabel.text));
             var share = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<TopShare>();
@@ -194,7 +194,7 @@ public class NewsTests
             var news = ActivityPrefabs.Current<ActivityTimerShaft>();
             Harness.Until(() => news != null && news.timerShaftUIList.GetListActionFinished(), "news listed");
             Harness.Frames(0.5f);
-            var row = ActivityPrefabs.Shown<TimerShaftItemClick>(news.timerShaftUIList).Single(t => t.title == "报名通道已开启");
+            var row = Harness.Shown<TimerShaftItemClick>(news.timerShaftUIList).Single(t => t.title == "报名通道已开启");
             Assert.True(UICamera.Tap(row.gameObject));
             Assert.Equal("Http://" + Http.Instance().hostAndwp + "activityNews/detail1.html", WebView().currentUrl);
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using static Harness;
 
 /// <summary>
 /// Prefabs of the search and organisation jobs' tests: the bar children those pages add and the rows of
@@ -133,13 +134,4 @@ public static class OrgPrefabs
             .Select(c => c.transform.Find(label).GetComponent<UILabel>().text).ToList();
     }
 
-    public static GameObject Child(GameObject parent, string name, params Type[] components)
-    {
-        return Harness.Child(parent, name, components);
-    }
-
-    public static UILabel Label(GameObject parent, string name)
-    {
-        return Child(parent, name, typeof(UILabel)).GetComponent<UILabel>();
-    }
 }

@@ -13,7 +13,7 @@ public class OrgTests
 
     static GameObject Button(GameObject parent, string name, params Type[] more)
     {
-        return OrgPrefabs.Child(parent, name, new[] { typeof(UIWidget), typeof(BoxCollider) }.Concat(more).ToArray());
+        return Harness.Child(parent, name, new[] { typeof(UIWidget), typeof(BoxCollider) }.Concat(more).ToArray());
     }
 
     /// <summary>Sets the named public fields of target to what make builds for each name.</summary>
@@ -25,12 +25,12 @@ public class OrgTests
     /// <summary>A rating of five stars, each with its lit overlay "start_y".</summary>
     static SelectStar Rating(GameObject parent, string name, bool canSelect)
     {
-        var rating = OrgPrefabs.Child(parent, name).AddComponent<SelectStar>();
+        var rating = Harness.Child(parent, name).AddComponent<SelectStar>();
         rating.canSelect = canSelect;
         rating.stars = Enumerable.Range(0, 5).Select(i =>
         {
             var star = Button(rating.gameObject, "Star" + i);
-            OrgPrefabs.Child(star, "start_y", typeof(UISprite)).SetActive(false);
+            Harness.Child(star, "start_y", typeof(UISprite)).SetActive(false);
             return star;
         }).ToList();
         return rating;
@@ -39,14 +39,14 @@ public class OrgTests
     static UIInput Input(GameObject parent, string name)
     {
         var input = Button(parent, name, typeof(UIInput)).GetComponent<UIInput>();
-        input.label = OrgPrefabs.Label(input.gameObject, "Label");
+        input.label = Harness.Label(input.gameObject, "Label");
         return input;
     }
 
     /// <summary>A child with a grid in it (the org and course pages' tab panels hold their lists so).</summary>
     static void Panel(GameObject parent, string name)
     {
-        OrgPrefabs.Child(OrgPrefabs.Child(parent, name, typeof(UIPanel)), "Grid", typeof(UIGrid));
+        Harness.Child(Harness.Child(parent, name, typeof(UIPanel)), "Grid", typeof(UIGrid));
     }
 
     static void Prefabs()
@@ -61,7 +61,7 @@ public class OrgTests
             foreach (var side in new[] { "left", "right" })
             {
                 var button = Button(go, side, typeof(UIButton));
-                Set(bar, f => f.EndsWith("Label") ? OrgPrefabs.Label(button, "Label") : button, side + "Button", side + "ButtonLabel");
+                Set(bar, f => f.EndsWith("Label") ? Harness.Label(button, "Label") : button, side + "Button", side + "ButtonLabel");
                 button.GetComponent<UIButton>().onClick.Add(new EventDelegate(bar, side == "left" ? "Phone" : "Hint"));
             }
         }, typeof(UIWidget), typeof(OrgDetailsBottom));
@@ -70,35 +70,35 @@ public class OrgTests
         {
             var page = go.AddComponent<UIWidget>().GetComponent<OrgDetail2>();
             Set(page, f => Button(go, f), "Comment", "environment", "teachers", "activity", "helpText");
-            Set(page, f => OrgPrefabs.Label(go, f), "orgName", "addr", "click", "orgbrief");
-            Set(page, f => OrgPrefabs.Child(go, f, typeof(UITexture)).GetComponent<UITexture>(), "photo");
+            Set(page, f => Harness.Label(go, f), "orgName", "addr", "click", "orgbrief");
+            Set(page, f => Harness.Child(go, f, typeof(UITexture)).GetComponent<UITexture>(), "photo");
             page.StudyIn = Button(go, "StudyIn", typeof(PageJumpOnClick));
-            OrgPrefabs.Child(page.helpText, "Text", typeof(UILabel)).SetActive(false);
-            page.Tab = OrgPrefabs.Child(go, "Tab", typeof(TabPrefbs));
+            Harness.Child(page.helpText, "Text", typeof(UILabel)).SetActive(false);
+            page.Tab = Harness.Child(go, "Tab", typeof(TabPrefbs));
             for (int i = 0; i < 3; i++) Panel(page.Tab, "Tab" + i);
-            page.Stars = OrgPrefabs.Child(go, "Stars");
+            page.Stars = Harness.Child(go, "Stars");
             page.Stars.AddComponent<SetStarts>().startList = Rating(page.Stars, "List", false).stars;
-            page.addressObj = OrgPrefabs.Child(go, "Address");
-            page.Grid = OrgPrefabs.Child(go, "Badges", typeof(UIGrid));
-            page.VIP = OrgPrefabs.Child(go, "Vip", typeof(UISprite));
+            page.addressObj = Harness.Child(go, "Address");
+            page.Grid = Harness.Child(go, "Badges", typeof(UIGrid));
+            page.VIP = Harness.Child(go, "Vip", typeof(UISprite));
             page.VIP.SetActive(false);
             page.Hui = OrgPrefabs.Asset("Test/Hui", null, typeof(UISprite));
             page.Star = OrgPrefabs.Asset("Test/Star", null, typeof(UISprite));
             // children in the order the page reads them: picture, name, address, views, discount badge
             page.CourseItem = OrgPrefabs.Asset("Test/CourseItem", item =>
             {
-                OrgPrefabs.Child(OrgPrefabs.Child(item, "Pic"), "Texture", typeof(UITexture));
-                OrgPrefabs.Label(item, "Name");
-                OrgPrefabs.Label(OrgPrefabs.Child(item, "Addr"), "Label");
-                OrgPrefabs.Label(item, "Click");
-                OrgPrefabs.Child(item, "Hui", typeof(UISprite)).SetActive(false);
+                Harness.Child(Harness.Child(item, "Pic"), "Texture", typeof(UITexture));
+                Harness.Label(item, "Name");
+                Harness.Label(Harness.Child(item, "Addr"), "Label");
+                Harness.Label(item, "Click");
+                Harness.Child(item, "Hui", typeof(UISprite)).SetActive(false);
                 Button(item, "bg", typeof(PageJumpOnClick));
-                OrgPrefabs.Label(OrgPrefabs.Child(item, "SpriteMap"), "Addr");
+                Harness.Label(Harness.Child(item, "SpriteMap"), "Addr");
             }, typeof(UIWidget));
             page.tehuiKechenPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.tehuikechen, "LabelKechenName", "LabelPrice", "LabelYouhuiDescription").transform.GetChild(0).gameObject;
-            OrgPrefabs.Child(page.tehuiKechenPrefab, "TextureKechen", typeof(UITexture));
-            OrgPrefabs.Child(page.tehuiKechenPrefab, "SpriteRenzhenFlag", typeof(UISprite));
-            page.Album = Enumerable.Range(0, 3).Select(i => OrgPrefabs.Child(go, "Album" + i, typeof(UITexture)).GetComponent<UITexture>()).ToArray();
+            Harness.Child(page.tehuiKechenPrefab, "TextureKechen", typeof(UITexture));
+            Harness.Child(page.tehuiKechenPrefab, "SpriteRenzhenFlag", typeof(UISprite));
+            page.Album = Enumerable.Range(0, 3).Select(i => Harness.Child(go, "Album" + i, typeof(UITexture)).GetComponent<UITexture>()).ToArray();
         });
 
         Harness.Page("Mine1.0/OrgComment", typeof(OrgConmment), YXPageType.SubPage, go =>
@@ -109,21 +109,21 @@ public class OrgTests
             page.Tabs = new[] { page.GoodTab, page.NormalTab, page.BadTab };
             foreach (var tab in page.Tabs)
             {
-                OrgPrefabs.Child(tab, "Normal", typeof(UISprite));
-                OrgPrefabs.Child(tab, "Selected", typeof(UISprite));
+                Harness.Child(tab, "Normal", typeof(UISprite));
+                Harness.Child(tab, "Selected", typeof(UISprite));
             }
-            page.TabLabel = page.Tabs.Select(t => OrgPrefabs.Label(t, "Label")).ToArray();
+            page.TabLabel = page.Tabs.Select(t => Harness.Label(t, "Label")).ToArray();
             Set(page, f => Rating(go, f, true), "environment", "service", "quality", "valueOfMonety");
             var list = OrgPrefabs.List<UIWidget>(go, 350);
             page.bodyScrollView = list.transform.parent.GetComponent<UIScrollView>();
             page.listContainer = list.gameObject;
-            page.lowEmptyGameObject = OrgPrefabs.Child(go, "Low");
+            page.lowEmptyGameObject = Harness.Child(go, "Low");
             page.CommentItemPrefab = OrgPrefabs.Asset("Test/CommentItem", item =>
             {
                 var ci = item.GetComponent<CommentItem>();
                 ci.CommentLabel = Button(item, "Content", typeof(UILabel), typeof(UIDragScrollView)).GetComponent<UILabel>();
                 ci.HeadPhoto = Button(item, "Head", typeof(UITexture)).GetComponent<UITexture>();
-                ci.Name = OrgPrefabs.Label(item, "Name");
+                ci.Name = Harness.Label(item, "Name");
                 Set(ci, f => Rating(item, f, false), "environment", "service", "quality", "valueOfMonety");
             }, typeof(UIWidget), typeof(CommentItem), typeof(ItemDragScrollView));
         });
@@ -135,21 +135,21 @@ public class OrgTests
         {
             var page = go.AddComponent<UIWidget>().GetComponent<OrgCourseDetail2>();
             page.pageType = OrgCourseDetail2.CourseType.TehuiKechen;
-            Set(page, f => OrgPrefabs.Label(go, f), "Name", "AdjustAge", "Price", "ClassNumbers", "Click", "TeachInfo", "ClassGoodness",
+            Set(page, f => Harness.Label(go, f), "Name", "AdjustAge", "Price", "ClassNumbers", "Click", "TeachInfo", "ClassGoodness",
                 "ClassFavorable", "labelOrgName", "labelOldPrice", "labelYouhuiDescription");
-            page.Hui = OrgPrefabs.Child(go, "Hui", typeof(UISprite));
-            page.photo = OrgPrefabs.Child(go, "Photo", typeof(UITexture)).GetComponent<UITexture>();
+            page.Hui = Harness.Child(go, "Hui", typeof(UISprite));
+            page.photo = Harness.Child(go, "Photo", typeof(UITexture)).GetComponent<UITexture>();
             page.Text = Button(go, "Text");
-            OrgPrefabs.Child(page.Text, "Full", typeof(UILabel)).SetActive(false);
-            page.Tab = OrgPrefabs.Child(go, "Tab", typeof(TabPrefbs));
+            Harness.Child(page.Text, "Full", typeof(UILabel)).SetActive(false);
+            page.Tab = Harness.Child(go, "Tab", typeof(TabPrefbs));
             Panel(page.Tab, "Tab0");
             Panel(page.Tab, "Tab1");
             // a student row: name, rank, level, head picture, then the child whose name keeps the person id
             page.StudentItem = OrgPrefabs.Asset("Test/StudentItem", item =>
             {
-                foreach (var l in new[] { "Name", "Rank", "Lv" }) OrgPrefabs.Label(item, l);
-                OrgPrefabs.Child(OrgPrefabs.Child(item, "Head"), "Texture", typeof(UITexture), typeof(BoxCollider));
-                foreach (var c in new[] { "Sex", "Age", "PersonId" }) OrgPrefabs.Child(item, c);
+                foreach (var l in new[] { "Name", "Rank", "Lv" }) Harness.Label(item, l);
+                Harness.Child(Harness.Child(item, "Head"), "Texture", typeof(UITexture), typeof(BoxCollider));
+                foreach (var c in new[] { "Sex", "Age", "PersonId" }) Harness.Child(item, c);
             }, typeof(UIWidget));
         });
 
@@ -158,10 +158,10 @@ public class OrgTests
             var page = go.GetComponent<ApplyOrg>();
             Set(page, f => Input(go, f).label, "Name", "Sex", "Brithdy", "Phone", "Advantage", "Year");
             Set(page, f => Button(go, f), "selectSex", "selectAdvantage", "selectBrithdy", "showAdvantage", "showBrithdy");
-            page.Time = OrgPrefabs.Label(OrgPrefabs.Child(go, "TimeRow"), "Time");
-            page.showSex = OrgPrefabs.Child(go, "ShowSex");
-            OrgPrefabs.Label(Button(page.showSex, "Man"), "Label").text = "男";
-            OrgPrefabs.Label(Button(page.showSex, "Woman"), "Label").text = "女";
+            page.Time = Harness.Label(Harness.Child(go, "TimeRow"), "Time");
+            page.showSex = Harness.Child(go, "ShowSex");
+            Harness.Label(Button(page.showSex, "Man"), "Label").text = "男";
+            Harness.Label(Button(page.showSex, "Woman"), "Label").text = "女";
             page.apply = Button(go, "Apply", typeof(UISprite), typeof(UIButton));
             page.apply.GetComponent<UIButton>().onClick.Add(new EventDelegate(page, "Apply"));
         });

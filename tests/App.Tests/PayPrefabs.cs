@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using static Harness;
 
 /// <summary>
 /// Prefabs of the order and wallet pages (jobs 11, 12) with the children and components their scripts look up, the
@@ -10,19 +11,10 @@ using UnityEngine;
 /// </summary>
 public static class PayPrefabs
 {
-    public static GameObject Go(GameObject parent, string name, params Type[] components)
-    {
-        return Harness.Child(parent, name, components);
-    }
-
-    public static UILabel Label(GameObject parent, string name)
-    {
-        return Go(parent, name, typeof(UILabel)).GetComponent<UILabel>();
-    }
 
     public static GameObject Button(GameObject parent, string name)
     {
-        var go = Go(parent, name, typeof(UISprite), typeof(BoxCollider));
+        var go = Child(parent, name, typeof(UISprite), typeof(BoxCollider));
         Label(go, "name");
         return go;
     }
@@ -40,13 +32,13 @@ public static class PayPrefabs
             }
             else if (f.FieldType == typeof(UIInput))
             {
-                var input = Go(parent, n, typeof(BoxCollider)).AddComponent<UIInput>();
+                var input = Child(parent, n, typeof(BoxCollider)).AddComponent<UIInput>();
                 input.label = Label(input.gameObject, "Label");
                 value = input;
             }
             else if (f.FieldType == typeof(UITexture))
             {
-                value = Go(parent, n, typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
+                value = Child(parent, n, typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
             }
             else
             {
@@ -59,7 +51,7 @@ public static class PayPrefabs
     /// <summary>A GetCodeBtn: its sprite carries the collider that the countdown switches.</summary>
     static GameObject CodeButton(GameObject parent)
     {
-        var btn = Go(parent, "GetCode", typeof(UISprite), typeof(BoxCollider)).AddComponent<GetCodeBtn>();
+        var btn = Child(parent, "GetCode", typeof(UISprite), typeof(BoxCollider)).AddComponent<GetCodeBtn>();
         btn.Bg = btn.GetComponent<UISprite>();
         btn.Text = Label(btn.gameObject, "Text");
         return btn.gameObject;
@@ -67,9 +59,9 @@ public static class PayPrefabs
 
     static GameObject Choice(GameObject parent, string name, string value)
     {
-        var info = Go(parent, name, typeof(UISprite), typeof(BoxCollider)).AddComponent<ItemInfo>();
+        var info = Child(parent, name, typeof(UISprite), typeof(BoxCollider)).AddComponent<ItemInfo>();
         info.value = value;
-        info.Select = Go(info.gameObject, "Select");
+        info.Select = Child(info.gameObject, "Select");
         info.Select.SetActive(false);
         return info.gameObject;
     }
@@ -89,18 +81,18 @@ public static class PayPrefabs
         using (EngineLoop.BuildingAssets())
         {
             var back = new GameObject("TopBtnBack");
-            Go(back, "Icon", typeof(BoxCollider), typeof(TopBtnBack));
+            Child(back, "Icon", typeof(BoxCollider), typeof(TopBtnBack));
             Resources.Register("CommonPrefabs/YXTopbar/TopBtnBack", back);
             Resources.Register("CommonPrefabs/YXTopbar/TopTitle", new GameObject("TopTitle", typeof(UILabel), typeof(TopTitle)));
 
             var kb = new GameObject("PsdKeyBoard", typeof(TweenPosition)).AddComponent<PsdKeyBoard>();
             kb.GetComponent<TweenPosition>().enabled = false;
-            kb.PwdInput = Go(kb.gameObject, "PwdInput", typeof(UIWidget));
+            kb.PwdInput = Child(kb.gameObject, "PwdInput", typeof(UIWidget));
             kb.PwdLable = Label(kb.PwdInput, "PwdLable");
-            kb.Mask = Go(kb.gameObject, "Mask", typeof(BoxCollider));
+            kb.Mask = Child(kb.gameObject, "Mask", typeof(BoxCollider));
             kb.NumBoardList = "1234567890-".Select(c =>
             {
-                var key = Go(kb.gameObject, "Key" + c, typeof(UISprite), typeof(BoxCollider)).AddComponent<PsdKeyBoardInfo>();
+                var key = Child(kb.gameObject, "Key" + c, typeof(UISprite), typeof(BoxCollider)).AddComponent<PsdKeyBoardInfo>();
                 key.Bg = key.GetComponent<UISprite>();
                 key.Num = c == '-' ? null : c.ToString();
                 key.IsDel = c == '-';
@@ -127,9 +119,9 @@ public static class PayPrefabs
             var drop = new GameObject("DropdownListControl", typeof(BoxCollider)).AddComponent<DropdownListControl>();
             drop.selectedText = Label(drop.gameObject, "SelectedText");
             drop.selectedText.gameObject.AddComponent<BoxCollider>();
-            drop.dropdownArrow = Go(drop.gameObject, "Arrow", typeof(UISprite));
-            drop.listItemContainer = Go(drop.gameObject, "Items");
-            drop.itemPrefab = Go(null, "Item", typeof(UISprite), typeof(BoxCollider));
+            drop.dropdownArrow = Child(drop.gameObject, "Arrow", typeof(UISprite));
+            drop.listItemContainer = Child(drop.gameObject, "Items");
+            drop.itemPrefab = Child(null, "Item", typeof(UISprite), typeof(BoxCollider));
             drop.itemPrefab.GetComponent<UISprite>().height = 40;
             Label(drop.itemPrefab, "Label");
             Resources.Register("PagePrefabs/DropdownListControl", drop.gameObject);
@@ -161,16 +153,16 @@ public static class PayPrefabs
         Page<PayPasswordPage>("Wallet/PayPasswordPage", (p, go) =>
         {
             Fields(p, go, "Message", "ConfirmBtn", "ForgetPwd", "Tip");
-            Fields(p, Go(go, "PwdRow", typeof(UISprite), typeof(BoxCollider)), "PwdLable");
+            Fields(p, Child(go, "PwdRow", typeof(UISprite), typeof(BoxCollider)), "PwdLable");
             Hidden(p.ForgetPwd);
             Hidden(p.Tip);
         });
         Page<BankCardList>("Wallet/BankCardList", (p, go) =>
         {
-            p.ItemContainer = Go(go, "ItemContainer", typeof(WrapC));
+            p.ItemContainer = Child(go, "ItemContainer", typeof(WrapC));
             p.bankUIList = p.ItemContainer.AddComponent<BankUIList>();
-            p.bankItem = Go(null, "BankRow");
-            Label(Go(p.bankItem, "Item", typeof(UISprite)), "name");
+            p.bankItem = Child(null, "BankRow");
+            Label(Child(p.bankItem, "Item", typeof(UISprite)), "name");
         });
         Page<WrappingBankCard>("Wallet/WrappingBankCard", (p, go) =>
         {
@@ -180,28 +172,28 @@ public static class PayPrefabs
         Page<MyBankCard>("Wallet/MyBankCard", (p, go) =>
         {
             Fields(p, go, "AddBankCard");
-            p.BankItemPrefab = Go(null, "BankCardItem", typeof(UIWidget), typeof(BoxCollider));
+            p.BankItemPrefab = Child(null, "BankCardItem", typeof(UIWidget), typeof(BoxCollider));
             p.BankItemPrefab.GetComponent<UIWidget>().height = 120;
-            var face = Go(p.BankItemPrefab, "Face");
+            var face = Child(p.BankItemPrefab, "Face");
             Label(face, "name");
             Label(face, "cardNum");
         });
         Page<UnwrappingBank>("Wallet/UnwrappingBank", (p, go) => Fields(p, go, "BankNameLabel", "BankCardLabel", "ConfirmBtn"));
         Page<Withdraw>("Wallet/Withdraw", (p, go) =>
         {
-            p.Bg1 = Go(go, "Bg1");
+            p.Bg1 = Child(go, "Bg1");
             Fields(p, p.Bg1, "BankCard", "Price", "Confirm", "ForgetPwd");
             p.BankCard.gameObject.AddComponent<BoxCollider>();
-            Fields(p, Go(p.Bg1, "PwdRow", typeof(UISprite), typeof(BoxCollider)), "PwdLable");
-            p.Bg2 = Hidden(Go(go, "Bg2"));
+            Fields(p, Child(p.Bg1, "PwdRow", typeof(UISprite), typeof(BoxCollider)), "PwdLable");
+            p.Bg2 = Hidden(Child(go, "Bg2"));
             Fields(p, p.Bg2, "AchieveBtn");
         });
         Page<My_ZhangdanPage>("My_ZhangdanPage", (p, go) =>
         {
             p.emptylabel = Label(go, "Empty").gameObject;
-            p.listContainer = Go(go, "List", typeof(WrapC), typeof(ZhangdanItemUIlist));
-            p.itemPrefabContainer = Go(null, "BillRow");
-            var item = Go(p.itemPrefabContainer, "Item", typeof(UISprite));
+            p.listContainer = Child(go, "List", typeof(WrapC), typeof(ZhangdanItemUIlist));
+            p.itemPrefabContainer = Child(null, "BillRow");
+            var item = Child(p.itemPrefabContainer, "Item", typeof(UISprite));
             foreach (string n in new[] { "LabelTime", "LabelJiaoyiType", "LabelDingdanbianhao", "LabelName", "LabelJingE" })
             {
                 Label(item, n);
@@ -235,12 +227,12 @@ public static class PayPrefabs
         });
         Page<MyConsume>("Mine/MyConsume", (p, go) =>
         {
-            p.consumUIList = Go(go, "List", typeof(WrapC)).AddComponent<ConsumeUIList>();
+            p.consumUIList = Child(go, "List", typeof(WrapC)).AddComponent<ConsumeUIList>();
             p.consumUIList.script = p;
-            p.ConsumeItem = Go(null, "ConsumeRow");
-            var item = Go(p.ConsumeItem, "Item", typeof(UISprite)).AddComponent<ConsumeItemClick>();
+            p.ConsumeItem = Child(null, "ConsumeRow");
+            var item = Child(p.ConsumeItem, "Item", typeof(UISprite)).AddComponent<ConsumeItemClick>();
             Fields(item, item.gameObject, "name", "time", "amount", "type", "img", "payBtn", "deleteBtn");
-            Fields(item, Go(item.gameObject, "NumRow"), "num");
+            Fields(item, Child(item.gameObject, "NumRow"), "num");
         });
         Page<ConsumeDetails>("Mine/ConsumeDetails", (p, go) =>
         {

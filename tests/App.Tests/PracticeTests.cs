@@ -54,11 +54,11 @@ public class PracticeTests
         p.Point = Harness.Child(go, "Point");
         p.Point.transform.localPosition = new Vector3(0, 217, 0);
         p.ColockMask = Harness.Child(go, "Mask", typeof(UISprite));
-        p.Date = ActivityPrefabs.Label(go, "Date");
-        p.ShowTime = ActivityPrefabs.Label(go, "ShowTime");
-        p.Titletime = ActivityPrefabs.Label(go, "Titletime");
-        p.starttime_ui = ActivityPrefabs.Label(go, "StartTime");
-        p.endtime_ui = ActivityPrefabs.Label(go, "EndTime");
+        p.Date = Harness.Label(go, "Date");
+        p.ShowTime = Harness.Label(go, "ShowTime");
+        p.Titletime = Harness.Label(go, "Titletime");
+        p.starttime_ui = Harness.Label(go, "StartTime");
+        p.endtime_ui = Harness.Label(go, "EndTime");
         p.Left = ActivityPrefabs.Button(go, "Left");
         p.Right = ActivityPrefabs.Button(go, "Right");
         p.Left.SetActive(false);
@@ -79,8 +79,8 @@ public class PracticeTests
             Harness.Child(today, "Dot").SetActive(false);
             today.SetActive(false);
             Harness.Child(state, "Bg", typeof(UISprite)).SetActive(false);
-            p.ui_day[i] = ActivityPrefabs.Label(day, "Day");
-            p.ui_week[i] = ActivityPrefabs.Label(day, "Week");
+            p.ui_day[i] = Harness.Label(day, "Day");
+            p.ui_week[i] = Harness.Label(day, "Week");
             p.SelectWeek[i] = Harness.Child(day, "Select");
             p.WeekBtns.Add(day.GetComponent<BoxCollider>());
         }
@@ -88,7 +88,7 @@ public class PracticeTests
         p.JumpChicken = new GameObject("JumpChicken");
         Harness.Child(p.JumpChicken, "Short").SetActive(false);
         var longer = Harness.Child(p.JumpChicken, "Long");
-        ActivityPrefabs.Label(longer, "Text");
+        Harness.Label(longer, "Text");
         longer.SetActive(false);
         p.LevelUp = new GameObject("LevelUp", typeof(UIWidget), typeof(DelteLevelUp));
     }
@@ -190,13 +190,13 @@ public class PracticeTests
         using (EngineLoop.BuildingAssets())
         {
             cellPrefab = new GameObject("Day", typeof(UIWidget), typeof(BoxCollider), typeof(TDayItem));
-            cellPrefab.GetComponent<TDayItem>().dayLabel = ActivityPrefabs.Label(cellPrefab, "Label");
+            cellPrefab.GetComponent<TDayItem>().dayLabel = Harness.Label(cellPrefab, "Label");
             cellPrefab.GetComponent<TDayItem>().selected = Harness.Child(cellPrefab, "Selected");
         }
         var go = new GameObject("Calendar");
         var calendar = go.AddComponent<TCalendar>();
-        calendar.YearAndMonth = ActivityPrefabs.Label(go, "YearAndMonth");
-        calendar.FormatDate = ActivityPrefabs.Label(go, "FormatDate");
+        calendar.YearAndMonth = Harness.Label(go, "YearAndMonth");
+        calendar.FormatDate = Harness.Label(go, "FormatDate");
         calendar.Days = Harness.Child(go, "Days");
         calendar.DayItemPrefab = cellPrefab;
 

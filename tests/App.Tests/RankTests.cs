@@ -14,11 +14,11 @@ public class RankTests
         {
             var row = item.AddComponent<RankListItemClick>();
             row.Photo = Harness.Child(item, "Photo", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
-            row.Name = ActivityPrefabs.Label(item, "Name");
-            row.YiAge = ActivityPrefabs.Label(item, "YiAge");
-            row.Lv = ActivityPrefabs.Label(item, "Lv");
-            row.Rank = ActivityPrefabs.Label(item, "Rank");
-            row.Advantage = ActivityPrefabs.Label(item, "Advantage");
+            row.Name = Harness.Label(item, "Name");
+            row.YiAge = Harness.Label(item, "YiAge");
+            row.Lv = Harness.Label(item, "Lv");
+            row.Rank = Harness.Label(item, "Rank");
+            row.Advantage = Harness.Label(item, "Advantage");
             row.TopRankFlag = new List<GameObject>();
             for (int i = 1; i <= 4; i++)
             {
@@ -26,7 +26,7 @@ public class RankTests
                 flag.SetActive(false);
                 row.TopRankFlag.Add(flag);
             }
-            ActivityPrefabs.Label(row.TopRankFlag[3], "Number");
+            Harness.Label(row.TopRankFlag[3], "Number");
         });
     }
 
@@ -37,9 +37,9 @@ public class RankTests
             var go = new GameObject("AchItem", typeof(UIWidget), typeof(BoxCollider));
             var badges = Harness.Child(go, "Badges");
             for (int i = 0; i < 9; i++) Harness.Child(badges, "Badge" + i, typeof(UISprite)).SetActive(false);
-            ActivityPrefabs.Label(go, "Level");
-            ActivityPrefabs.Label(go, "PracticeTime");
-            ActivityPrefabs.Label(go, "Weeks");
+            Harness.Label(go, "Level");
+            Harness.Label(go, "PracticeTime");
+            Harness.Label(go, "Weeks");
             return go;
         }
     }
@@ -96,8 +96,8 @@ public class RankTests
             Harness.Frames(0.5f);
 
             var rank = ActivityPrefabs.Open<RankList>("Mine/RankList", null);
-            Harness.Until(() => ActivityPrefabs.Shown<RankListItemClick>(rank.runkUIList).Count == 3, "rank rows shown");
-            var rows = ActivityPrefabs.Shown<RankListItemClick>(rank.runkUIList).OrderBy(r => -r.transform.parent.localPosition.y).ToList();
+            Harness.Until(() => Harness.Shown<RankListItemClick>(rank.runkUIList).Count == 3, "rank rows shown");
+            var rows = Harness.Shown<RankListItemClick>(rank.runkUIList).OrderBy(r => -r.transform.parent.localPosition.y).ToList();
             Assert.Equal(new[] { "王小明", "测试学员", "李小红" }, rows.Select(r => r.Name.text));
             Assert.Equal(new[] { "趣学本周排名1", "趣学本周排名2", "趣学本周排名3" }, rows.Select(r => r.Rank.text));
             Assert.Equal(new[] { "Lv2", "Lv2", "Lv2" }, rows.Select(r => r.Lv.text));

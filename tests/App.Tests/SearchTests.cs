@@ -26,7 +26,7 @@ public class SearchTests
                 page.searchKechenPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.kechen, "LabelKechenName", "LabelOrgName", "LabelKechenPrice");
                 page.searchTehuiKechenPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.tehuikechen, "LabelKechenName", "LabelPrice", "LabelYouhuiDescription");
                 page.searchShitingPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.mianfeitiyan, "LabelShitingName", "LabelOrgName", "LabelKechenTime");
-                page.lowEmptyGameObject = OrgPrefabs.Child(go, "Low");
+                page.lowEmptyGameObject = Harness.Child(go, "Low");
             });
         });
         UserAccountInformation.cityId = cityId;
@@ -140,27 +140,27 @@ public class SearchTests
             OrgPrefabs.TopBar("TopBtnSearch", null, typeof(UIWidget), typeof(BoxCollider));
             OrgPrefabs.TopBar("TopPopupCell", go =>
             {
-                foreach (var side in new[] { "Left", "Min", "Right" }) OrgPrefabs.Label(OrgPrefabs.Child(go, side), "Label");
+                foreach (var side in new[] { "Left", "Min", "Right" }) Harness.Label(Harness.Child(go, side), "Label");
             }, typeof(UIWidget));
             Harness.Page("Chance/OppSearch", typeof(OppSearch), YXPageType.SubPage, go =>
             {
                 var page = go.GetComponent<OppSearch>();
-                page.oppListCell = OrgPrefabs.Asset("Test/OppCell", cell => OrgPrefabs.Child(cell, "Label", typeof(UILabel), typeof(BoxCollider)), typeof(UIWidget));
-                page.gridContainer = OrgPrefabs.Child(go, "Grid");
-                page.containerHistory = OrgPrefabs.Child(go, "History");
-                OrgPrefabs.Child(OrgPrefabs.Child(go, "HistorySearch"), "Clean", typeof(UIWidget), typeof(BoxCollider));
+                page.oppListCell = OrgPrefabs.Asset("Test/OppCell", cell => Harness.Child(cell, "Label", typeof(UILabel), typeof(BoxCollider)), typeof(UIWidget));
+                page.gridContainer = Harness.Child(go, "Grid");
+                page.containerHistory = Harness.Child(go, "History");
+                Harness.Child(Harness.Child(go, "HistorySearch"), "Clean", typeof(UIWidget), typeof(BoxCollider));
             });
             Harness.Page("Chance/OppConditionSearch", typeof(OppConditionSearch), YXPageType.SubPage, go =>
             {
                 var page = go.GetComponent<OppConditionSearch>();
                 page.orgSearchCell = OrgPrefabs.Asset("Test/OrgSearchCell", cell =>
                 {
-                    OrgPrefabs.Child(cell, "photo", typeof(UITexture));
-                    OrgPrefabs.Label(cell, "Name");
-                    OrgPrefabs.Label(cell, "Summary");
-                    OrgPrefabs.Child(cell, "BG", typeof(UIWidget), typeof(BoxCollider));
+                    Harness.Child(cell, "photo", typeof(UITexture));
+                    Harness.Label(cell, "Name");
+                    Harness.Label(cell, "Summary");
+                    Harness.Child(cell, "BG", typeof(UIWidget), typeof(BoxCollider));
                 }, typeof(UIWidget));
-                page.gridContainer = OrgPrefabs.Child(go, "Grid");
+                page.gridContainer = Harness.Child(go, "Grid");
             });
         });
         Harness.Frames(0.5f);

@@ -22,7 +22,7 @@ public class VideoTests
                     list.VideoItem = ActivityPrefabs.Row(1, item =>
                     {
                         Harness.Child(item, "img", typeof(UITexture));
-                        foreach (var name in new[] { "title", "detail", "period", "publishTime" }) ActivityPrefabs.Label(item, name);
+                        foreach (var name in new[] { "title", "detail", "period", "publishTime" }) Harness.Label(item, name);
                     }, typeof(VideoItemClick), typeof(BoxCollider));
                     var top = Harness.Child(page, "TopVideoTexture");
                     Harness.Child(top, "TopTexture", typeof(UITexture), typeof(BoxCollider));
@@ -31,7 +31,7 @@ public class VideoTests
             });
             Harness.Frames(0.5f);
             var page = ActivityPrefabs.Open<VideoList>("SelbevexZixun/VideoList", null);
-            Harness.Until(() => ActivityPrefabs.Shown<VideoItemClick>(page.uiList).Count == 2, "video rows shown");
+            Harness.Until(() => Harness.Shown<VideoItemClick>(page.uiList).Count == 2, "video rows shown");
             var zhezhao = page.transform.Find("TopVideoTexture/zhezhao").gameObject;
             Harness.Until(() => zhezhao.activeSelf, "header picture loaded");
 
@@ -39,7 +39,7 @@ public class VideoTests
             var root = YXFrame.Instanse().GetCurrentYXPageRoot();
             Assert.Contains("少儿舞蹈基本功", root.GetComponentsInChildren<UILabel>().Select(l => l.text));
             Assert.NotNull(page.transform.Find("TopVideoTexture/TopTexture").GetComponent<UITexture>().mainTexture);
-            var rows = ActivityPrefabs.Shown<VideoItemClick>(page.uiList).OrderBy(r => -r.transform.localPosition.y).ToList();
+            var rows = Harness.Shown<VideoItemClick>(page.uiList).OrderBy(r => -r.transform.localPosition.y).ToList();
             string Text(VideoItemClick row, string name) => row.transform.GetChild(0).Find(name).GetComponent<UILabel>().text;
             Assert.Equal(new[] { "小提琴的持弓", "钢琴入门第一课" }, rows.Select(r => Text(r, "title")));
             Assert.Equal(new[] { "第2期", "第1期" }, rows.Select(r => Text(r, "period")));

@@ -4,6 +4,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using static PayPrefabs;
+using static Harness;
 
 public class WalletTests
 {
