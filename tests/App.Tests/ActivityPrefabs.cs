@@ -12,14 +12,7 @@ public static class ActivityPrefabs
 {
     public static GameObject Bar(string folder, string name, Action<GameObject> build = null, params Type[] components)
     {
-        using (EngineLoop.BuildingAssets())
-        {
-            var go = new GameObject(name);
-            foreach (var c in components) go.AddComponent(c);
-            build?.Invoke(go);
-            Resources.Register("CommonPrefabs/" + folder + "/" + name, go);
-            return go;
-        }
+        return Harness.Asset("CommonPrefabs/" + folder + "/" + name, build, components);
     }
 
     public static GameObject Top(string name, Action<GameObject> build = null, params Type[] components)

@@ -127,13 +127,22 @@ public static class Harness
     /// <summary>Builds a page prefab (YXPageInfo and the page script) and registers it under PagePrefabs/path.</summary>
     public static GameObject Page(string path, Type script, YXPageType type = YXPageType.SubPage, Action<GameObject> build = null)
     {
-        using (EngineLoop.BuildingAssets())
+        return Asset("PagePrefabs/" + path, go =>
         {
-            var go = new GameObject(path.Split('/').Last());
             go.AddComponent<YXPageInfo>().pageType = type;
             go.AddComponent(script);
             build?.Invoke(go);
-            Resources.Register("PagePrefabs/" + path, go);
+        });
+    }
+
+    /// <summary>Builds a prefab with the components given and registers it in Resources under path.</summary>
+    public static GameObject Asset(string path, Action<GameObject> build = null, params Type[] components)
+    {
+        using (EngineLoop.BuildingAssets())
+        {
+            var go = new GameObject(path.Split('/').Last(), components);
+            build?.Invoke(go);
+            Resources.Register(path, go);
             return go;
         }
     }

@@ -13,14 +13,7 @@ public static class MinePrefabs
     /// <summary>Registers a top-bar child under CommonPrefabs/YXTopbar/name.</summary>
     public static GameObject TopBar(string name, Action<GameObject> build = null, params Type[] components)
     {
-        using (EngineLoop.BuildingAssets())
-        {
-            var go = new GameObject(name);
-            foreach (var c in components) go.AddComponent(c);
-            build?.Invoke(go);
-            Resources.Register("CommonPrefabs/YXTopbar/" + name, go);
-            return go;
-        }
+        return Harness.Asset("CommonPrefabs/YXTopbar/" + name, build, components);
     }
 
     /// <summary>Title and back button, which every page adds, and the lists' "loading more" hint.</summary>

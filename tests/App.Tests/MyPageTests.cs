@@ -24,12 +24,7 @@ public class MyPageTests
 
     static void Bar(string path, Action<GameObject> build)
     {
-        using (EngineLoop.BuildingAssets())
-        {
-            var go = new GameObject(path.Split('/').Last(), typeof(UIWidget));
-            build(go);
-            Resources.Register("CommonPrefabs/" + path, go);
-        }
+        Harness.Asset("CommonPrefabs/" + path, build, typeof(UIWidget));
     }
 
     /// <summary>The app with the pages of this job and the top/bottom bar pieces they add.</summary>

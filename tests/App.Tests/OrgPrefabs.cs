@@ -10,18 +10,6 @@ using static Harness;
 /// </summary>
 public static class OrgPrefabs
 {
-    /// <summary>Registers a prefab under path (CommonPrefabs/YXTopbar/..., CommonPrefabs/YXBottombar/..., ...).</summary>
-    public static GameObject Asset(string path, Action<GameObject> build = null, params Type[] components)
-    {
-        using (EngineLoop.BuildingAssets())
-        {
-            var go = new GameObject(path.Split('/').Last());
-            foreach (var c in components) go.AddComponent(c);
-            build?.Invoke(go);
-            Resources.Register(path, go);
-            return go;
-        }
-    }
 
     public static GameObject TopBar(string name, Action<GameObject> build = null, params Type[] components)
     {

@@ -82,10 +82,10 @@ public class OrgTests
             page.Grid = Harness.Child(go, "Badges", typeof(UIGrid));
             page.VIP = Harness.Child(go, "Vip", typeof(UISprite));
             page.VIP.SetActive(false);
-            page.Hui = OrgPrefabs.Asset("Test/Hui", null, typeof(UISprite));
-            page.Star = OrgPrefabs.Asset("Test/Star", null, typeof(UISprite));
+            page.Hui = Harness.Asset("Test/Hui", null, typeof(UISprite));
+            page.Star = Harness.Asset("Test/Star", null, typeof(UISprite));
             // children in the order the page reads them: picture, name, address, views, discount badge
-            page.CourseItem = OrgPrefabs.Asset("Test/CourseItem", item =>
+            page.CourseItem = Harness.Asset("Test/CourseItem", item =>
             {
                 Harness.Child(Harness.Child(item, "Pic"), "Texture", typeof(UITexture));
                 Harness.Label(item, "Name");
@@ -118,7 +118,7 @@ public class OrgTests
             page.bodyScrollView = list.transform.parent.GetComponent<UIScrollView>();
             page.listContainer = list.gameObject;
             page.lowEmptyGameObject = Harness.Child(go, "Low");
-            page.CommentItemPrefab = OrgPrefabs.Asset("Test/CommentItem", item =>
+            page.CommentItemPrefab = Harness.Asset("Test/CommentItem", item =>
             {
                 var ci = item.GetComponent<CommentItem>();
                 ci.CommentLabel = Button(item, "Content", typeof(UILabel), typeof(UIDragScrollView)).GetComponent<UILabel>();
@@ -145,7 +145,7 @@ public class OrgTests
             Panel(page.Tab, "Tab0");
             Panel(page.Tab, "Tab1");
             // a student row: name, rank, level, head picture, then the child whose name keeps the person id
-            page.StudentItem = OrgPrefabs.Asset("Test/StudentItem", item =>
+            page.StudentItem = Harness.Asset("Test/StudentItem", item =>
             {
                 foreach (var l in new[] { "Name", "Rank", "Lv" }) Harness.Label(item, l);
                 Harness.Child(Harness.Child(item, "Head"), "Texture", typeof(UITexture), typeof(BoxCollider));

@@ -21,7 +21,7 @@ public class SearchTests
                 var page = go.GetComponent<SearchResult>();
                 var list = OrgPrefabs.List<SearchResultUIList>(go, 192);
                 page.listContainer = list.gameObject;
-                list.searchResultEmptyUi = OrgPrefabs.Asset("Test/EmptyResult", null, typeof(UISprite));
+                list.searchResultEmptyUi = Harness.Asset("Test/EmptyResult", null, typeof(UISprite));
                 page.searchOrgPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.org, "LabelOrgName", "LabelOrgAddress");
                 page.searchKechenPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.kechen, "LabelKechenName", "LabelOrgName", "LabelKechenPrice");
                 page.searchTehuiKechenPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.tehuikechen, "LabelKechenName", "LabelPrice", "LabelYouhuiDescription");
@@ -145,7 +145,7 @@ public class SearchTests
             Harness.Page("Chance/OppSearch", typeof(OppSearch), YXPageType.SubPage, go =>
             {
                 var page = go.GetComponent<OppSearch>();
-                page.oppListCell = OrgPrefabs.Asset("Test/OppCell", cell => Harness.Child(cell, "Label", typeof(UILabel), typeof(BoxCollider)), typeof(UIWidget));
+                page.oppListCell = Harness.Asset("Test/OppCell", cell => Harness.Child(cell, "Label", typeof(UILabel), typeof(BoxCollider)), typeof(UIWidget));
                 page.gridContainer = Harness.Child(go, "Grid");
                 page.containerHistory = Harness.Child(go, "History");
                 Harness.Child(Harness.Child(go, "HistorySearch"), "Clean", typeof(UIWidget), typeof(BoxCollider));
@@ -153,7 +153,7 @@ public class SearchTests
             Harness.Page("Chance/OppConditionSearch", typeof(OppConditionSearch), YXPageType.SubPage, go =>
             {
                 var page = go.GetComponent<OppConditionSearch>();
-                page.orgSearchCell = OrgPrefabs.Asset("Test/OrgSearchCell", cell =>
+                page.orgSearchCell = Harness.Asset("Test/OrgSearchCell", cell =>
                 {
                     Harness.Child(cell, "photo", typeof(UITexture));
                     Harness.Label(cell, "Name");
