@@ -62,18 +62,7 @@ public class FansTests
                 var list = Harness.Child(go, "List", typeof(FansItemList), typeof(WrapC));
                 list.GetComponent<WrapC>().itemSize = 182;
                 p.fansItemList = list.GetComponent<FansItemList>();
-                p.FanItemPrefab = MinePrefabs.Row(1, item =>
-                {
-                    var row = item.AddComponent<RankListItemClick>();
-                    row.Photo = Harness.Child(item, "Photo", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
-                    row.Name = Harness.Label(item, "Name");
-                    row.YiAge = Harness.Label(item, "YiAge");
-                    row.Lv = Harness.Label(item, "Lv");
-                    row.Rank = Harness.Label(item, "Rank");
-                    row.Advantage = Harness.Label(item, "Advantage");
-                    row.TopRankFlag = Enumerable.Range(0, 4).Select(i => Harness.Child(item, "Flag" + i)).ToList();
-                    Harness.Label(row.TopRankFlag[3], "Number");
-                });
+                p.FanItemPrefab = RankTests.RankRow();
             });
         });
         // the page body scrolls up and down

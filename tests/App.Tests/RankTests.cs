@@ -8,7 +8,8 @@ using Xunit;
 /// <summary>Job 18: the weekly practice rank (RankList), the week achievements (MyAch) and the clock's level-up popup.</summary>
 public class RankTests
 {
-    static GameObject RankRow()
+    /// <summary>A rank row (RankListItemClick), also the row of the fans lists.</summary>
+    public static GameObject RankRow()
     {
         return ActivityPrefabs.Row(1, item =>
         {
