@@ -456,9 +456,7 @@ public class Http
                 // Only the first 50 characters of the body are logged.
                 string log2 = string.Format("[HTTP SUCCESS] {0} {1}", url, request.response.Text.Length > 50? request.response.Text.Substring(0, 50) : request.response.Text);
                 P.Log(log2);
-                // Cleared after the success callback, so a request queued inside that callback
-                // does not start from here.
-                _currRequest = null;
+                // RunOne clears _currRequest and starts the next request once this one ends.
 
                 if (_requestQueue.Count == 0)
                 {

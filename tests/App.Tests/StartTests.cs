@@ -58,4 +58,27 @@ public class StartTests
         Assert.Equal(new[] { "POST personAccount/login.do -> 2 用户名或密码错误", "POST sendSMSVerification.do -> ok" },
             served.Where(l => l.StartsWith("POST")).ToArray());
     }
+
+    [Fact]
+    public void ARequestStartedInsideAnAnswerAfterStopAllLoadIsCountedUntilItIsAnswered()
+    {
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+        Harness.Frames(1f);
+        bool first = false, second = false;
+        // as a reply that goes back (YXFrame.Back stops all loads) and the page below asks again
+        Http.Post<ResultModel>("", "sendSMSVerification.do",
+            new Dictionary<string, object> { { "mobile", "13900000003" }, { "type", "0" } },
+            r =>
+            {
+                first = true;
+                Http.StopAllLoad();
+                Http.Post<ResultModel>("", "sendSMSVerification.do",
+                    new Dictionary<string, object> { { "mobile", "13900000004" }, { "type", "0" } }, r2 => second = true);
+            });
+        Harness.Until(() => first, "first answered");
+        Harness.Frames(0.05f);
+        Assert.False(second);
+        Assert.Equal(1, Http.queueSize());
+        Harness.Until(() => second && Http.queueSize() == 0, "second answered");
+    }
 }
