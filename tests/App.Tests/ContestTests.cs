@@ -105,11 +105,60 @@ public class ContestTests
         });
     }
 
+    /// <summary>The entrants ("Activity/ParticipantUser", 4 a row) and an entrant's detail ("Activity_XuanshouXiangqingPage").</summary>
+    static void EntrantPages()
+    {
+        Harness.Page("Activity/ParticipantUser", typeof(ParticipantUser), YXPageType.SubPage, page =>
+        {
+            var p = page.GetComponent<ParticipantUser>();
+            p.participantUserUIList = List<ParticipantUserUIList>(page, 206, true);
+            p.ItemPrefab = Row(4, item =>
+            {
+                var c = item.AddComponent<ParticipantUserItemClick>();
+                c.UserName = Label(item, "Name");
+                c.Detail = Label(item, "Phase");
+                c.Photo = Harness.Child(item, "Photo", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
+            });
+        });
+        Bottom("Activity_XuanshouXiangqin_BottomBar", go =>
+        {
+            Button(Harness.Child(go, "Share"), "Btn");
+            Label(Button(go, "Vote"), "Label");
+        });
+        Harness.Page("Activity_XuanshouXiangqingPage", typeof(Activity_XuanshouXiangqinPage), YXPageType.SubPage, page =>
+        {
+            var x = page.GetComponent<Activity_XuanshouXiangqinPage>();
+            x.initLabels = Enumerable.Range(0, 9).Select(i => Label(page, "Info" + i)).ToList();
+            x.faceImg = Harness.Child(page, "Face", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
+            x.activityButton = Button(page, "Activity");
+            x.spaceButton = Button(page, "Space");
+            x.tabControls = new[] { "Pictures", "Videos", "Texts" }.Select(name =>
+            {
+                var tab = Harness.Child(page, name, typeof(UILabel), typeof(BoxCollider));
+                Harness.Child(tab, "Selected");
+                return tab;
+            }).ToList();
+            x.listContainer = List<Activity_XuanshouZuopin_UIList>(page, 359).gameObject;
+            string[] labels = { "LabelPlayerName", "LabelTitle", "LabelLiulanCishu" };
+            x.zuopinPictureItemContainer = Row(3, item =>
+            {
+                Harness.Child(item, "Img", typeof(UITexture), typeof(BoxCollider));
+                foreach (var name in labels) Label(item, name);
+            });
+            x.zuopinTextItemContainer = Row(1, item =>
+            {
+                Harness.Child(Harness.Child(item, "Face"), "Img", typeof(UITexture), typeof(BoxCollider));
+                foreach (var name in labels) Label(item, name).gameObject.AddComponent<BoxCollider>();
+            });
+        });
+    }
+
     static StartScene Open()
     {
         var scene = ActivityTests.Open();
         ContestPages();
         WorksPage();
+        EntrantPages();
         return scene;
     }
 
@@ -237,5 +286,43 @@ public class ContestTests
         Assert.True(UICamera.Tap(tabs.tabs[2]));
         Settle();
         Assert.Equal(new[] { "画画的故事" }, Titles());
+    }
+
+    [Fact]
+    public void EntrantsSearchedByNameOpenAnEntrantsDetailWithWorksAndAVote()
+    {
+        Open();
+        Harness.Server.Store.Table("votes").RemoveAll(v => (long?)v["personId"] == 1);
+        var detail = ActivityTests.OpenDetail(3);
+        var page = Reach<ParticipantUser>(() => detail.PubilcPageJump(Button(null, "joinUser")), "activity/player/list.do");
+        List<ParticipantUserItemClick> Entrants() => Shown<ParticipantUserItemClick>(page.participantUserUIList);
+        Assert.Equal(new[] { "王小明", "李小红", "张小华", "测试学员" }, Entrants().Select(e => e.UserName.text));
+        Assert.Equal("入围第1轮", Entrants()[1].Detail.text);
+        var search = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<TopInputSearchMenu>();
+        int served = Harness.Served().Count;
+        search.KeyWord.transform.parent.GetComponent<UIInput>().value = "小红";
+        search.SetSearchClick();
+        Served("activity/player/list.do", served);
+        var entrant = Assert.Single(Entrants());
+        Assert.Equal("李小红", entrant.UserName.text);
+
+        // the photo opens the entrant's detail: profile, works in tabs, one vote
+        served = Harness.Served().Count;
+        var x = Reach<Activity_XuanshouXiangqinPage>(() => Assert.True(UICamera.Tap(entrant.Photo.gameObject)),
+            "activity/player.do", "activity/player/work/list.do");
+        Assert.Equal(new[] { "李小红", "入围第1轮", "得票数：3", "性别：女" }, x.initLabels.Take(4).Select(l => l.text));
+        var list = x.listContainer.GetComponent<UIList>();
+        string[] Titles() => list.GetComponentsInChildren<UILabel>().Where(l => l.name == "LabelTitle" && l.gameObject.activeInHierarchy).Select(l => l.text).ToArray();
+        Assert.Equal(new[] { "画画的故事" }, Titles());
+        Assert.True(UICamera.Tap(x.tabControls[0]));
+        Settle();
+        Assert.Equal(new[] { "春天" }, Titles());
+        var vote = x.GetComponentInParent<YXPageRoot>().YXBottombar.GetComponentsInChildren<BoxCollider>().Single(c => c.name == "Vote").gameObject;
+        Assert.Equal("我要投票", vote.GetComponentInChildren<UILabel>().text);
+        Assert.True(UICamera.Tap(vote));
+        Shows("投票成功");
+        Settle();
+        Assert.Equal(4, Harness.Server.Store.Table("votes").Count(v => (long?)v["playerId"] == 2));
+        Assert.False(vote.GetComponent<BoxCollider>().enabled);
     }
 }
