@@ -62,17 +62,44 @@ public class ContestTests
         });
     }
 
+    /// <summary>The picture, video and text tabs of the works lists, each with its selected marker.</summary>
+    static List<GameObject> WorkTabs(GameObject parent)
+    {
+        return new[] { "Pictures", "Videos", "Texts" }.Select(name =>
+        {
+            var tab = Harness.Child(parent, name, typeof(UILabel), typeof(BoxCollider));
+            Harness.Child(tab, "Selected");
+            return tab;
+        }).ToList();
+    }
+
+    /// <summary>A works row: three pictures, or one text work with its author's face.</summary>
+    static GameObject WorkRow(bool text)
+    {
+        string[] labels = { "LabelPlayerName", "LabelTitle", "LabelLiulanCishu" };
+        return Row(text ? 1 : 3, item =>
+        {
+            Harness.Child(text ? Harness.Child(item, "Face") : item, "Img", typeof(UITexture), typeof(BoxCollider));
+            foreach (var name in labels)
+            {
+                var label = Label(item, name);
+                if (text) label.gameObject.AddComponent<BoxCollider>();
+            }
+        });
+    }
+
+    /// <summary>The titles of the works a list shows.</summary>
+    static string[] Titles(UIList list)
+    {
+        return list.GetComponentsInChildren<UILabel>().Where(l => l.name == "LabelTitle" && l.gameObject.activeInHierarchy).Select(l => l.text).ToArray();
+    }
+
     /// <summary>All works of an activity ("Activity_ZuopinPage"): type tabs, the sort drop-down, the user search.</summary>
     static void WorksPage()
     {
         Top("XuanshouZuopinTopControl", go =>
         {
-            go.AddComponent<TopTabControlScript>().tabs = new[] { "Pictures", "Videos", "Texts" }.Select(name =>
-            {
-                var tab = Harness.Child(go, name, typeof(UILabel), typeof(BoxCollider));
-                Harness.Child(tab, "Selected");
-                return tab;
-            }).ToList();
+            go.AddComponent<TopTabControlScript>().tabs = WorkTabs(go);
         });
         Harness.Page("DropdownListControl", typeof(DropdownListControl), YXPageType.SubPage, go =>
         {
@@ -91,17 +118,8 @@ public class ContestTests
             var z = page.GetComponent<Activity_ZuopinPage>();
             z.listContainer = List<Activity_XuanshouZuopin_UIList>(page, 359).gameObject;
             z.emptyLabel = Label(page, "Bottom").gameObject;
-            string[] labels = { "LabelPlayerName", "LabelTitle", "LabelLiulanCishu" };
-            z.zuopinPicItemContainer = Row(3, item =>
-            {
-                Harness.Child(item, "Img", typeof(UITexture), typeof(BoxCollider));
-                foreach (var name in labels) Label(item, name);
-            });
-            z.zuopinTextItemContainer = Row(1, item =>
-            {
-                Harness.Child(Harness.Child(item, "Face"), "Img", typeof(UITexture), typeof(BoxCollider));
-                foreach (var name in labels) Label(item, name).gameObject.AddComponent<BoxCollider>();
-            });
+            z.zuopinPicItemContainer = WorkRow(false);
+            z.zuopinTextItemContainer = WorkRow(true);
         });
     }
 
@@ -132,24 +150,10 @@ public class ContestTests
             x.faceImg = Harness.Child(page, "Face", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
             x.activityButton = Button(page, "Activity");
             x.spaceButton = Button(page, "Space");
-            x.tabControls = new[] { "Pictures", "Videos", "Texts" }.Select(name =>
-            {
-                var tab = Harness.Child(page, name, typeof(UILabel), typeof(BoxCollider));
-                Harness.Child(tab, "Selected");
-                return tab;
-            }).ToList();
+            x.tabControls = WorkTabs(page);
             x.listContainer = List<Activity_XuanshouZuopin_UIList>(page, 359).gameObject;
-            string[] labels = { "LabelPlayerName", "LabelTitle", "LabelLiulanCishu" };
-            x.zuopinPictureItemContainer = Row(3, item =>
-            {
-                Harness.Child(item, "Img", typeof(UITexture), typeof(BoxCollider));
-                foreach (var name in labels) Label(item, name);
-            });
-            x.zuopinTextItemContainer = Row(1, item =>
-            {
-                Harness.Child(Harness.Child(item, "Face"), "Img", typeof(UITexture), typeof(BoxCollider));
-                foreach (var name in labels) Label(item, name).gameObject.AddComponent<BoxCollider>();
-            });
+            x.zuopinPictureItemContainer = WorkRow(false);
+            x.zuopinTextItemContainer = WorkRow(true);
         });
     }
 
@@ -265,27 +269,26 @@ public class ContestTests
         var detail = ActivityTests.OpenDetail(3);
         var page = Reach<Activity_ZuopinPage>(() => detail.PubilcPageJump(Button(null, "works")), "activity/player/work/list.do");
         var list = page.listContainer.GetComponent<UIList>();
-        string[] Titles() => list.GetComponentsInChildren<UILabel>().Where(l => l.name == "LabelTitle" && l.gameObject.activeInHierarchy).Select(l => l.text).ToArray();
         // pictures, newest first
-        Assert.Equal(new[] { "春天", "我的家" }, Titles());
+        Assert.Equal(new[] { "春天", "我的家" }, Titles(list));
         // sorted by views
         var drop = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<DropdownListControl>();
         Assert.Equal("上传日期", drop.selectedText.text);
         Assert.True(UICamera.Tap(drop.selectedText.gameObject));
         Assert.True(UICamera.Tap(drop.listItemContainer.GetComponentsInChildren<UILabel>().First(l => l.text == "浏览次数").transform.parent.gameObject));
         Settle();
-        Assert.Equal(new[] { "我的家", "春天" }, Titles());
+        Assert.Equal(new[] { "我的家", "春天" }, Titles(list));
         // one user's works
         var search = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<TopInputSearchMenu>();
         search.KeyWord.transform.parent.GetComponent<UIInput>().value = "李小红";
         search.SetSearchClick();
         Settle();
-        Assert.Equal(new[] { "春天" }, Titles());
+        Assert.Equal(new[] { "春天" }, Titles(list));
         // the text tab
         var tabs = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<TopTabControlScript>();
         Assert.True(UICamera.Tap(tabs.tabs[2]));
         Settle();
-        Assert.Equal(new[] { "画画的故事" }, Titles());
+        Assert.Equal(new[] { "画画的故事" }, Titles(list));
     }
 
     [Fact]
@@ -312,11 +315,10 @@ public class ContestTests
             "activity/player.do", "activity/player/work/list.do");
         Assert.Equal(new[] { "李小红", "入围第1轮", "得票数：3", "性别：女" }, x.initLabels.Take(4).Select(l => l.text));
         var list = x.listContainer.GetComponent<UIList>();
-        string[] Titles() => list.GetComponentsInChildren<UILabel>().Where(l => l.name == "LabelTitle" && l.gameObject.activeInHierarchy).Select(l => l.text).ToArray();
-        Assert.Equal(new[] { "画画的故事" }, Titles());
+        Assert.Equal(new[] { "画画的故事" }, Titles(list));
         Assert.True(UICamera.Tap(x.tabControls[0]));
         Settle();
-        Assert.Equal(new[] { "春天" }, Titles());
+        Assert.Equal(new[] { "春天" }, Titles(list));
         var vote = x.GetComponentInParent<YXPageRoot>().YXBottombar.GetComponentsInChildren<BoxCollider>().Single(c => c.name == "Vote").gameObject;
         Assert.Equal("我要投票", vote.GetComponentInChildren<UILabel>().text);
         Assert.True(UICamera.Tap(vote));
