@@ -19,6 +19,7 @@ public class StartScene
     public static StartScene Build(string configUrl, string mainPage = "Home/Home")
     {
         DownloadText.path = configUrl;
+        AppPrefabs.Register();
         var s = new StartScene();
         var root = s.uiRoot = new GameObject("UI Root");
         root.SetActive(false);
@@ -63,8 +64,6 @@ public class StartScene
             comment.Time = Label(comment.gameObject, "Time");
             comment.CommentDetail = Label(comment.gameObject, "CommentDetail");
             frame.tipDialogForComment = comment.gameObject;
-            // missing art: a blank placeholder for the picture Share saves for sharing
-            Resources.Register("3", new Texture2D(8, 8));
         }
 
         var ctrl = Child(root, "HttpLoadingCtrl").AddComponent<HttpLoadingCtrl>();

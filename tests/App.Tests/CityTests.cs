@@ -81,12 +81,7 @@ public class CityTests
         Assert.Equal(new[] { "北京", "成都" }, NativeStorage.GetObject<List<string>>("historyCity"));
 
         // the same phone starts the app again: the frame reads the stored city back
-        string data = Application.persistentDataPath;
-        Harness.Start("Test/Start", () =>
-        {
-            Harness.Page("Test/Start", typeof(ProbePage), YXPageType.Normal);
-            foreach (var file in Directory.GetFiles(data)) File.Copy(file, Path.Combine(Application.persistentDataPath, Path.GetFileName(file)));
-        });
+        Harness.Start("Test/Start", () => Harness.Page("Test/Start", typeof(ProbePage), YXPageType.Normal), Application.persistentDataPath);
         Assert.Equal("成都", UserAccountInformation.currentCityName);
         Assert.Equal(126L, UserAccountInformation.cityId);
     }

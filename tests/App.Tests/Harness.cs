@@ -12,7 +12,7 @@ using UnityEngine;
 /// <summary>
 /// Shared test set-up: one server stand-in for the run (API on 443, as c.txt's wi names no port), an app
 /// restarted per test (engine reset, the app's statics back to their start values, fresh data folder),
-/// the start-up scene of host/, page prefabs built in code, and frames stepped until something holds.
+/// the start-up scene of host/ with the app's prefabs, and frames stepped until something holds.
 /// </summary>
 public static class Harness
 {
@@ -36,9 +36,10 @@ public static class Harness
 
     /// <summary>
     /// A fresh app process: the engine reset and every static field of the app set back to the value it had
-    /// before the first test ran (collections and arrays copied, so later changes to them don't carry over).
+    /// before the first test ran (collections and arrays copied, so later changes to them don't carry over);
+    /// a fresh data folder unless the phone's own is given.
     /// </summary>
-    public static void Restart()
+    public static void Restart(string dataFolder = null)
     {
         EngineLoop.Reset();
         if (startValues == null)
@@ -59,7 +60,7 @@ public static class Harness
         {
             pair.Key.SetValue(null, Copy(pair.Value));
         }
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "app-tests", Guid.NewGuid().ToString("N"));
+        Application.persistentDataPath = dataFolder ?? Path.Combine(Path.GetTempPath(), "app-tests", Guid.NewGuid().ToString("N"));
         // DownLoadPic's picture folder is initialised from the data folder: a new process gets the new one
         typeof(DownLoadPic).GetField("localPath", BindingFlags.Static | BindingFlags.NonPublic)
             .SetValue(null, Application.persistentDataPath + "/ImageCache/");
@@ -90,12 +91,15 @@ public static class Harness
         return value;
     }
 
-    /// <summary>Restarts the app, builds the start-up scene and steps until the start has set the hosts.</summary>
-    public static StartScene Start(string mainPage, Action prefabs = null)
+    /// <summary>
+    /// Restarts the app, builds the host's start-up scene with the app's prefabs, registers the test's own probes
+    /// (before the first frame opens the main page) and steps until the start has set the hosts.
+    /// </summary>
+    public static StartScene Start(string mainPage, Action probes = null, string dataFolder = null)
     {
-        Restart();
-        prefabs?.Invoke();
+        Restart(dataFolder);
         var scene = StartScene.Build(Server.ConfigUrl, mainPage);
+        probes?.Invoke();
         Until(() => DownloadText.IpIsOK);
         return scene;
     }
@@ -124,34 +128,20 @@ public static class Harness
         }
     }
 
-    /// <summary>Builds a page prefab (YXPageInfo and the page script) and registers it under PagePrefabs/path.</summary>
+    /// <summary>A probe page of a test's own (under Test/...): YXPageInfo and the page script.</summary>
     public static GameObject Page(string path, Type script, YXPageType type = YXPageType.SubPage, Action<GameObject> build = null)
     {
-        return Asset("PagePrefabs/" + path, go =>
-        {
-            go.AddComponent<YXPageInfo>().pageType = type;
-            go.AddComponent(script);
-            build?.Invoke(go);
-        });
+        return Prefab.Page(path, script, type, build);
     }
 
-    /// <summary>Builds a prefab with the components given and registers it in Resources under path.</summary>
     public static GameObject Asset(string path, Action<GameObject> build = null, params Type[] components)
     {
-        using (EngineLoop.BuildingAssets())
-        {
-            var go = new GameObject(path.Split('/').Last(), components);
-            build?.Invoke(go);
-            Resources.Register(path, go);
-            return go;
-        }
+        return Prefab.Asset(path, build, components);
     }
 
     public static UILabel Label(GameObject parent, string name, string text = null)
     {
-        var label = Child(parent, name, typeof(UILabel)).GetComponent<UILabel>();
-        if (text != null) label.text = text;
-        return label;
+        return Prefab.Label(parent, name, text);
     }
 
     /// <summary>The active components of type T in a list's rows.</summary>
@@ -169,7 +159,7 @@ public static class Harness
 
     public static GameObject Child(GameObject parent, string name, params Type[] components)
     {
-        return StartScene.Child(parent, name, components);
+        return Prefab.Child(parent, name, components);
     }
 
     /// <summary>

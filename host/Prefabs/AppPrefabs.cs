@@ -1,0 +1,11 @@
+/// <summary>
+/// Registers every prefab of the app's own (its pages, bars and rows) in the stand-in Resources, as Unity finds
+/// them in the app's Resources folder; the start does this before the scene wakes.
+/// </summary>
+public static class AppPrefabs
+{
+    public static void Register()
+    {
+        CommonPrefabs.Register();
+    }
+}
