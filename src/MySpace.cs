@@ -588,7 +588,7 @@ public class MySpace : YXPage
 				data.Add("title", "我的成长记录");
 			else
 				data.Add("title", this.name.text+"的成长记录");
-			url="Webpage";
+			url="WebPage";
 			break;
 		case "moreOrg":
 			if(OrgInfo.Id!=0)
@@ -669,7 +669,7 @@ public class MySpace : YXPage
 				data.Add("title", "我的成长记录");
 			else
 				data.Add("title", this.name.text+"的成长记录");
-			url="Webpage";
+			url="WebPage";
 			break;
 		// The detail buttons pass the item id. When nothing is loaded they fail silently, unlike
 		// the "more" buttons, which show a message.

@@ -213,7 +213,7 @@ public class My_Main_Page : YXPage {
 			}
 			param.Add("url", hostAndwp + "growUp.do?personId=" + UserAccountInformation.id);
 			param.Add("title", "成长记录");
-			pageName = "Webpage";
+			pageName = "WebPage";
 			break;
 		case My_Main_Page_MainItemEnum.MyOrg:
 		case My_Main_Page_MainItemEnum.MyKechen:

@@ -33,7 +33,7 @@ public class TopBarMyInformation : MonoBehaviour
         // to the collection page.
         if (toggles[0].value)
         {
-            PageJump.ToPage("Mine/My_Main", null, false, true, false);
+            PageJump.ToPage("My_MainPage", null, false, true, false);
         }
         else
         {
