@@ -90,11 +90,13 @@ public static class CommonPrefabs
         bar.goMine = items[3];
     }
 
-    /// <summary>CommonPrefabs/Banner/Banner 1: a sideways clipped scroll view of 720-wide pages centred on a child, one template page and dot.</summary>
+    /// <summary>CommonPrefabs/Banner/Banner 1: a red dot, a sideways clipped scroll view of 720-wide pages centred on a child, one template page and dot.</summary>
     static void Banner()
     {
         Asset("CommonPrefabs/Banner/Banner 1", go =>
         {
+            // child 0 holds the small red dot that the news list hides
+            Child(Child(go, "Focus"), "RedDot", typeof(UISprite));
             var view = Child(go, "BannerScrollView", typeof(UIPanel), typeof(UIScrollView));
             var panel = view.GetComponent<UIPanel>();
             panel.clipping = UIPanel.Clipping.SoftClip;
