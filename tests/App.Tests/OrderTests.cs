@@ -3,7 +3,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
-using static PayPrefabs;
+using static PayPages;
 using static Harness;
 
 public class OrderTests

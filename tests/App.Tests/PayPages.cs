@@ -9,7 +9,7 @@ using static Harness;
 /// Prefabs of the order and wallet pages (jobs 11, 12) with the children and components their scripts look up, the
 /// bar prefabs they add, and the taps, PIN keys and SMS codes the tests use.
 /// </summary>
-public static class PayPrefabs
+public static class PayPages
 {
 
     public static GameObject Button(GameObject parent, string name)
