@@ -13,13 +13,7 @@ public class WalletTests
     /// <summary>The app started, the seeded user logged in, and person 1's wallet set to this state (no cards, bills, orders).</summary>
     internal static JObject StartWithWallet(double balance, string phone, string pin)
     {
-        Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            WalletPages();
-            OrderPages();
-        });
-        Bars();
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         var store = Harness.Server.Store;
         JObject purse;
         lock (store.Sync)
