@@ -8,88 +8,6 @@ using Xunit;
 /// <summary>Job 3: the login page (login, register, find password, QQ/WeChat), log out, session expiry.</summary>
 public class AccountTests
 {
-    /// <summary>The "Login/LoginPage" prefab with the children and fields that Login looks up.</summary>
-    public static void LoginPrefab()
-    {
-        Harness.Page("Login/LoginPage", typeof(Login), YXPageType.SubPage, go =>
-        {
-            var p = go.GetComponent<Login>();
-            Harness.Child(go, "SpriteTitleBg", typeof(UISprite));
-            p.pageTitle = Harness.Child(go, "Title", typeof(UILabel)).GetComponent<UILabel>();
-            p.backButton = Button(go, "Back");
-            p.loadingObject = Harness.Child(go, "Loading", typeof(UILabel));
-            p.loadingObject1 = Harness.Child(go, "Loading1", typeof(UILabel));
-            p.tipDialog = Harness.Child(go, "Tip");
-            Harness.Child(p.tipDialog, "LabelState", typeof(UILabel));
-            p.tipDialog.SetActive(false);
-            p.mask = Harness.Child(go, "Mask");
-            p.cha = Harness.Child(go, "Cha");
-
-            var login = Harness.Child(go, "LoginBox");
-            var user = Input(login, "SpriteUserNameBg", "LabelUserNameLoginPage", "请输入您的手机号");
-            var pwd = Input(login, "LoginSpriteMimaBg", "LabelMimaLoginPage", "请输入您的密码");
-            p.inputLabelMoveupScript = login.AddComponent<InputLabelMoveupScript>();
-            p.inputLabelMoveupScript.inputs = new[] { user, pwd };
-            p.loginButton = Button(login, "LoginBtn");
-            p.registerButton = Button(login, "RegisterBtn", typeof(UISprite));
-            p.forgetPasswordButton = Button(login, "ForgetBtn");
-            Button(login, "TextureQQLogin");
-            Button(login, "TextureWXLogin");
-
-            var register = Harness.Child(go, "RegisterBox");
-            p.registerStatePage = Harness.Child(register, "RegisterState");
-            var regUser = Input(p.registerStatePage, "RegisterSpriteUserNameBg", "LabelUserNameRegisterPage", "请输入您的手机号");
-            var regPwd = Input(p.registerStatePage, "RegisterSpriteMimaBg", "LabelMimaRegisterPage", "请输入您的密码");
-            var regCode = Input(p.registerStatePage, "SpriteYanzhenMaBg", "LabelYanzhenma", "请输入验证码");
-            p.registerInputYanzhenma = regCode.gameObject;
-            register.AddComponent<InputLabelMoveupScript>().inputs = new[] { regUser, regPwd, regCode };
-            p.registerSendYanzhenma = Button(p.registerStatePage, "SendCode");
-            Harness.Child(p.registerSendYanzhenma, "LabelTime", typeof(UILabel));
-            p.registerResetBtn = Button(p.registerStatePage, "RegisterCommit");
-            p.registerCancelBtn = Button(p.registerStatePage, "RegisterCancel");
-            p.AppText = Button(p.registerStatePage, "AppTextBtn");
-            Harness.Child(Harness.Child(p.AppText, "AppText"), "bg", typeof(BoxCollider));
-            p.CheckBox = Button(p.registerStatePage, "CheckBox");
-            Harness.Child(p.CheckBox, "select");
-            p.afterRegisterSuccPage = Harness.Child(register, "RegisterSucc");
-            p.userInfo = Button(p.afterRegisterSuccPage, "UserInfo");
-            p.jump = Button(p.afterRegisterSuccPage, "Jump");
-
-            var forget = Harness.Child(go, "ForgetPassWord");
-            p.findPasswordInputUserName = Harness.Child(forget, "FindUserName");
-            Harness.Child(p.findPasswordInputUserName, "UserNameFindPage", typeof(UILabel));
-            p.findPasswordPageYanzhenmaPanel = Harness.Child(forget, "CodePanel");
-            var findCode = Input(p.findPasswordPageYanzhenmaPanel, "FindCode", "LabelFindCode", "请输入验证码");
-            p.findPasswordInputYanzhenma = findCode.gameObject;
-            p.findPasswordSendYanzhenma = Button(p.findPasswordPageYanzhenmaPanel, "FindSendCode");
-            Harness.Child(p.findPasswordSendYanzhenma, "LabelTime", typeof(UILabel));
-            p.findPasswordPageCommitPasswordPanel = Harness.Child(forget, "PasswordPanel");
-            var mima1 = Input(p.findPasswordPageCommitPasswordPanel, "Mima1", "LabelMima1", "请输入新密码");
-            var mima2 = Input(p.findPasswordPageCommitPasswordPanel, "Mima2", "LabelMima2", "请再次输入新密码");
-            p.findPasswordInputMima1 = mima1.gameObject;
-            p.findPasswordInputMima2 = mima2.gameObject;
-            p.findPasswordResetBtn = Button(forget, "FindCommit");
-            Harness.Child(p.findPasswordResetBtn, "Label", typeof(UILabel));
-            p.findPasswordCancelBtn = Button(forget, "FindCancel");
-
-            p.inputList = new List<UIInput> { user, regUser, regPwd, regCode, findCode, pwd };
-        });
-    }
-
-    static GameObject Button(GameObject parent, string name, params System.Type[] more)
-    {
-        var go = Harness.Child(parent, name, typeof(BoxCollider));
-        foreach (var t in more) go.AddComponent(t);
-        return go;
-    }
-
-    static UIInput Input(GameObject parent, string name, string labelName, string placeholder)
-    {
-        var go = Harness.Child(parent, name, typeof(BoxCollider));
-        Harness.Child(go, labelName, typeof(UILabel)).GetComponent<UILabel>().text = placeholder;
-        return go.AddComponent<UIInput>();
-    }
-
     static Login OpenLogin(Dictionary<string, object> data = null)
     {
         PageJump.ToPage("Login/LoginPage", data);
@@ -121,11 +39,7 @@ public class AccountTests
 
     static StartScene StartApp()
     {
-        var scene = Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            LoginPrefab();
-        });
+        var scene = Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         Harness.Frames(0.5f);
         return scene;
     }
@@ -316,7 +230,6 @@ public class AccountTests
         {
             Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
             HomePrefabs.Home();
-            LoginPrefab();
         });
         Harness.Frames(0.5f);
         // the account an earlier login saved on the device
