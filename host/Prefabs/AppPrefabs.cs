@@ -8,5 +8,6 @@ public static class AppPrefabs
     {
         CommonPrefabs.Register();
         AccountPrefabs.Register();
+        NewsPrefabs.Register();
     }
 }

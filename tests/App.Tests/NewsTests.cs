@@ -9,47 +9,12 @@ using Xunit;
 /// </summary>
 public class NewsTests
 {
-    /// <summary>The web page: WebPage with the WebviewContainer that holds its web view.</summary>
-    public static void WebPagePrefab()
-    {
-        Harness.Page("WebPage", typeof(WebPage), YXPageType.SubPage, go => go.AddComponent<WebviewContainer>());
-        ActivityPrefabs.Top("TopShare", go => Harness.Child(go, "Icon", typeof(BoxCollider), typeof(TopShare)));
-    }
-
     /// <summary>The web view of the web page shown now, once it was given its URL.</summary>
     public static UniWebView WebView()
     {
         UniWebView web = null;
         Harness.Until(() => (web = ActivityPrefabs.Current<WebPage>()?.GetComponent<UniWebView>()) != null && web.currentUrl != null, "web page loaded");
         return web;
-    }
-
-    /// <summary>The banner prefab pages add (AddBanner): one picture and one dot that BannerSelectState copies.</summary>
-    static void BannerPrefab()
-    {
-        using (EngineLoop.BuildingAssets())
-        {
-            var go = new GameObject("Banner 1", typeof(UIWidget));
-            var focus = Harness.Child(go, "Focus");
-            Harness.Child(focus, "RedDot");
-            var view = Harness.Child(go, "ScrollView", typeof(UIPanel), typeof(UIScrollView));
-            view.GetComponent<UIPanel>().clipping = UIPanel.Clipping.SoftClip;
-            view.GetComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 720, 313);
-            var container = Harness.Child(view, "Container", typeof(UICenterOnChild));
-            var picture = Harness.Child(container, "Picture", typeof(UITexture), typeof(BoxCollider));
-            var dots = Harness.Child(go, "Dots");
-            var banner = go.AddComponent<BannerScript>();
-            banner.bannerScrollViewer = view;
-            banner.bannerContainer = container;
-            banner.bannerFocus = focus;
-            var state = go.AddComponent<BannerSelectState>();
-            state.Container = container.GetComponent<UICenterOnChild>();
-            state.texList = new List<GameObject> { picture };
-            state.stateList = new List<GameObject> { Harness.Child(dots, "Dot", typeof(UISprite)) };
-            state.State = dots;
-            state.bannerObject = go;
-            Resources.Register("CommonPrefabs/Banner/Banner 1", go);
-        }
     }
 
     static List<string> Items(YixunzixunList_UIList list)
@@ -63,33 +28,7 @@ public class NewsTests
     {
         try
         {
-            Harness.Start("Test/Main", () =>
-            {
-                Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-                MinePrefabs.TitleAndBack();
-                WebPagePrefab();
-                BannerPrefab();
-                Harness.Page("SelbevexZixun/SelbevexZixunList", typeof(SelbevexZixunList), YXPageType.SubPage, page =>
-                {
-                    var news = page.GetComponent<SelbevexZixunList>();
-                    news.listContainer = Harness.Child(page, "List", typeof(YixunzixunList_UIList), typeof(WrapC));
-                    news.listRowPrefab = ActivityPrefabs.Row(2, item =>
-                    {
-                        Harness.Label(item, "Title");
-                        item.AddComponent<YixunzixunListItemClick>();
-                    });
-                    news.titleLabels = new List<UILabel>();
-                    for (int i = 0; i < 2; i++)
-                    {
-                        var tab = Harness.Label(page, "Tab" + i);
-                        tab.gameObject.AddComponent<BoxCollider>();
-                        Harness.Child(tab.gameObject, "Selected").SetActive(false);
-                        news.titleLabels.Add(tab);
-                    }
-                    news.PageContainer = Harness.Child(page, "PageContainer");
-                    news.PageContainer.SetActive(false);
-                });
-            });
+            Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
             AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
             Harness.Frames(0.5f);
             var page = ActivityPrefabs.Open<SelbevexZixunList>("SelbevexZixun/SelbevexZixunList", null);
@@ -141,23 +80,7 @@ public class NewsTests
     {
         try
         {
-            Harness.Start("Test/Main", () =>
-            {
-                Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-                MinePrefabs.TitleAndBack();
-                WebPagePrefab();
-                Harness.Page("Evaluate/EvaluatePage", typeof(EvaluatePage), YXPageType.SubPage, page =>
-                {
-                    var eva = page.GetComponent<EvaluatePage>();
-                    eva.evaUiList = Harness.Child(page, "List", typeof(EvaItemUiList), typeof(WrapC)).GetComponent<EvaItemUiList>();
-                    eva.EvaItemPrefab = ActivityPrefabs.Row(1, item =>
-                    {
-                        var row = item.AddComponent<EvaItem>();
-                        row.indexLabel = Harness.Label(item, "Index");
-                        row.titlelabel = Harness.Label(item, "Title");
-                    });
-                });
-            });
+            Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
             AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
             Harness.Frames(0.5f);
             var page = ActivityPrefabs.Open<EvaluatePage>("Evaluate/EvaluatePage", null);
@@ -187,7 +110,6 @@ public class NewsTests
         try
         {
             ActivityTests.Open();
-            WebPagePrefab();
             AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
             var detail = ActivityTests.OpenDetail(1);
             detail.PubilcPageJump(detail.dian.transform.parent.gameObject);

@@ -10,25 +10,7 @@ public class VideoTests
     {
         try
         {
-            Harness.Start("Test/Main", () =>
-            {
-                Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-                MinePrefabs.TitleAndBack();
-                NewsTests.WebPagePrefab();
-                Harness.Page("SelbevexZixun/VideoList", typeof(VideoList), YXPageType.SubPage, page =>
-                {
-                    var list = page.GetComponent<VideoList>();
-                    list.uiList = Harness.Child(page, "List", typeof(VideoUIList), typeof(WrapC)).GetComponent<VideoUIList>();
-                    list.VideoItem = ActivityPrefabs.Row(1, item =>
-                    {
-                        Harness.Child(item, "img", typeof(UITexture));
-                        foreach (var name in new[] { "title", "detail", "period", "publishTime" }) Harness.Label(item, name);
-                    }, typeof(VideoItemClick), typeof(BoxCollider));
-                    var top = Harness.Child(page, "TopVideoTexture");
-                    Harness.Child(top, "TopTexture", typeof(UITexture), typeof(BoxCollider));
-                    Harness.Child(top, "zhezhao", typeof(UISprite));
-                });
-            });
+            Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
             Harness.Frames(0.5f);
             var page = ActivityPrefabs.Open<VideoList>("SelbevexZixun/VideoList", null);
             Harness.Until(() => Harness.Shown<VideoItemClick>(page.uiList).Count == 2, "video rows shown");
