@@ -9,5 +9,6 @@ public static class AppPrefabs
         CommonPrefabs.Register();
         AccountPrefabs.Register();
         NewsPrefabs.Register();
+        SettingsPrefabs.Register();
     }
 }

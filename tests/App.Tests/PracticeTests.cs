@@ -14,12 +14,7 @@ public class PracticeTests
     /// <summary>Starts the app logged in with the clock page ready and the server clock following the frame clock.</summary>
     public static void Start()
     {
-        Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            MinePrefabs.TitleAndBack();
-            Harness.Page("StudyHepler/StudyHelper", typeof(PracticeColock), YXPageType.SubPage, BuildClock);
-        });
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         var start = DateTime.Now;
         float at = Time.realtimeSinceStartup;
         Server.Practice.Now = () => start.AddSeconds(Time.realtimeSinceStartup - at);
@@ -42,55 +37,6 @@ public class PracticeTests
         ActivityPrefabs.Served("practice/dur.do", from, page.today);
         Harness.Until(() => page.Weeks.All(w => w.transform.Find("Day").GetComponent<UILabel>().text != ""), "week strip's days shown");
         return page;
-    }
-
-    static void BuildClock(GameObject go)
-    {
-        var p = go.GetComponent<PracticeColock>();
-        p.StratBtn = ActivityPrefabs.Button(go, "Start");
-        p.EndBtn = ActivityPrefabs.Button(go, "End");
-        p.EndBtn.SetActive(false);
-        p.Center = Harness.Child(go, "Center");
-        p.Point = Harness.Child(go, "Point");
-        p.Point.transform.localPosition = new Vector3(0, 217, 0);
-        p.ColockMask = Harness.Child(go, "Mask", typeof(UISprite));
-        p.Date = Harness.Label(go, "Date");
-        p.ShowTime = Harness.Label(go, "ShowTime");
-        p.Titletime = Harness.Label(go, "Titletime");
-        p.starttime_ui = Harness.Label(go, "StartTime");
-        p.endtime_ui = Harness.Label(go, "EndTime");
-        p.Left = ActivityPrefabs.Button(go, "Left");
-        p.Right = ActivityPrefabs.Button(go, "Right");
-        p.Left.SetActive(false);
-        p.Right.SetActive(false);
-        // seven day cells: child 0 holds the markers (none, has sessions, today with its dot, background), then the day
-        p.Weeks = new GameObject[7];
-        p.SelectWeek = new GameObject[7];
-        p.ui_day = new UILabel[7];
-        p.ui_week = new UILabel[7];
-        p.WeekBtns = new List<BoxCollider>();
-        for (int i = 0; i < 7; i++)
-        {
-            var day = p.Weeks[i] = Harness.Child(go, "Week" + (i + 1), typeof(BoxCollider));
-            var state = Harness.Child(day, "State");
-            Harness.Child(state, "None").SetActive(false);
-            Harness.Child(state, "Has").SetActive(false);
-            var today = Harness.Child(state, "Today");
-            Harness.Child(today, "Dot").SetActive(false);
-            today.SetActive(false);
-            Harness.Child(state, "Bg", typeof(UISprite)).SetActive(false);
-            p.ui_day[i] = Harness.Label(day, "Day");
-            p.ui_week[i] = Harness.Label(day, "Week");
-            p.SelectWeek[i] = Harness.Child(day, "Select");
-            p.WeekBtns.Add(day.GetComponent<BoxCollider>());
-        }
-        p.line = Enumerable.Range(1, 6).Select(i => Harness.Child(go, "Line" + i)).ToArray();
-        p.JumpChicken = new GameObject("JumpChicken");
-        Harness.Child(p.JumpChicken, "Short").SetActive(false);
-        var longer = Harness.Child(p.JumpChicken, "Long");
-        Harness.Label(longer, "Text");
-        longer.SetActive(false);
-        p.LevelUp = new GameObject("LevelUp", typeof(UIWidget), typeof(DelteLevelUp));
     }
 
     /// <summary>How the strip shows a time of day: "[40a89d]HH:mm[-]:ss" in the phone's zone.</summary>

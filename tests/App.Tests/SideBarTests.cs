@@ -7,19 +7,10 @@ using Xunit;
 /// <summary>Job 23, the side bar's menus: clear cache with its size, feedback to the platform, terms, about.</summary>
 public class SideBarTests
 {
-    /// <summary>Main page Test/A open (plus the given page prefabs), then the side bar slid fully open.</summary>
-    static StartScene Start(Action prefabs = null)
+    /// <summary>Main page Test/A open, then the side bar slid fully open.</summary>
+    static StartScene Start()
     {
-        var scene = Harness.Start("Test/A", () =>
-        {
-            Harness.Page("Test/A", typeof(ProbePage), YXPageType.Normal);
-            using (EngineLoop.BuildingAssets())
-            {
-                Resources.Register("CommonPrefabs/YXTopbar/TopBtnBack", new GameObject("TopBtnBack", typeof(UIWidget), typeof(BoxCollider), typeof(TopBtnBack)));
-                Resources.Register("CommonPrefabs/YXTopbar/TopTitle", new GameObject("TopTitle", typeof(UILabel), typeof(TopTitle)));
-            }
-            prefabs?.Invoke();
-        });
+        var scene = Harness.Start("Test/A", () => Harness.Page("Test/A", typeof(ProbePage), YXPageType.Normal));
         Harness.Until(() => scene.frame.GetCurrentYXPageRoot().GetComponentInChildren<ProbePage>()?.openCount == 1, "main page open");
         Harness.Frames(0.5f);
         return scene;
@@ -40,13 +31,6 @@ public class SideBarTests
     static string Title(StartScene scene)
     {
         return scene.frame.GetCurrentYXPageRoot().GetComponentInChildren<TopTitle>()?.GetComponent<UILabel>().text;
-    }
-
-    static GameObject Button(GameObject page, string name, YXPage script, string method)
-    {
-        var go = Harness.Child(page, name, typeof(BoxCollider), typeof(UIButton));
-        go.GetComponent<UIButton>().onClick.Add(new EventDelegate(script, method));
-        return go;
     }
 
     [Fact]
@@ -81,27 +65,7 @@ public class SideBarTests
         Directory.CreateDirectory(rules);
         File.WriteAllText(Path.Combine(rules, "RuleText.txt"), "赌博,\r\n毒品,");
         Application.streamingAssetsPath = rules;
-        var scene = Start(() =>
-        {
-            Harness.Page("Mine/Feedback", typeof(Feedback), YXPageType.SubPage, go =>
-            {
-                var page = go.GetComponent<Feedback>();
-                page.Value = Harness.Child(go, "Value", typeof(BoxCollider), typeof(UIInput));
-                Harness.Child(page.Value, "Label", typeof(UILabel)).GetComponent<UILabel>().text = "请在此输入您的宝贵意见哦！";
-                page.labelShowNumber = Harness.Child(go, "Number", typeof(UILabel)).GetComponent<UILabel>();
-                Button(go, "Submit", page, "Apply");
-            });
-            Harness.Page("Org/OrgConsult/OrgConsult 2", typeof(OrgConsult2), YXPageType.SubPage, go =>
-            {
-                var page = go.GetComponent<OrgConsult2>();
-                page.Content = Harness.Child(go, "Content", typeof(UILabel)).GetComponent<UILabel>();
-                page.prompt = Harness.Child(go, "Prompt", typeof(UILabel)).GetComponent<UILabel>();
-                page.Button1 = Button(go, "Button1", page, "Confirm");
-                page.Button2 = Button(go, "Button2", page, "Confirmed");
-                page.Button2.SetActive(false);
-            });
-            Harness.Page("Login/LoginPage", typeof(ProbePage));
-        });
+        var scene = Start();
         Harness.LogIn();
         OpenSideBar(scene);
         UICamera.Tap(scene.sideBar.mSidebarMenus[1]);
@@ -135,7 +99,7 @@ public class SideBarTests
         // the session ran out on the server: the login page comes, and after logging in the same preview sends
         lock (Harness.Server.Store.Sync) Harness.Server.Store.Sessions.Clear();
         UICamera.Tap(preview.Button1);
-        Harness.Until(() => scene.frame.GetCurrmentPagePath() == "Login/LoginPage", "login asked");
+        Harness.Until(() => scene.frame.GetCurrmentPagePath() == "Login/LoginPage" && Page<Login>(scene)?.loginButton.activeInHierarchy == true, "login asked");
         var login = scene.frame.GetCurrentYXPageRoot();
         Harness.Frames(0.5f);
         Harness.LogIn();
@@ -159,11 +123,7 @@ public class SideBarTests
     [Fact]
     public void TermsAndAboutMenusOpenTheirPages()
     {
-        var scene = Start(() =>
-        {
-            Harness.Page("Settings/Exceptions", typeof(Confirm));
-            Harness.Page("Settings/AboutSelbeVex", typeof(AboutMain));
-        });
+        var scene = Start();
         OpenSideBar(scene);
         UICamera.Tap(scene.sideBar.mSidebarMenus[3]);
         Harness.Until(() => Title(scene) == "使用条款和隐私政策", "terms open");
