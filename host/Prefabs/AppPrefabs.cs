@@ -8,5 +8,8 @@ public static class AppPrefabs
     {
         CommonPrefabs.Register();
         PayPrefabs.Register();
+        AccountPrefabs.Register();
+        NewsPrefabs.Register();
+        SettingsPrefabs.Register();
     }
 }
