@@ -2,109 +2,17 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static ActivityPrefabs;
+using static ActivityPages;
 using static Harness;
 
 /// <summary>Job 8: activity types, the list of a type in the city, detail with stages and similar activities,
 /// collect, news timeline, sponsor, venues nearest first.</summary>
 public class ActivityTests
 {
-    /// <summary>Starts the app logged in, in 成都 (city 126), with the activity pages' prefabs.</summary>
+    /// <summary>Starts the app (its activity pages included) logged in, in 成都 (city 126).</summary>
     public static StartScene Open(bool logIn = true)
     {
-        var scene = Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            Harness.Page("Activity/ActivityMainPage", typeof(ActivityMainPage), YXPageType.Normal, page =>
-            {
-                var main = page.GetComponent<ActivityMainPage>();
-                main.listTexture = Enumerable.Range(0, 8)
-                    .Select(i => Harness.Child(page, "Type" + i, typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>()).ToList();
-            });
-            Harness.Page("ActivityListPage", typeof(ActivityListPage), YXPageType.SubPage, page =>
-            {
-                var p = page.GetComponent<ActivityListPage>();
-                var list = List<ActivityItemUIList>(page, 287);
-                list.searchResultEmptyUi = Empty();
-                p.listContainer = list.gameObject;
-                p.labelEmpty = Label(page, "Bottom").gameObject;
-                p.listItemContainer = Row(1, item =>
-                {
-                    item.AddComponent<PreFabClickParamScript>();
-                    foreach (var name in new[] { "ActivityName", "LabelState", "LabelVarName", "LabelVarContent", "LabelShipin", "LabelRest", "LabeTime" })
-                        Label(item, name);
-                    Harness.Child(item, "SpriteStar", typeof(UISprite));
-                    Harness.Child(item, "Img", typeof(UITexture));
-                });
-            });
-            Harness.Page("ActivityDetail/ActivityDetail2", typeof(ActivityDetail2), YXPageType.SubPage, page =>
-            {
-                page.AddComponent<UIWidget>();
-                var d = page.GetComponent<ActivityDetail2>();
-                d.img = Harness.Child(page, "Img", typeof(UITexture)).GetComponent<UITexture>();
-                d.imgs = Harness.Child(page, "Imgs", typeof(UITexture)).GetComponent<UITexture>();
-                d.actName = Label(page, "ActName");
-                d.orgName = Label(Button(page, "orgName"), "Label");
-                d.address = Label(page, "Address");
-                d.price = Label(page, "Price");
-                d.applyState = Label(page, "Phase");
-                d.actYear = Label(page, "Age");
-                d.clickNum = Label(page, "Click");
-                d.shareNum = Label(page, "Share");
-                d.collectionNum = Label(page, "Collect");
-                d.dian = Harness.Child(Button(page, "news"), "Dian");
-                Label(d.dian, "newcount");
-                d.dian.SetActive(false);
-                d.timePrefab = Label(Harness.Child(page, "Times"), "Time").gameObject;
-                Label(d.timePrefab, "time").gameObject.SetActive(false);
-                d.activityInfo = Harness.Child(page, "Info", typeof(UISprite)).GetComponent<UISprite>();
-                d.similarActPrefab = SimilarAct(page, "Similar");
-                d.similarRecommend = Harness.Child(page, "SimilarBg", typeof(UISprite)).GetComponent<UISprite>();
-                d.Vote = Button(page, "Vote");
-                d.tel = Button(page, "Tel");
-                d.picAndTex = Button(page, "PicAndTex");
-            });
-            Harness.Page("Activity/ActivityTimer/ActivityTimerShaft", typeof(ActivityTimerShaft), YXPageType.SubPage, page =>
-            {
-                var t = page.GetComponent<ActivityTimerShaft>();
-                t.timerShaftUIList = List<TimerShaftUIList>(page, 185, true);
-                t.Details = Button(page, "Details");
-                t.ItemPrefab = Row(1, item =>
-                {
-                    var value = Harness.Child(item, "ItemValue");
-                    Label(value, "Title");
-                    Label(value, "Details");
-                    Harness.Child(value, "Img", typeof(UITexture));
-                    var shaft = Harness.Child(item, "ItemTimerShaft");
-                    Label(shaft, "day");
-                    Label(shaft, "month");
-                }, typeof(TimerShaftItemClick), typeof(ItemInfo));
-                var info = t.ItemPrefab.GetComponent<ItemInfo>();
-                info.Select = Harness.Child(t.ItemPrefab, "Select");
-                info.Select.SetActive(false);
-                info.UnSelect = Harness.Child(t.ItemPrefab, "UnSelect");
-            });
-            Harness.Page("Org/OrgDetail2.0/SponsorDetail", typeof(SponsorDetail), YXPageType.SubPage, page =>
-            {
-                var s = page.GetComponent<SponsorDetail>();
-                s.address = Label(page, "Address");
-                s.tel = Label(Button(page, "Tel"), "Number");
-                s.sponsorIntro = Label(page, "Intro");
-                s.itemBg = Harness.Child(page, "Bg", typeof(UISprite)).GetComponent<UISprite>();
-                s.actItemPrefab = SimilarAct(page, "Acts");
-            });
-            SignUpPages();
-        });
-        // the bars (after the start: the scene's own TopBtnBack has no "Icon" child)
-        CommonBars();
-        Top("SearchActivityTopBar", go =>
-        {
-            var bar = go.AddComponent<SearchActivityTopBar>();
-            bar.input = Input(go, "Input");
-            bar.searchBtn = Button(go, "Search");
-        });
-        Top("CollectionTopBar", go => Harness.Child(go, "Star", typeof(BoxCollider), typeof(UISprite), typeof(CollectionTopBar)));
-        Bottom("ActivityDetailsBottom", go => Label(go.AddComponent<ActivityDetailsBottom>().applyBtn = Button(go, "Apply"), "text"));
+        var scene = Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         if (logIn)
         {
             Harness.LogIn();
@@ -113,21 +21,6 @@ public class ActivityTests
         UserAccountInformation.currentCityName = "成都市";
         Harness.Frames(0.5f);
         return scene;
-    }
-
-    /// <summary>An activity cell (SimilarActItemInfo) in its own container, hidden until filled.</summary>
-    static GameObject SimilarAct(GameObject page, string container)
-    {
-        var go = Harness.Child(Harness.Child(page, container), "Act", typeof(BoxCollider), typeof(UIWidget));
-        var similar = go.AddComponent<SimilarActItemInfo>();
-        similar.Img = Harness.Child(go, "Img", typeof(UITexture)).GetComponent<UITexture>();
-        similar.ActName = Label(go, "Name");
-        similar.ActTime = Label(go, "Time");
-        similar.ActState = Label(go, "State");
-        similar.ActNews = Label(go, "News");
-        similar.ActVideo = Label(go, "Video");
-        go.SetActive(false);
-        return go;
     }
 
     static ActivityListPage OpenType(int type)

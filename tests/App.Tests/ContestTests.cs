@@ -3,166 +3,23 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static ActivityPrefabs;
+using static ActivityPages;
 using static Harness;
 
 /// <summary>Job 10: the contest's vote list (counts, one vote, name search) and the activity's comments.</summary>
 public class ContestTests
 {
-    /// <summary>The vote page ("VotePage") and the comment page ("Activity/PinLunPage") with their bars.</summary>
-    static void ContestPages()
-    {
-        SearchUserBar();
-        Harness.Page("Mine/MySpace", typeof(ProbePage));
-        Bottom("VoteBottom", go =>
-        {
-            var bar = go.AddComponent<VoteBottom>();
-            bar.Item = Harness.Child(go, "Item");
-            bar.Label_num = Label(bar.Item, "Num");
-            bar.Label_rank = Label(bar.Item, "Rank");
-        });
-        Bottom("BottomSendMessageCtrl", go =>
-        {
-            var bar = go.AddComponent<BottomSendMessageCtrl>();
-            bar.inputLabel = Input(go, "Input");
-            bar.sendButton = Button(go, "Send");
-            bar.sendButtonBlue = Button(go, "SendBlue");
-        });
-        Harness.Page("VotePage", typeof(VotePage), YXPageType.SubPage, page =>
-        {
-            var p = page.GetComponent<VotePage>();
-            List<VoteUIList>(page, 183).searchResultEmptyUi = Empty();
-            p.emptylabel = Label(page, "Bottom");
-            p.VotePrefab = Row(1, item =>
-            {
-                var v = item.AddComponent<VotePageItem>();
-                v.Photo = Harness.Child(item, "Photo", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
-                v.lab_name = Label(item, "Name");
-                v.lab_voteNum = Label(item, "Votes");
-                v.lab_ranking = Label(item, "Rank");
-                v.btn_vote = Button(item, "Vote");
-                v.lab_Opus = Label(item, "Works").gameObject;
-                v.lab_Opus.AddComponent<BoxCollider>();
-            });
-        });
-        Harness.Page("Activity/PinLunPage", typeof(Activity_Pinlun), YXPageType.SubPage, page =>
-        {
-            var p = page.GetComponent<Activity_Pinlun>();
-            p.listContainer = List<PinlunList_UIList>(page, 183).gameObject;
-            p.emptylabel = Label(page, "Bottom").gameObject;
-            p.itemPrefabContainer = Row(1, item =>
-            {
-                var photo = Harness.Child(item, "Photo", typeof(UITexture), typeof(BoxCollider));
-                Label(item, "LabelName");
-                Label(item, "LabelFloorAndTime");
-                var content = Label(item, "LabelContent").gameObject;
-                content.AddComponent<BoxCollider>();
-                content.AddComponent<PinLunLabelContentClick>().Photo = photo;
-            });
-        });
-    }
-
-    /// <summary>The picture, video and text tabs of the works lists, each with its selected marker.</summary>
-    static List<GameObject> WorkTabs(GameObject parent)
-    {
-        return new[] { "Pictures", "Videos", "Texts" }.Select(name =>
-        {
-            var tab = Harness.Child(parent, name, typeof(UILabel), typeof(BoxCollider));
-            Harness.Child(tab, "Selected");
-            return tab;
-        }).ToList();
-    }
-
-    /// <summary>A works row: three pictures, or one text work with its author's face.</summary>
-    static GameObject WorkRow(bool text)
-    {
-        string[] labels = { "LabelPlayerName", "LabelTitle", "LabelLiulanCishu" };
-        return Row(text ? 1 : 3, item =>
-        {
-            Harness.Child(text ? Harness.Child(item, "Face") : item, "Img", typeof(UITexture), typeof(BoxCollider));
-            foreach (var name in labels)
-            {
-                var label = Label(item, name);
-                if (text) label.gameObject.AddComponent<BoxCollider>();
-            }
-        });
-    }
-
     /// <summary>The titles of the works a list shows.</summary>
     static string[] Titles(UIList list)
     {
         return list.GetComponentsInChildren<UILabel>().Where(l => l.name == "LabelTitle" && l.gameObject.activeInHierarchy).Select(l => l.text).ToArray();
     }
 
-    /// <summary>All works of an activity ("Activity_ZuopinPage"): type tabs, the sort drop-down, the user search.</summary>
-    static void WorksPage()
-    {
-        Top("XuanshouZuopinTopControl", go =>
-        {
-            go.AddComponent<TopTabControlScript>().tabs = WorkTabs(go);
-        });
-        Harness.Page("DropdownListControl", typeof(DropdownListControl), YXPageType.SubPage, go =>
-        {
-            go.AddComponent<BoxCollider>();
-            var drop = go.GetComponent<DropdownListControl>();
-            drop.selectedText = Label(go, "Selected");
-            drop.selectedText.gameObject.AddComponent<BoxCollider>();
-            drop.dropdownArrow = Harness.Child(go, "Arrow");
-            drop.listItemContainer = Harness.Child(go, "Items");
-            drop.itemPrefab = new GameObject("Item", typeof(UISprite), typeof(BoxCollider));
-            drop.itemPrefab.GetComponent<UISprite>().height = 40;
-            Label(drop.itemPrefab, "Label");
-        });
-        Harness.Page("Activity_ZuopinPage", typeof(Activity_ZuopinPage), YXPageType.SubPage, page =>
-        {
-            var z = page.GetComponent<Activity_ZuopinPage>();
-            z.listContainer = List<Activity_XuanshouZuopin_UIList>(page, 359).gameObject;
-            z.emptyLabel = Label(page, "Bottom").gameObject;
-            z.zuopinPicItemContainer = WorkRow(false);
-            z.zuopinTextItemContainer = WorkRow(true);
-        });
-    }
-
-    /// <summary>The entrants ("Activity/ParticipantUser", 4 a row) and an entrant's detail ("Activity_XuanshouXiangqingPage").</summary>
-    static void EntrantPages()
-    {
-        Harness.Page("Activity/ParticipantUser", typeof(ParticipantUser), YXPageType.SubPage, page =>
-        {
-            var p = page.GetComponent<ParticipantUser>();
-            p.participantUserUIList = List<ParticipantUserUIList>(page, 206, true);
-            p.ItemPrefab = Row(4, item =>
-            {
-                var c = item.AddComponent<ParticipantUserItemClick>();
-                c.UserName = Label(item, "Name");
-                c.Detail = Label(item, "Phase");
-                c.Photo = Harness.Child(item, "Photo", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
-            });
-        });
-        Bottom("Activity_XuanshouXiangqin_BottomBar", go =>
-        {
-            Button(Harness.Child(go, "Share"), "Btn");
-            Label(Button(go, "Vote"), "Label");
-        });
-        Harness.Page("Activity_XuanshouXiangqingPage", typeof(Activity_XuanshouXiangqinPage), YXPageType.SubPage, page =>
-        {
-            var x = page.GetComponent<Activity_XuanshouXiangqinPage>();
-            x.initLabels = Enumerable.Range(0, 9).Select(i => Label(page, "Info" + i)).ToList();
-            x.faceImg = Harness.Child(page, "Face", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
-            x.activityButton = Button(page, "Activity");
-            x.spaceButton = Button(page, "Space");
-            x.tabControls = WorkTabs(page);
-            x.listContainer = List<Activity_XuanshouZuopin_UIList>(page, 359).gameObject;
-            x.zuopinPictureItemContainer = WorkRow(false);
-            x.zuopinTextItemContainer = WorkRow(true);
-        });
-    }
-
+    /// <summary>Starts as ActivityTests.Open, with a probe for the writer's space.</summary>
     static StartScene Open()
     {
         var scene = ActivityTests.Open();
-        ContestPages();
-        WorksPage();
-        EntrantPages();
+        Harness.Page("Mine/MySpace", typeof(ProbePage));
         return scene;
     }
 
@@ -227,7 +84,7 @@ public class ContestTests
         File.WriteAllText(Path.Combine(rules, "RuleText.txt"), "赌博,\r\n毒品,");
         Application.streamingAssetsPath = rules;
         var detail = ActivityTests.OpenDetail(3);
-        var page = Reach<Activity_Pinlun>(() => detail.PubilcPageJump(Button(null, "comment")), "comment/activity.do");
+        var page = Reach<Activity_Pinlun>(() => detail.PubilcPageJump(detail.transform.Find("comment").gameObject), "comment/activity.do");
         var list = page.listContainer.GetComponent<UIList>();
         string Content(PinLunLabelContentClick row) => row.GetComponent<UILabel>().text;
         Assert.Equal(new[] { "期待更多作品。", "孩子们画得真好！" }, Shown<PinLunLabelContentClick>(list).Select(Content));
@@ -267,7 +124,7 @@ public class ContestTests
         Open();
         Harness.Server.Store.Table("works").RemoveAll(w => (long?)w["personId"] == 1);
         var detail = ActivityTests.OpenDetail(3);
-        var page = Reach<Activity_ZuopinPage>(() => detail.PubilcPageJump(Button(null, "works")), "activity/player/work/list.do");
+        var page = Reach<Activity_ZuopinPage>(() => detail.PubilcPageJump(detail.transform.Find("works").gameObject), "activity/player/work/list.do");
         var list = page.listContainer.GetComponent<UIList>();
         // pictures, newest first
         Assert.Equal(new[] { "春天", "我的家" }, Titles(list));
@@ -297,7 +154,7 @@ public class ContestTests
         Open();
         Harness.Server.Store.Table("votes").RemoveAll(v => (long?)v["personId"] == 1);
         var detail = ActivityTests.OpenDetail(3);
-        var page = Reach<ParticipantUser>(() => detail.PubilcPageJump(Button(null, "joinUser")), "activity/player/list.do");
+        var page = Reach<ParticipantUser>(() => detail.PubilcPageJump(detail.transform.Find("joinUser").gameObject), "activity/player/list.do");
         List<ParticipantUserItemClick> Entrants() => Shown<ParticipantUserItemClick>(page.participantUserUIList);
         Assert.Equal(new[] { "王小明", "李小红", "张小华", "测试学员" }, Entrants().Select(e => e.UserName.text));
         Assert.Equal("入围第1轮", Entrants()[1].Detail.text);
