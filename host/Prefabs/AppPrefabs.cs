@@ -11,5 +11,6 @@ public static class AppPrefabs
         AccountPrefabs.Register();
         NewsPrefabs.Register();
         SettingsPrefabs.Register();
+        ActivityPrefabs.Register();
     }
 }
