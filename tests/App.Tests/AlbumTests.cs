@@ -11,42 +11,10 @@ public class AlbumTests
     const string Phone = "13900001501";
     static long me;
 
-    /// <summary>Starts the app with the album page (MineAlbum, "Mine2.0/MineAlbum") and the frame's photo viewer, logged in as a
-    /// person with no photos.</summary>
+    /// <summary>Starts the app (the frame's photo viewer with its save offer), logged in as a person with no photos.</summary>
     static StartScene Open()
     {
-        var scene = Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            MinePrefabs.TitleAndBack();
-            MinePrefabs.TopBar("TopEditAlbum", go =>
-            {
-                go.AddComponent<TopEditAlbum>().Btn = Harness.Child(go, "Btn", typeof(BoxCollider), typeof(UILabel));
-                go.GetComponent<TopEditAlbum>().Btn.GetComponent<UILabel>().text = "编辑";
-            });
-            Harness.Page("Mine2.0/MineAlbum", typeof(MineAlbum), YXPageType.SubPage, page =>
-            {
-                var album = page.GetComponent<MineAlbum>();
-                album.albumItemList = MinePrefabs.List<AlbumItemList>(page, "AlbumList", 239);
-                album.bodyScrollView = album.albumItemList.GetComponentInParent<UIScrollView>();
-                album.AlbumItemPrefab = MinePrefabs.Row(2, item =>
-                {
-                    var cell = item.AddComponent<AlbumItem>();
-                    cell.PhotoTexture = Harness.Child(item, "Photo", typeof(UITexture)).GetComponent<UITexture>();
-                    cell.DeleteBtn = Harness.Child(item, "Delete", typeof(BoxCollider), typeof(UISprite));
-                    cell.DeleteBtn.SetActive(false);
-                });
-                album.Upload = Harness.Child(null, "Upload", typeof(BoxCollider), typeof(UIWidget));
-                var upload = album.Upload.AddComponent<UploadPhoto>();
-                upload.SelectPhotoPrefab = new GameObject("SelectPhoto");
-                var picker = upload.SelectPhotoPrefab.AddComponent<SelectPhoto>();
-                picker.openAlbum = Harness.Child(picker.gameObject, "Album", typeof(BoxCollider));
-                picker.cancelBtn = Harness.Child(picker.gameObject, "Cancel", typeof(BoxCollider));
-                upload.LoadingWithProgressprefab = new GameObject("LoadingWithProgress", typeof(UIWidget));
-                var progress = upload.LoadingWithProgressprefab.AddComponent<LoadingWithProgress>();
-                progress.silder = Harness.Child(progress.gameObject, "Slider", typeof(UISlider)).GetComponent<UISlider>();
-            });
-        });
+        var scene = Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         // the viewer's picture saves to the phone's gallery when held
         using (EngineLoop.BuildingAssets())
         {
@@ -189,7 +157,7 @@ public class AlbumTests
             Assert.Equal("别人的相册", YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<TopTitle>().GetComponent<UILabel>().text);
             Assert.Null(YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<TopEditAlbum>());
             Assert.Equal(30, album.AllDataCache.Count);
-            MinePrefabs.DragUp(album.albumItemList, 1000);
+            MinePages.DragUp(album.albumItemList, 1000);
             Harness.Until(() => album.AllDataCache.Count == 35, "second page listed");
             Assert.Equal(35, album.AllDataCache.Select(p => p.id).Distinct().Count());
         }

@@ -9,62 +9,7 @@ public class FansTests
 {
     static StartScene Open()
     {
-        var scene = Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            MinePrefabs.TitleAndBack();
-            MinePrefabs.TopBar("MineFansTopBar", go =>
-            {
-                var tabs = go.AddComponent<My_TopBarTabList>();
-                tabs.TabList = new List<GameObject>
-                {
-                    Harness.Child(go, "Fans", typeof(UILabel), typeof(UIToggle), typeof(BoxCollider)),
-                    Harness.Child(go, "Follows", typeof(UILabel), typeof(UIToggle), typeof(BoxCollider)),
-                };
-            });
-            Harness.Page("Mine/MySpace", typeof(MySpace), YXPageType.SubPage, go =>
-            {
-                var p = go.GetComponent<MySpace>();
-                p.photo = Harness.Child(go, "Photo", typeof(UITexture)).GetComponent<UITexture>();
-                p.name = Harness.Label(go, "Name");
-                p.speciality = Harness.Label(go, "Speciality");
-                p.yiAge = Harness.Label(go, "YiAge");
-                p.lv = Harness.Label(go, "Lv");
-                p.fance = Count(go, "Fans");
-                p.attention = Count(go, "Follows");
-                p.rank = Count(go, "Rank");
-                p.AttBtn = Harness.Child(go, "AttBtn", typeof(BoxCollider));
-                p.CalAttBtn = Harness.Child(go, "CalAttBtn", typeof(BoxCollider));
-                p.AttBtn.SetActive(false);
-                p.CalAttBtn.SetActive(false);
-                p.Map = Harness.Child(go, "Map");
-                p.Line = Harness.Child(go, "Line");
-                p.moreBtn = new List<GameObject>();
-                p.textureList = Enumerable.Range(0, 4).Select(i => Harness.Child(go, "Pic" + i, typeof(UITexture)).GetComponent<UITexture>()).ToList();
-                p.GroupUp = Harness.Child(go, "GroupUp", typeof(UITexture)).GetComponent<UITexture>();
-                foreach (var n in new[] { "Org", "Course", "Activity", "Free" })
-                {
-                    var card = Harness.Child(go, n).AddComponent<MySpaceItemInfo>();
-                    card.MainTitle = Harness.Label(card.gameObject, "Title");
-                    card.SubTitle = Harness.Label(card.gameObject, "Sub");
-                    card.Distance = Harness.Label(card.gameObject, "Distance");
-                    card.Time = Harness.Label(card.gameObject, "Time");
-                    card.numSee = Harness.Label(card.gameObject, "See");
-                    card.Photo = Harness.Child(card.gameObject, "Photo", typeof(UITexture)).GetComponent<UITexture>();
-                    card.Mark = Enumerable.Range(0, 3).Select(i => Harness.Child(card.gameObject, "Mark" + i)).ToList();
-                    if (n == "Org") p.OrgInfo = card; else if (n == "Course") p.CourseInfo = card; else if (n == "Activity") p.ActivityInfo = card; else p.FreeInfo = card;
-                }
-            });
-            Harness.Page("Mine2.0/MineFans", typeof(MineFans), YXPageType.SubPage, go =>
-            {
-                var p = go.GetComponent<MineFans>();
-                Harness.Child(go, "Drag", typeof(BoxCollider), typeof(UIDragScrollView));
-                var list = Harness.Child(go, "List", typeof(FansItemList), typeof(WrapC));
-                list.GetComponent<WrapC>().itemSize = 182;
-                p.fansItemList = list.GetComponent<FansItemList>();
-                p.FanItemPrefab = RankTests.RankRow();
-            });
-        });
+        var scene = Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         // the page body scrolls up and down
         using (EngineLoop.BuildingAssets())
         {
@@ -72,14 +17,6 @@ public class FansTests
         }
         Harness.Frames(0.5f);
         return scene;
-    }
-
-    /// <summary>A count label whose parent holds the tap area "bg", as MySpace looks it up.</summary>
-    static UILabel Count(GameObject page, string name)
-    {
-        var box = Harness.Child(page, name + "Box");
-        Harness.Child(box, "bg", typeof(BoxCollider));
-        return Harness.Label(box, name);
     }
 
     /// <summary>A person with a phone account (password 123456) made on the server; its id.</summary>
@@ -215,7 +152,7 @@ public class FansTests
             var mine = OpenPage<MineFans>("Mine2.0/MineFans", new Dictionary<string, object> { { "type", 0 } }, "attention/listFans.do");
             Assert.Equal("粉丝44", Names(mine).First());
             int served = Harness.Served().Count;
-            MinePrefabs.DragUp(mine.fansItemList, 4500);
+            MinePages.DragUp(mine.fansItemList, 4500);
             Harness.Until(() => Harness.Served().Skip(served).Contains("POST attention/listFans.do -> ok"), "second page asked");
             Harness.Settle();
             Assert.Single(Harness.Served().Skip(served), "POST attention/listFans.do -> ok");

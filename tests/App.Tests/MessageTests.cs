@@ -12,43 +12,8 @@ public class MessageTests
         Harness.Start("Test/Main", () =>
         {
             Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            // pages a push opens (their own jobs build them in full)
+            // the page an activity push opens (its own job builds it in full)
             Harness.Page("ActivityDetail/ActivityDetail2", typeof(ProbePage));
-            Harness.Page("MessageCenter/messageCenter", typeof(ProbePage));
-            MinePrefabs.TitleAndBack();
-            MinePrefabs.TopBar("TopBtnMenu", null, typeof(BoxCollider));
-            // the message button: its badge, and a tap opens the message centre
-            MinePrefabs.TopBar("TopBtnMsg", go => go.AddComponent<TopBtnMessage>().spriteState = Harness.Child(go, "Dot", typeof(UISprite)),
-                typeof(BoxCollider), typeof(ShowMsgCenter));
-            using (EngineLoop.BuildingAssets())
-            {
-                var bar = new GameObject("BottomMenuBar").AddComponent<BottomMenuBar>();
-                var items = new[] { "Home", "Helper", "Activity", "Mine" }.Select(n =>
-                {
-                    var item = Harness.Child(bar.gameObject, n);
-                    Harness.Child(item, "Select");
-                    Harness.Child(item, "UnSelect", typeof(BoxCollider));
-                    return item;
-                }).ToArray();
-                bar.goHome = items[0]; bar.goHelper = items[1]; bar.goActivity = items[2]; bar.goMine = items[3];
-                bar.labelList = Enumerable.Range(0, 8).Select(i => Harness.Label(bar.gameObject, "Label" + i)).ToList();
-                Resources.Register("CommonPrefabs/YXBottombar/BottomMenuBar", bar.gameObject);
-            }
-            Harness.Page("My_MainPage", typeof(My_Main_Page), YXPageType.Normal, go =>
-            {
-                var p = go.GetComponent<My_Main_Page>();
-                p.face = Harness.Child(go, "Face", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
-                p.labelName = Harness.Label(go, "Name");
-                p.numLabels = new[] { "Fans", "Follows", "Level", "Rank" }.Select(n =>
-                {
-                    var label = Harness.Label(go, n);
-                    Harness.Child(label.gameObject, "Bg", typeof(BoxCollider));
-                    return label;
-                }).ToList();
-                p.kongjianYulan = Harness.Child(go, "Space", typeof(BoxCollider));
-                p.exitButton = Harness.Child(go, "Exit", typeof(BoxCollider));
-                p.mainClickItem = Enumerable.Range(0, 11).Select(i => Harness.Child(go, "Item" + i, typeof(BoxCollider))).ToList();
-            });
         });
     }
 
@@ -96,7 +61,7 @@ public class MessageTests
     }
 
     [Fact]
-    public void TwoStoredMessagesAreUnreadUntilReadAndAnOrderPushOpensTheMessageCentre()
+    public void TwoStoredMessagesAreUnreadUntilReadAndAnOrderPushReadsTheLastOne()
     {
         Open();
         var ids = PersonWithMessages("13900001701", (0, 3, "活动开始提醒"), (2, 8, "订单支付成功"));
@@ -109,25 +74,42 @@ public class MessageTests
         var kept = NativeStorage.GetObject<List<Message>>("messageList");
         Assert.Equal(new[] { "活动开始提醒", "订单支付成功" }, kept.OrderBy(m => m.id).Select(m => m.title));
         Assert.All(kept, m => Assert.Equal(UserAccountInformation.id, m.personId));
-        Assert.True(UICamera.Tap(badge.gameObject));
-        Harness.Frames(0.5f);
-        Assert.Equal("MessageCenter/messageCenter", YXFrame.Instanse().GetCurrmentPagePath());
 
-        // an activity push read: the activity opens, one message is left unread, also after the messages are fetched again
-        var page = Push("0,3," + ids[0]);
-        Assert.Equal("ActivityDetail/ActivityDetail2", YXFrame.Instanse().GetCurrmentPagePath());
-        Assert.Equal(3L, page.opened["id"]);
-        Assert.Equal(1, MessageController.Instance().GetUnReadMessNum(0));
-        badge = MyPage();
-        Assert.Equal(1, MessageController.Instance().GetUnReadMessNum(0));
-        Assert.True(badge.spriteState.activeSelf);
+        // no script serves the message centre's path (it gets no page): the frame's error path answers a tap on the badge
+        int missing = 0;
+        Application.LogCallback log = (text, stack, type) => missing += text == "res does not exist at :PagePrefabs/MessageCenter/messageCenter" ? 1 : 0;
+        Application.logMessageReceived += log;
+        void MessageCentreMissing(int times)
+        {
+            Assert.Equal("MessageCenter/messageCenter", YXFrame.Instanse().GetCurrmentPagePath());
+            Assert.Contains("页面数据错误，将自动返回上一页面", Harness.Messages());
+            Assert.Equal(times, missing);
+        }
+        try
+        {
+            Assert.True(UICamera.Tap(badge.gameObject));
+            Harness.Frames(0.5f);
+            MessageCentreMissing(1);
 
-        // an order push opens the message centre (as a push) and reads the last one
-        page = Push("2,8," + ids[1]);
-        Assert.Equal("MessageCenter/messageCenter", YXFrame.Instanse().GetCurrmentPagePath());
-        Assert.Equal(true, page.opened["isPush"]);
-        Assert.Equal(0, MessageController.Instance().GetUnReadMessNum(0));
-        badge = MyPage();
-        Assert.False(badge.spriteState.activeSelf);
+            // an activity push read: the activity opens, one message is left unread, also after the messages are fetched again
+            var page = Push("0,3," + ids[0]);
+            Assert.Equal("ActivityDetail/ActivityDetail2", YXFrame.Instanse().GetCurrmentPagePath());
+            Assert.Equal(3L, page.opened["id"]);
+            Assert.Equal(1, MessageController.Instance().GetUnReadMessNum(0));
+            badge = MyPage();
+            Assert.Equal(1, MessageController.Instance().GetUnReadMessNum(0));
+            Assert.True(badge.spriteState.activeSelf);
+
+            // an order push asks for the message centre (the same error path) and reads the last one
+            Push("2,8," + ids[1]);
+            MessageCentreMissing(2);
+            Assert.Equal(0, MessageController.Instance().GetUnReadMessNum(0));
+            badge = MyPage();
+            Assert.False(badge.spriteState.activeSelf);
+        }
+        finally
+        {
+            Application.logMessageReceived -= log;
+        }
     }
 }

@@ -10,74 +10,11 @@ public class MyListTests
 {
     const string Phone = "13900001401";
 
-    /// <summary>The activity jobs' pages (detail with its collect star, sign-up) and this job's list pages, logged in as a person
-    /// who has joined, collected and written nothing yet.</summary>
+    /// <summary>The activity jobs' pages (detail with its collect star, sign-up), logged in as a person who has joined, collected
+    /// and written nothing yet.</summary>
     static long Open()
     {
         ActivityTests.Open(logIn: false);
-        MinePrefabs.TopTabControl();
-        using (EngineLoop.BuildingAssets())
-        {
-            var loading = new GameObject("LoadingItems", typeof(UIWidget));
-            Harness.Label(loading, "Label");
-            Resources.Register("CommonPrefabs/LoadingItems", loading);
-        }
-        MinePrefabs.TopBar("TopActType", go =>
-        {
-            var types = go.AddComponent<TopActType>();
-            types.typeButtons = new[] { "0", "1", "3" }.Select(id =>
-            {
-                var button = Harness.Child(go, id, typeof(BoxCollider), typeof(UILabel));
-                Harness.Child(button, "Selected", typeof(UISprite));
-                return button;
-            }).ToList();
-        });
-        Harness.Page("My_activity", typeof(My_activity), YXPageType.SubPage, page =>
-        {
-            var p = page.GetComponent<My_activity>();
-            var list = Harness.Child(page, "List", typeof(ActiviyUIList), typeof(WrapC));
-            list.GetComponent<WrapC>().itemSize = 277;
-            list.GetComponent<ActiviyUIList>().searchResultEmptyUi = MinePrefabs.Empty();
-            p.listContainer = list;
-            p.labelEmpty = Harness.Child(page, "Bottom");
-            p.listItemContainer = MinePrefabs.Row(1, item =>
-            {
-                item.AddComponent<PreFabClickParamScript>();
-                foreach (var name in new[] { "ActivityName", "LabelState", "LabelVarName", "LabelVarContent", "LabelShipin", "LabelRest", "LabeTime" })
-                    Harness.Label(item, name);
-                Harness.Child(item, "SpriteStar", typeof(UISprite));
-                Harness.Child(item, "Img", typeof(UITexture));
-            });
-        });
-        Harness.Page("My_Org_Tiyan_KechenPage", typeof(My_Org_Tiyan_Kechen_Page), YXPageType.SubPage, page =>
-        {
-            var p = page.GetComponent<My_Org_Tiyan_Kechen_Page>();
-            var list = Harness.Child(page, "List", typeof(SearchResultUIList), typeof(WrapC));
-            list.GetComponent<WrapC>().itemSize = 183;
-            list.GetComponent<SearchResultUIList>().searchResultEmptyUi = MinePrefabs.Empty();
-            p.listContainer = list;
-            p.emptylabel = Harness.Child(page, "Bottom");
-            p.preFabs = Enumerable.Range(0, 4).Select(i => MinePrefabs.Row(1, item =>
-            {
-                var row = item.AddComponent<SearchItemDataScript>();
-                foreach (var name in new[] { "LabelOrgName", "LabelKechenName", "LabelKechenPrice", "LabelNumSee", "LabelOrgAddress", "LabelDistance", "LabelTitle", "LabelTime" })
-                    Harness.Label(item, name);
-                row.renzheng = Harness.Child(item, "renzheng");
-                row.youhui = Harness.Child(item, "youhui");
-                row.pinji = Harness.Child(item, "pinji");
-                Harness.Child(item, "Img", typeof(UITexture));
-            })).ToList();
-        });
-        Harness.Page("Mine/MyComment", typeof(MyComment), YXPageType.SubPage, page =>
-        {
-            var p = page.GetComponent<MyComment>();
-            p.orgTab = Harness.Child(page, "OrgTab", typeof(BoxCollider));
-            p.activityTab = Harness.Child(page, "ActivityTab", typeof(BoxCollider));
-            p.commentUIList_org = MinePrefabs.List<MyCommentUIList>(Harness.Child(page, "Org"), "List", 300);
-            p.commentUIList_activity = MinePrefabs.List<MyCommentUIList>(Harness.Child(page, "Activity"), "List", 200);
-            p.orgItemPrefab = CommentRow();
-            p.activityItemPrefab = CommentRow();
-        });
         // a page carrying the organisation page's collect button, as OrgDetail2 adds it to its top bar
         Harness.Page("Test/OrgCollect", typeof(ProbePage), YXPageType.SubPage, page =>
             Harness.Child(page, "TopBtnCollection", typeof(BoxCollider), typeof(UISprite), typeof(TopBtnCollection)));
@@ -104,36 +41,6 @@ public class MyListTests
         UserAccountInformation.sex = 0;
         UserAccountInformation.birth = new DateTimeOffset(2012, 5, 1, 0, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds();
         return me;
-    }
-
-    /// <summary>A review row: its text, the item's picture, name, time, state, delete button and four ratings.</summary>
-    static GameObject CommentRow()
-    {
-        return MinePrefabs.Row(1, item =>
-        {
-            var row = item.AddComponent<MyCommentItemClick>();
-            row.CommentLabel = Harness.Child(item, "Content", typeof(UILabel), typeof(UIDragScrollView)).GetComponent<UILabel>();
-            row.HeadPhoto = Harness.Child(item, "Photo", typeof(UITexture)).GetComponent<UITexture>();
-            row.Name = Harness.Label(item, "Name");
-            row.Time = Harness.Label(item, "Time");
-            row.State = Harness.Label(item, "State");
-            row.DeleteBtn = Harness.Child(item, "Delete", typeof(BoxCollider));
-            SelectStar Rating(string name)
-            {
-                var rating = Harness.Child(item, name).AddComponent<SelectStar>();
-                rating.stars = Enumerable.Range(0, 5).Select(i =>
-                {
-                    var star = Harness.Child(rating.gameObject, "Star" + i);
-                    Harness.Child(star, "start_y").SetActive(false);
-                    return star;
-                }).ToList();
-                return rating;
-            }
-            row.environment = Rating("Env");
-            row.service = Rating("Service");
-            row.quality = Rating("Quality");
-            row.valueOfMonety = Rating("Cost");
-        });
     }
 
     static T Current<T>() where T : Component

@@ -8,26 +8,7 @@ using Xunit;
 /// <summary>Job 13: the my page, a person's space, completing the profile and the profile page.</summary>
 public class MyPageTests
 {
-    static GameObject Button(GameObject parent, string name, params Type[] more)
-    {
-        var go = Harness.Child(parent, name, typeof(BoxCollider));
-        foreach (var t in more) go.AddComponent(t);
-        return go;
-    }
-
-    static UILabel Label(GameObject parent, string name, string text = "")
-    {
-        var label = Harness.Child(parent, name, typeof(UILabel)).GetComponent<UILabel>();
-        label.text = text;
-        return label;
-    }
-
-    static void Bar(string path, Action<GameObject> build)
-    {
-        Harness.Asset("CommonPrefabs/" + path, build, typeof(UIWidget));
-    }
-
-    /// <summary>The app with the pages of this job and the top/bottom bar pieces they add.</summary>
+    /// <summary>The app with the login page and Home besides this job's pages.</summary>
     static StartScene StartApp()
     {
         var scene = Harness.Start("Test/Main", () =>
@@ -35,137 +16,9 @@ public class MyPageTests
             Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
             AccountTests.LoginPrefab();
             HomePrefabs.Home();
-            Harness.Page("My_MainPage", typeof(My_Main_Page), YXPageType.Normal, go =>
-            {
-                var p = go.GetComponent<My_Main_Page>();
-                p.face = Harness.Child(go, "Face", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
-                p.labelName = Label(go, "Name");
-                p.numLabels = new List<UILabel>();
-                foreach (var n in new[] { "Fans", "Follows", "Level", "Rank" })
-                {
-                    var label = Label(go, n);
-                    Button(label.gameObject, "Bg");
-                    p.numLabels.Add(label);
-                }
-                p.kongjianYulan = Button(go, "Space");
-                p.exitButton = Button(go, "Exit");
-                p.mainClickItem = Enumerable.Range(0, 11).Select(i => Button(go, "Item" + i)).ToList();
-            });
-            Harness.Page("Mine/MySpace", typeof(MySpace), YXPageType.SubPage, go =>
-            {
-                var p = go.GetComponent<MySpace>();
-                p.UserInfo = Harness.Child(go, "UserInfo");
-                p.photo = Harness.Child(p.UserInfo, "Photo", typeof(UITexture)).GetComponent<UITexture>();
-                p.name = Label(p.UserInfo, "Name");
-                p.speciality = Label(p.UserInfo, "Speciality");
-                p.yiAge = Label(p.UserInfo, "YiAge");
-                p.lv = Label(p.UserInfo, "Lv");
-                foreach (var n in new[] { "Fans", "Follows", "Rank" })
-                {
-                    var box = Harness.Child(p.UserInfo, n + "Box");
-                    Button(box, "bg");
-                    var label = Label(box, n, "0");
-                    if (n == "Fans") p.fance = label; else if (n == "Follows") p.attention = label; else p.rank = label;
-                }
-                p.AttBtn = Button(go, "AttBtn");
-                p.CalAttBtn = Button(go, "CalAttBtn");
-                p.AttBtn.SetActive(false);
-                p.CalAttBtn.SetActive(false);
-                p.Map = Harness.Child(go, "Map");
-                p.Line = Harness.Child(go, "Line");
-                p.moreBtn = new List<GameObject> { Button(go, "morePhoto"), Button(go, "moreOrg") };
-                p.textureList = Enumerable.Range(0, 4).Select(i => Harness.Child(go, "Pic" + i, typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>()).ToList();
-                p.GroupUp = Harness.Child(go, "GroupUp", typeof(UITexture)).GetComponent<UITexture>();
-                p.OrgInfo = Card(go, "Org");
-                p.CourseInfo = Card(go, "Course");
-                p.ActivityInfo = Card(go, "Activity");
-                p.FreeInfo = Card(go, "Free");
-            });
-            Harness.Page("Mine1.0/MineInfo", typeof(MineInfo), YXPageType.SubPage, go =>
-            {
-                var p = go.GetComponent<MineInfo>();
-                p.QuitBtn = Button(go, "Quit");
-                p.Headphoto = Harness.Child(go, "Head", typeof(UITexture)).GetComponent<UITexture>();
-                p.Name = Label(go, "Name");
-                p.Tel = Label(go, "Tel");
-                p.Sex = Label(go, "Sex");
-                p.Age = Label(go, "Age");
-                p.Addr = Label(go, "Addr");
-                p.Major = Label(go, "Major");
-                p.Yiage = Label(go, "Yiage");
-            });
-            Harness.Page("Mine/PersonInfo", typeof(PersonInfo), YXPageType.SubPage, go =>
-            {
-                var p = go.GetComponent<PersonInfo>();
-                p.Name = Label(go, "Name");
-                p.Sex = Label(go, "Sex");
-                p.Brithdy = Label(go, "Brithdy");
-                p.Phone = Label(go, "Phone");
-                p.Advantage = Label(go, "Advantage");
-                p.Year = Label(go, "Year");
-                p.selectSex = Button(go, "SelectSex");
-                p.selectAdvantage = Button(go, "SelectAdvantage");
-                p.selectBrithdy = Button(go, "SelectBrithdy");
-                p.showSex = Harness.Child(go, "ShowSex");
-                Button(p.showSex, "Male", typeof(UILabel)).GetComponent<UILabel>().text = "男";
-                Button(p.showSex, "Female", typeof(UILabel)).GetComponent<UILabel>().text = "女";
-                p.showSex.SetActive(false);
-
-                p.showAdvantage = Harness.Child(go, "ShowAdvantage");
-                var advantage = p.showAdvantage.AddComponent<SelectAdvantage>();
-                advantage.AdvantageLabel = p.Advantage;
-                advantage.Grid = Harness.Child(p.showAdvantage, "Grid", typeof(UIGrid));
-                advantage.ItemPrefab = Button(null, "Item");
-                Label(advantage.ItemPrefab, "Label");
-                p.showAdvantage.SetActive(false);
-
-                p.showBrithdy = Harness.Child(go, "ShowBrithdy");
-                var birthday = p.showBrithdy.AddComponent<SelectBrithday>();
-                birthday.Date = p.Brithdy;
-                birthday.Year = Wheel(p.showBrithdy, "Year");
-                birthday.Month = Wheel(p.showBrithdy, "Month");
-                birthday.Day = Wheel(p.showBrithdy, "Day");
-                birthday.ConfirmBtn = Button(p.showBrithdy, "Confirm");
-                p.showBrithdy.SetActive(false);
-            });
-        });
-        // the bar pieces these pages add besides Home's (the top back button's tap area is its child "Icon")
-        Bar("YXTopbar/TopBtnBack", go => Harness.Child(go, "Icon", typeof(BoxCollider), typeof(TopBtnBack)));
-        Bar("YXTopbar/TopTitle", go => { go.AddComponent<UILabel>(); go.AddComponent<TopTitle>(); });
-        Bar("YXTopbar/TopBtnMsg", go => go.AddComponent<TopBtnMessage>().spriteState = Harness.Child(go, "Dot"));
-        Bar("YXTopbar/Edit_topbar", go => go.AddComponent<EditBtn>());
-        Bar("YXBottombar/ActivityBottomBar", go =>
-        {
-            var bar = go.AddComponent<ActivityBottomBar>();
-            bar.LeftBtn = Button(go, "Left", typeof(UISprite));
-            bar.RightBtn = Button(go, "Right", typeof(UISprite));
-            Label(bar.LeftBtn, "name");
-            Label(bar.RightBtn, "name");
         });
         Harness.Frames(0.5f);
         return scene;
-    }
-
-    static MySpaceItemInfo Card(GameObject parent, string name)
-    {
-        var card = Harness.Child(parent, name).AddComponent<MySpaceItemInfo>();
-        card.MainTitle = Label(card.gameObject, "Title");
-        card.SubTitle = Label(card.gameObject, "Sub");
-        card.Distance = Label(card.gameObject, "Distance");
-        card.Time = Label(card.gameObject, "Time");
-        card.numSee = Label(card.gameObject, "See");
-        card.Photo = Harness.Child(card.gameObject, "Photo", typeof(UITexture)).GetComponent<UITexture>();
-        card.Mark = Enumerable.Range(0, 3).Select(i => Harness.Child(card.gameObject, "Mark" + i)).ToList();
-        return card;
-    }
-
-    /// <summary>A picker wheel: the test scrolls it by setting the centred label.</summary>
-    static SlideSelect Wheel(GameObject parent, string name)
-    {
-        var wheel = Harness.Child(parent, name).AddComponent<SlideSelect>();
-        wheel.enabled = false;
-        wheel.CenterLabel = Label(wheel.gameObject, "Center");
-        return wheel;
     }
 
     static T Open<T>(string path, Dictionary<string, object> data = null) where T : YXPage

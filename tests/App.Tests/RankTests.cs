@@ -8,43 +8,6 @@ using Xunit;
 /// <summary>Job 18: the weekly practice rank (RankList), the week achievements (MyAch) and the clock's level-up popup.</summary>
 public class RankTests
 {
-    /// <summary>A rank row (RankListItemClick), also the row of the fans lists.</summary>
-    public static GameObject RankRow()
-    {
-        return ActivityPrefabs.Row(1, item =>
-        {
-            var row = item.AddComponent<RankListItemClick>();
-            row.Photo = Harness.Child(item, "Photo", typeof(UITexture), typeof(BoxCollider)).GetComponent<UITexture>();
-            row.Name = Harness.Label(item, "Name");
-            row.YiAge = Harness.Label(item, "YiAge");
-            row.Lv = Harness.Label(item, "Lv");
-            row.Rank = Harness.Label(item, "Rank");
-            row.Advantage = Harness.Label(item, "Advantage");
-            row.TopRankFlag = new List<GameObject>();
-            for (int i = 1; i <= 4; i++)
-            {
-                var flag = Harness.Child(item, "Flag" + i, typeof(UISprite));
-                flag.SetActive(false);
-                row.TopRankFlag.Add(flag);
-            }
-            Harness.Label(row.TopRankFlag[3], "Number");
-        });
-    }
-
-    static GameObject AchItem()
-    {
-        using (EngineLoop.BuildingAssets())
-        {
-            var go = new GameObject("AchItem", typeof(UIWidget), typeof(BoxCollider));
-            var badges = Harness.Child(go, "Badges");
-            for (int i = 0; i < 9; i++) Harness.Child(badges, "Badge" + i, typeof(UISprite)).SetActive(false);
-            Harness.Label(go, "Level");
-            Harness.Label(go, "PracticeTime");
-            Harness.Label(go, "Weeks");
-            return go;
-        }
-    }
-
     static JObject Person(long id, string name)
     {
         return new JObject { ["id"] = id, ["name"] = name, ["sex"] = 0, ["yiAge"] = "2", ["speciality"] = "小提琴", ["img"] = "person/head1.png" };
@@ -76,23 +39,7 @@ public class RankTests
         }
         try
         {
-            Harness.Start("Test/Main", () =>
-            {
-                Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-                MinePrefabs.TitleAndBack();
-                Harness.Page("Mine/RankList", typeof(RankList), YXPageType.SubPage, page =>
-                {
-                    var list = page.GetComponent<RankList>();
-                    list.runkUIList = Harness.Child(page, "List", typeof(RankUIList), typeof(WrapC)).GetComponent<RankUIList>();
-                    list.RankItem = RankRow();
-                });
-                Harness.Page("Mine1.0/MyAch", typeof(MyAch), YXPageType.SubPage, page =>
-                {
-                    var ach = page.GetComponent<MyAch>();
-                    ach.AchItem = AchItem();
-                    ach.Grid = Harness.Child(page, "Grid", typeof(UIGrid));
-                });
-            });
+            Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
             Harness.LogIn();
             Harness.Frames(0.5f);
 
