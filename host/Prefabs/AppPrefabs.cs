@@ -12,5 +12,6 @@ public static class AppPrefabs
         NewsPrefabs.Register();
         SettingsPrefabs.Register();
         ActivityPrefabs.Register();
+        MinePrefabs.Register();
     }
 }
