@@ -14,7 +14,6 @@ public class MyPageTests
         var scene = Harness.Start("Test/Main", () =>
         {
             Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            AccountTests.LoginPrefab();
             HomePrefabs.Home();
         });
         Harness.Frames(0.5f);

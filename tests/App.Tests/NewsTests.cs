@@ -13,7 +13,7 @@ public class NewsTests
     public static UniWebView WebView()
     {
         UniWebView web = null;
-        Harness.Until(() => (web = ActivityPrefabs.Current<WebPage>()?.GetComponent<UniWebView>()) != null && web.currentUrl != null, "web page loaded");
+        Harness.Until(() => (web = ActivityPages.Current<WebPage>()?.GetComponent<UniWebView>()) != null && web.currentUrl != null, "web page loaded");
         return web;
     }
 
@@ -31,7 +31,7 @@ public class NewsTests
             Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
             AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
             Harness.Frames(0.5f);
-            var page = ActivityPrefabs.Open<SelbevexZixunList>("SelbevexZixun/SelbevexZixunList", null);
+            var page = ActivityPages.Open<SelbevexZixunList>("SelbevexZixun/SelbevexZixunList", null);
             var list = page.listContainer.GetComponent<YixunzixunList_UIList>();
             Harness.Until(() => Items(list).Count == 2, "first category's news");
             Assert.Equal(new[] { "艺术资讯", "考级资讯" }, page.titleLabels.Select(l => l.text));
@@ -61,7 +61,7 @@ public class NewsTests
 
             // back on the news page, a banner picture opens the news item it names (informationImg/getInformation.do)
             YXFrame.Instanse().Back();
-            Harness.Until(() => ActivityPrefabs.Current<SelbevexZixunList>() == page, "news page again");
+            Harness.Until(() => ActivityPages.Current<SelbevexZixunList>() == page, "news page again");
             var banner = page.GetComponentInChildren<BannerSelectState>();
             Assert.Equal(2, banner.texList.Count);
             Harness.Frames(0.5f);
@@ -83,7 +83,7 @@ public class NewsTests
             Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
             AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
             Harness.Frames(0.5f);
-            var page = ActivityPrefabs.Open<EvaluatePage>("Evaluate/EvaluatePage", null);
+            var page = ActivityPages.Open<EvaluatePage>("Evaluate/EvaluatePage", null);
             Harness.Until(() => Harness.Shown<EvaItem>(page.evaUiList).Count == 3, "assessments shown");
             var rows = Harness.Shown<EvaItem>(page.evaUiList).OrderBy(r => -r.transform.parent.localPosition.y).ToList();
             Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.indexLabel.text));
@@ -113,7 +113,7 @@ public class NewsTests
             AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
             var detail = ActivityTests.OpenDetail(1);
             detail.PubilcPageJump(detail.dian.transform.parent.gameObject);
-            var news = ActivityPrefabs.Current<ActivityTimerShaft>();
+            var news = ActivityPages.Current<ActivityTimerShaft>();
             Harness.Until(() => news != null && news.timerShaftUIList.GetListActionFinished(), "news listed");
             Harness.Frames(0.5f);
             var row = Harness.Shown<TimerShaftItemClick>(news.timerShaftUIList).Single(t => t.title == "报名通道已开启");

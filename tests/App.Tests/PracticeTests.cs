@@ -33,8 +33,8 @@ public class PracticeTests
         int from = Harness.Served().Count;
         PageJump.ToPage("StudyHepler/StudyHelper", data);
         PracticeColock page = null;
-        Harness.Until(() => (page = ActivityPrefabs.Current<PracticeColock>()) != null && page.today > 0, "clock page open");
-        ActivityPrefabs.Served("practice/dur.do", from, page.today);
+        Harness.Until(() => (page = ActivityPages.Current<PracticeColock>()) != null && page.today > 0, "clock page open");
+        ActivityPages.Served("practice/dur.do", from, page.today);
         Harness.Until(() => page.Weeks.All(w => w.transform.Find("Day").GetComponent<UILabel>().text != ""), "week strip's days shown");
         return page;
     }

@@ -43,7 +43,7 @@ public class RankTests
             Harness.LogIn();
             Harness.Frames(0.5f);
 
-            var rank = ActivityPrefabs.Open<RankList>("Mine/RankList", null);
+            var rank = ActivityPages.Open<RankList>("Mine/RankList", null);
             Harness.Until(() => Harness.Shown<RankListItemClick>(rank.runkUIList).Count == 3, "rank rows shown");
             var rows = Harness.Shown<RankListItemClick>(rank.runkUIList).OrderBy(r => -r.transform.parent.localPosition.y).ToList();
             Assert.Equal(new[] { "王小明", "测试学员", "李小红" }, rows.Select(r => r.Name.text));
@@ -54,7 +54,7 @@ public class RankTests
             Assert.Equal("2年", rows[2].YiAge.text);
 
             // the user's achievements: this week's rank and the seeded week of March 2025 (its rank 1, 2 hours)
-            var ach = ActivityPrefabs.Open<MyAch>("Mine1.0/MyAch", null);
+            var ach = ActivityPages.Open<MyAch>("Mine1.0/MyAch", null);
             Harness.Until(() => ach.Grid.transform.childCount == 2, "achievements shown");
             var items = Enumerable.Range(0, 2).Select(i => ach.Grid.transform.GetChild(i)).ToList();
             string Text(Transform item, string name) => item.Find(name).GetComponent<UILabel>().text;

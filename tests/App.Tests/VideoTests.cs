@@ -12,7 +12,7 @@ public class VideoTests
         {
             Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
             Harness.Frames(0.5f);
-            var page = ActivityPrefabs.Open<VideoList>("SelbevexZixun/VideoList", null);
+            var page = ActivityPages.Open<VideoList>("SelbevexZixun/VideoList", null);
             Harness.Until(() => Harness.Shown<VideoItemClick>(page.uiList).Count == 2, "video rows shown");
             var zhezhao = page.transform.Find("TopVideoTexture/zhezhao").gameObject;
             Harness.Until(() => zhezhao.activeSelf, "header picture loaded");
