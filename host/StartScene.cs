@@ -58,6 +58,13 @@ public class StartScene
             var photo = new GameObject("PhotoGround", typeof(UIWidget), typeof(BoxCollider)).AddComponent<PhotoGround>();
             photo.photo = Child(photo.gameObject, "Photo", typeof(UITexture)).GetComponent<UITexture>();
             photo.pageLabel = Label(photo.gameObject, "Page");
+            // the picture saves to the phone's gallery when held
+            var hold = photo.photo.gameObject.AddComponent<SavePicItem>();
+            hold.myTexture = photo.photo;
+            var save = Child(null, "SavePic", typeof(UIWidget)).AddComponent<SavePic>();
+            save.SaveBtn = Child(save.gameObject, "Save", typeof(BoxCollider));
+            save.Mask = Child(save.gameObject, "Mask", typeof(BoxCollider));
+            hold.SaveBtnPrefab = save.gameObject;
             frame.PhotoGroundPrefab = photo.gameObject;
             var comment = new GameObject("TipDialogForComment", typeof(UIWidget)).AddComponent<TipDialogForComment>();
             comment.Name = Label(comment.gameObject, "Name");
@@ -110,6 +117,7 @@ public class StartScene
         body.scrollView = Child(pageRoot.YXBody, "ScrollView", typeof(UIPanel), typeof(UIScrollView), typeof(SpringPanel), typeof(YXBodyScrollView));
         body.scrollView.GetComponent<SpringPanel>().enabled = false;
         body.scrollView.GetComponent<UIPanel>().clipping = UIPanel.Clipping.SoftClip;
+        body.scrollView.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
         body.subPageContainer = Child(body.scrollView, "Container");
         body.DragScrollView = Child(pageRoot.YXBody, "DragScrollView", typeof(BoxCollider), typeof(UIDragScrollView));
         return go;

@@ -11,20 +11,10 @@ public class AlbumTests
     const string Phone = "13900001501";
     static long me;
 
-    /// <summary>Starts the app (the frame's photo viewer with its save offer), logged in as a person with no photos.</summary>
+    /// <summary>Starts the app, logged in as a person with no photos.</summary>
     static StartScene Open()
     {
         var scene = Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
-        // the viewer's picture saves to the phone's gallery when held
-        using (EngineLoop.BuildingAssets())
-        {
-            var hold = scene.frame.PhotoGroundPrefab.GetComponent<PhotoGround>().photo.gameObject.AddComponent<SavePicItem>();
-            hold.myTexture = hold.GetComponent<UITexture>();
-            hold.SaveBtnPrefab = new GameObject("SavePic", typeof(UIWidget));
-            var save = hold.SaveBtnPrefab.AddComponent<SavePic>();
-            save.SaveBtn = Harness.Child(save.gameObject, "Save", typeof(BoxCollider));
-            save.Mask = Harness.Child(save.gameObject, "Mask", typeof(BoxCollider));
-        }
         var store = Harness.Server.Store;
         lock (store.Sync)
         {

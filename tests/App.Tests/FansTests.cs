@@ -10,11 +10,6 @@ public class FansTests
     static StartScene Open()
     {
         var scene = Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
-        // the page body scrolls up and down
-        using (EngineLoop.BuildingAssets())
-        {
-            scene.frame.YXPageRootPrefab.GetComponent<YXPageRoot>().YXBody.GetComponentInChildren<UIScrollView>().movement = UIScrollView.Movement.Vertical;
-        }
         Harness.Frames(0.5f);
         return scene;
     }
