@@ -15,12 +15,9 @@ public class ContestTests
         return list.GetComponentsInChildren<UILabel>().Where(l => l.name == "LabelTitle" && l.gameObject.activeInHierarchy).Select(l => l.text).ToArray();
     }
 
-    /// <summary>Starts as ActivityTests.Open, with a probe for the writer's space.</summary>
     static StartScene Open()
     {
-        var scene = ActivityTests.Open();
-        Harness.Page("Mine/MySpace", typeof(ProbePage));
-        return scene;
+        return ActivityTests.Open();
     }
 
     static List<VotePageItem> Rows(VotePage page)
@@ -114,8 +111,7 @@ public class ContestTests
         Assert.Equal("您已评论", bar.inputLabel.defaultText);
         // the new first row's photo opens its writer's space
         Assert.True(UICamera.Tap(shown[0].Photo));
-        Harness.Until(() => Current<ProbePage>() != null, "space open");
-        Assert.Equal(1L, Current<ProbePage>().opened["id"]);
+        Harness.Until(() => Current<MySpace>()?.name.text == "测试学员", "writer's space shown");
     }
 
     [Fact]

@@ -9,12 +9,7 @@ public class MessageTests
 {
     static void Open()
     {
-        Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            // the page an activity push opens (its own job builds it in full)
-            Harness.Page("ActivityDetail/ActivityDetail2", typeof(ProbePage));
-        });
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
     }
 
     /// <summary>A fresh person (phone account, password 123456) with the given messages stored for them; their ids.</summary>
@@ -51,13 +46,12 @@ public class MessageTests
     }
 
     /// <summary>The phone's push notification tapped: the native side sends the push string to the PushMessage object.</summary>
-    static ProbePage Push(string typeRelationMessage)
+    static void Push(string typeRelationMessage)
     {
         var receiver = GameObject.Find("PushMessage") ?? new GameObject("PushMessage", typeof(PushMessage));
         Harness.Frames(0.5f);
         receiver.SendMessage("PushmessageClicked", typeRelationMessage);
         Harness.Frames(0.5f);
-        return YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<ProbePage>();
     }
 
     [Fact]
@@ -92,9 +86,10 @@ public class MessageTests
             MessageCentreMissing(1);
 
             // an activity push read: the activity opens, one message is left unread, also after the messages are fetched again
-            var page = Push("0,3," + ids[0]);
+            Push("0,3," + ids[0]);
             Assert.Equal("ActivityDetail/ActivityDetail2", YXFrame.Instanse().GetCurrmentPagePath());
-            Assert.Equal(3L, page.opened["id"]);
+            var page = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<ActivityDetail2>();
+            Harness.Until(() => page.actName.text == "童心绘画作品评选", "activity 3 shown");
             Assert.Equal(1, MessageController.Instance().GetUnReadMessNum(0));
             badge = MyPage();
             Assert.Equal(1, MessageController.Instance().GetUnReadMessNum(0));
