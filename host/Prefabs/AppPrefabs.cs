@@ -7,5 +7,6 @@ public static class AppPrefabs
     public static void Register()
     {
         CommonPrefabs.Register();
+        HomePrefabs.Register(); OrgPrefabs.Register();
     }
 }

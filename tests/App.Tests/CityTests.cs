@@ -12,12 +12,7 @@ public class CityTests
 {
     static StartScene Start()
     {
-        var scene = Harness.Start("Test/Start", () =>
-        {
-            Harness.Page("Test/Start", typeof(ProbePage), YXPageType.Normal);
-            HomePrefabs.City();
-            Harness.Page("Home/SearchResultPage", typeof(ProbePage));
-        });
+        var scene = Harness.Start("Test/Start", () => Harness.Page("Test/Start", typeof(ProbePage), YXPageType.Normal));
         Harness.Until(() => scene.frame.GetCurrentYXPageRoot().GetComponentInChildren<ProbePage>()?.openCount == 1, "start page open");
         Harness.Frames(0.5f);
         return scene;
@@ -96,10 +91,12 @@ public class CityTests
         Assert.Equal(new[] { "广州", "成都" }, Shown(search));
 
         Assert.True(UICamera.Tap(search.mGrid.GetComponentsInChildren<CityList>()[0].gameObject));
-        var results = Page<ProbePage>("Home/SearchResultPage");
-        Assert.Equal(2, results.opened["ToPage"]);
+        var results = Page<SearchResult>("Home/SearchResultPage");
         Assert.Equal("广州", UserAccountInformation.currentCityName);
         Assert.Equal(122L, UserAccountInformation.cityId);
+        // opened with ToPage 2: its back button goes back past the search box to the picker (BackToPage keeps the frame's path)
+        UICamera.Tap(results.GetComponentInParent<YXPageRoot>().YXTopbar.transform.Find("TopBtnBack(Clone)/Icon").gameObject);
+        Harness.Until(() => YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<SearchCityScript>() != null, "back at the picker");
     }
 
     [Fact]
@@ -129,12 +126,7 @@ public class CityTests
     [Fact]
     public void WithoutACityHomeSendsToThePickerAndTheChosenCityFillsHome()
     {
-        var scene = Harness.Start("Test/Start", () =>
-        {
-            Harness.Page("Test/Start", typeof(ProbePage), YXPageType.Normal);
-            HomePrefabs.Home();
-            HomePrefabs.City();
-        });
+        var scene = Harness.Start("Test/Start", () => Harness.Page("Test/Start", typeof(ProbePage), YXPageType.Normal));
         Harness.Until(() => scene.frame.GetCurrentYXPageRoot().GetComponentInChildren<ProbePage>()?.openCount == 1, "start page open");
         Harness.Frames(0.5f);
         Assert.Null(UserAccountInformation.currentCityName);

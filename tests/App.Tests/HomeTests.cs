@@ -16,8 +16,6 @@ public class HomeTests
         var scene = Harness.Start("Test/Start", () =>
         {
             Harness.Page("Test/Start", typeof(ProbePage), YXPageType.Normal);
-            HomePrefabs.Home();
-            Harness.Page("Org/OrgDetail2.0/OrgDetail2.0", typeof(ProbePage));
             Harness.Page("ActivityDetail/ActivityDetail2", typeof(ProbePage));
             Harness.Page("Test/Other", typeof(ProbePage));
             Harness.Page("Evaluate/EvaluatePage", typeof(ProbePage));
@@ -75,10 +73,12 @@ public class HomeTests
         Harness.Until(() => Object.FindObjectsOfType<Ad>().Any(a => a.closeBtn.activeSelf), "opening ad played");
         Assert.False(Settings.ShowAD);
 
-        // banner 1 (type 机构) is centred: a tap opens the organisation with its id
+        // banner 1 (type 机构) is centred: a tap opens the organisation with its id (the page shows organisation 3)
         UICamera.Tap(banner.texList[0]);
-        var org = Opened("Org/OrgDetail2.0/OrgDetail2.0");
-        Assert.Equal(3L, org.opened["id"]);
+        Harness.Until(() => YXFrame.Instanse().GetCurrmentPagePath() == "Org/OrgDetail2.0/OrgDetail2.0", "organisation open");
+        var org = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<OrgDetail2>();
+        var name = (string)Harness.Server.Store.FindById("organizations", 3)["name"];
+        Harness.Until(() => org.orgName.text == name, "organisation 3 shown");
         YXFrame.Instanse().Back();
         Harness.Until(() => org == null && home.gameObject.activeInHierarchy, "back home");
 

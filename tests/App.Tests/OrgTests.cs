@@ -11,162 +11,6 @@ public class OrgTests
     const string DetailPage = "Org/OrgDetail2.0/OrgDetail2.0";
     const string DiscountPage = "TehuiKechenXiangqin_Page";
 
-    static GameObject Button(GameObject parent, string name, params Type[] more)
-    {
-        return Harness.Child(parent, name, new[] { typeof(UIWidget), typeof(BoxCollider) }.Concat(more).ToArray());
-    }
-
-    /// <summary>Sets the named public fields of target to what make builds for each name.</summary>
-    static void Set(object target, Func<string, object> make, params string[] fields)
-    {
-        foreach (var f in fields) target.GetType().GetField(f).SetValue(target, make(f));
-    }
-
-    /// <summary>A rating of five stars, each with its lit overlay "start_y".</summary>
-    static SelectStar Rating(GameObject parent, string name, bool canSelect)
-    {
-        var rating = Harness.Child(parent, name).AddComponent<SelectStar>();
-        rating.canSelect = canSelect;
-        rating.stars = Enumerable.Range(0, 5).Select(i =>
-        {
-            var star = Button(rating.gameObject, "Star" + i);
-            Harness.Child(star, "start_y", typeof(UISprite)).SetActive(false);
-            return star;
-        }).ToList();
-        return rating;
-    }
-
-    static UIInput Input(GameObject parent, string name)
-    {
-        var input = Button(parent, name, typeof(UIInput)).GetComponent<UIInput>();
-        input.label = Harness.Label(input.gameObject, "Label");
-        return input;
-    }
-
-    /// <summary>A child with a grid in it (the org and course pages' tab panels hold their lists so).</summary>
-    static void Panel(GameObject parent, string name)
-    {
-        Harness.Child(Harness.Child(parent, name, typeof(UIPanel)), "Grid", typeof(UIGrid));
-    }
-
-    static void Prefabs()
-    {
-        Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-        Harness.Page("Payment/OrderInfo", typeof(ProbePage));
-        OrgPrefabs.Common();
-        OrgPrefabs.TopBar("TopBtnCollection", go => Button(go, "Btn", typeof(UISprite), typeof(TopBtnCollection)));
-        OrgPrefabs.BottomBar("OrgDetailsBottom", go =>
-        {
-            var bar = go.GetComponent<OrgDetailsBottom>();
-            foreach (var side in new[] { "left", "right" })
-            {
-                var button = Button(go, side, typeof(UIButton));
-                Set(bar, f => f.EndsWith("Label") ? Harness.Label(button, "Label") : button, side + "Button", side + "ButtonLabel");
-                button.GetComponent<UIButton>().onClick.Add(new EventDelegate(bar, side == "left" ? "Phone" : "Hint"));
-            }
-        }, typeof(UIWidget), typeof(OrgDetailsBottom));
-
-        Harness.Page(DetailPage, typeof(OrgDetail2), YXPageType.SubPage, go =>
-        {
-            var page = go.AddComponent<UIWidget>().GetComponent<OrgDetail2>();
-            Set(page, f => Button(go, f), "Comment", "environment", "teachers", "activity", "helpText");
-            Set(page, f => Harness.Label(go, f), "orgName", "addr", "click", "orgbrief");
-            Set(page, f => Harness.Child(go, f, typeof(UITexture)).GetComponent<UITexture>(), "photo");
-            page.StudyIn = Button(go, "StudyIn", typeof(PageJumpOnClick));
-            Harness.Child(page.helpText, "Text", typeof(UILabel)).SetActive(false);
-            page.Tab = Harness.Child(go, "Tab", typeof(TabPrefbs));
-            for (int i = 0; i < 3; i++) Panel(page.Tab, "Tab" + i);
-            page.Stars = Harness.Child(go, "Stars");
-            page.Stars.AddComponent<SetStarts>().startList = Rating(page.Stars, "List", false).stars;
-            page.addressObj = Harness.Child(go, "Address");
-            page.Grid = Harness.Child(go, "Badges", typeof(UIGrid));
-            page.VIP = Harness.Child(go, "Vip", typeof(UISprite));
-            page.VIP.SetActive(false);
-            page.Hui = Harness.Asset("Test/Hui", null, typeof(UISprite));
-            page.Star = Harness.Asset("Test/Star", null, typeof(UISprite));
-            // children in the order the page reads them: picture, name, address, views, discount badge
-            page.CourseItem = Harness.Asset("Test/CourseItem", item =>
-            {
-                Harness.Child(Harness.Child(item, "Pic"), "Texture", typeof(UITexture));
-                Harness.Label(item, "Name");
-                Harness.Label(Harness.Child(item, "Addr"), "Label");
-                Harness.Label(item, "Click");
-                Harness.Child(item, "Hui", typeof(UISprite)).SetActive(false);
-                Button(item, "bg", typeof(PageJumpOnClick));
-                Harness.Label(Harness.Child(item, "SpriteMap"), "Addr");
-            }, typeof(UIWidget));
-            page.tehuiKechenPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.tehuikechen, "LabelKechenName", "LabelPrice", "LabelYouhuiDescription").transform.GetChild(0).gameObject;
-            Harness.Child(page.tehuiKechenPrefab, "TextureKechen", typeof(UITexture));
-            Harness.Child(page.tehuiKechenPrefab, "SpriteRenzhenFlag", typeof(UISprite));
-            page.Album = Enumerable.Range(0, 3).Select(i => Harness.Child(go, "Album" + i, typeof(UITexture)).GetComponent<UITexture>()).ToArray();
-        });
-
-        Harness.Page("Mine1.0/OrgComment", typeof(OrgConmment), YXPageType.SubPage, go =>
-        {
-            var page = go.GetComponent<OrgConmment>();
-            page.Comment = Input(go, "Comment");
-            Set(page, f => Button(go, f), "Confirm", "ConfirmDisabled", "GoodTab", "NormalTab", "BadTab");
-            page.Tabs = new[] { page.GoodTab, page.NormalTab, page.BadTab };
-            foreach (var tab in page.Tabs)
-            {
-                Harness.Child(tab, "Normal", typeof(UISprite));
-                Harness.Child(tab, "Selected", typeof(UISprite));
-            }
-            page.TabLabel = page.Tabs.Select(t => Harness.Label(t, "Label")).ToArray();
-            Set(page, f => Rating(go, f, true), "environment", "service", "quality", "valueOfMonety");
-            var list = OrgPrefabs.List<UIWidget>(go, 350);
-            page.bodyScrollView = list.transform.parent.GetComponent<UIScrollView>();
-            page.listContainer = list.gameObject;
-            page.lowEmptyGameObject = Harness.Child(go, "Low");
-            page.CommentItemPrefab = Harness.Asset("Test/CommentItem", item =>
-            {
-                var ci = item.GetComponent<CommentItem>();
-                ci.CommentLabel = Button(item, "Content", typeof(UILabel), typeof(UIDragScrollView)).GetComponent<UILabel>();
-                ci.HeadPhoto = Button(item, "Head", typeof(UITexture)).GetComponent<UITexture>();
-                ci.Name = Harness.Label(item, "Name");
-                Set(ci, f => Rating(item, f, false), "environment", "service", "quality", "valueOfMonety");
-            }, typeof(UIWidget), typeof(CommentItem), typeof(ItemDragScrollView));
-        });
-
-        Harness.Page("Org/OrgDetail2.0/ConSultation", typeof(ConSulatation), YXPageType.SubPage, go =>
-            Set(go.GetComponent<ConSulatation>(), f => f == "Confirm" ? Button(go, f) : (object)Input(go, f).label, "Name", "Tel", "Confirm"));
-
-        Harness.Page(DiscountPage, typeof(OrgCourseDetail2), YXPageType.SubPage, go =>
-        {
-            var page = go.AddComponent<UIWidget>().GetComponent<OrgCourseDetail2>();
-            page.pageType = OrgCourseDetail2.CourseType.TehuiKechen;
-            Set(page, f => Harness.Label(go, f), "Name", "AdjustAge", "Price", "ClassNumbers", "Click", "TeachInfo", "ClassGoodness",
-                "ClassFavorable", "labelOrgName", "labelOldPrice", "labelYouhuiDescription");
-            page.Hui = Harness.Child(go, "Hui", typeof(UISprite));
-            page.photo = Harness.Child(go, "Photo", typeof(UITexture)).GetComponent<UITexture>();
-            page.Text = Button(go, "Text");
-            Harness.Child(page.Text, "Full", typeof(UILabel)).SetActive(false);
-            page.Tab = Harness.Child(go, "Tab", typeof(TabPrefbs));
-            Panel(page.Tab, "Tab0");
-            Panel(page.Tab, "Tab1");
-            // a student row: name, rank, level, head picture, then the child whose name keeps the person id
-            page.StudentItem = Harness.Asset("Test/StudentItem", item =>
-            {
-                foreach (var l in new[] { "Name", "Rank", "Lv" }) Harness.Label(item, l);
-                Harness.Child(Harness.Child(item, "Head"), "Texture", typeof(UITexture), typeof(BoxCollider));
-                foreach (var c in new[] { "Sex", "Age", "PersonId" }) Harness.Child(item, c);
-            }, typeof(UIWidget));
-        });
-
-        Harness.Page("Org/ApplyOrg/ApplyOrg", typeof(ApplyOrg), YXPageType.SubPage, go =>
-        {
-            var page = go.GetComponent<ApplyOrg>();
-            Set(page, f => Input(go, f).label, "Name", "Sex", "Brithdy", "Phone", "Advantage", "Year");
-            Set(page, f => Button(go, f), "selectSex", "selectAdvantage", "selectBrithdy", "showAdvantage", "showBrithdy");
-            page.Time = Harness.Label(Harness.Child(go, "TimeRow"), "Time");
-            page.showSex = Harness.Child(go, "ShowSex");
-            Harness.Label(Button(page.showSex, "Man"), "Label").text = "男";
-            Harness.Label(Button(page.showSex, "Woman"), "Label").text = "女";
-            page.apply = Button(go, "Apply", typeof(UISprite), typeof(UIButton));
-            page.apply.GetComponent<UIButton>().onClick.Add(new EventDelegate(page, "Apply"));
-        });
-    }
-
     /// <summary>Takes out, when disposed, the rows a test added to the server's tables (the server lives for the whole run).</summary>
     sealed class StoreRows : IDisposable
     {
@@ -203,7 +47,11 @@ public class OrgTests
 
     static void Start()
     {
-        Harness.Start("Test/Main", Prefabs);
+        Harness.Start("Test/Main", () =>
+        {
+            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
+            Harness.Page("Payment/OrderInfo", typeof(ProbePage));
+        });
         Harness.LogIn();
         // the rest of the profile that the login page keeps
         UserAccountInformation.sex = 0;

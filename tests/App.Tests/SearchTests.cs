@@ -8,27 +8,10 @@ public class SearchTests
 {
     const string ResultPage = "Home/SearchResultPage";
 
-    /// <summary>The search result page with its list, the four row kinds and the empty view; the app started on a probe page.</summary>
+    /// <summary>Opens the search result page of the type for the city; the app started on a probe page.</summary>
     static SearchResult Open(long cityId, string cityName, SearchTypeEnum type)
     {
-        Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            OrgPrefabs.Common();
-            OrgPrefabs.SearchBars();
-            Harness.Page(ResultPage, typeof(SearchResult), YXPageType.Normal, go =>
-            {
-                var page = go.GetComponent<SearchResult>();
-                var list = OrgPrefabs.List<SearchResultUIList>(go, 192);
-                page.listContainer = list.gameObject;
-                list.searchResultEmptyUi = Harness.Asset("Test/EmptyResult", null, typeof(UISprite));
-                page.searchOrgPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.org, "LabelOrgName", "LabelOrgAddress");
-                page.searchKechenPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.kechen, "LabelKechenName", "LabelOrgName", "LabelKechenPrice");
-                page.searchTehuiKechenPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.tehuikechen, "LabelKechenName", "LabelPrice", "LabelYouhuiDescription");
-                page.searchShitingPrefab = OrgPrefabs.SearchRow(SearchTypeEnum.mianfeitiyan, "LabelShitingName", "LabelOrgName", "LabelKechenTime");
-                page.lowEmptyGameObject = Harness.Child(go, "Low");
-            });
-        });
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         UserAccountInformation.cityId = cityId;
         UserAccountInformation.currentCityName = cityName;
         Harness.Frames(0.5f);
@@ -44,9 +27,12 @@ public class SearchTests
         return Harness.Served().Count(l => l == "POST search/q.do -> ok");
     }
 
+    /// <summary>The texts of the named label on the list's active rows, top row first.</summary>
     static List<string> Names(SearchResult page, string label = "LabelOrgName")
     {
-        return OrgPrefabs.Shown<SearchItemDataScript>(page.listContainer.transform, label);
+        return page.listContainer.GetComponentsInChildren<SearchItemDataScript>().Where(c => c.gameObject.activeInHierarchy)
+            .OrderByDescending(c => c.transform.position.y)
+            .Select(c => c.transform.Find(label).GetComponent<UILabel>().text).ToList();
     }
 
     static void Search(string keyword)
@@ -132,37 +118,7 @@ public class SearchTests
     [Fact]
     public void OpportunitySearchShowsItsSampleCellsAndItsKeywordBoxSearchesNothing()
     {
-        Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            OrgPrefabs.Common();
-            OrgPrefabs.SearchBars();
-            OrgPrefabs.TopBar("TopBtnSearch", null, typeof(UIWidget), typeof(BoxCollider));
-            OrgPrefabs.TopBar("TopPopupCell", go =>
-            {
-                foreach (var side in new[] { "Left", "Min", "Right" }) Harness.Label(Harness.Child(go, side), "Label");
-            }, typeof(UIWidget));
-            Harness.Page("Chance/OppSearch", typeof(OppSearch), YXPageType.SubPage, go =>
-            {
-                var page = go.GetComponent<OppSearch>();
-                page.oppListCell = Harness.Asset("Test/OppCell", cell => Harness.Child(cell, "Label", typeof(UILabel), typeof(BoxCollider)), typeof(UIWidget));
-                page.gridContainer = Harness.Child(go, "Grid");
-                page.containerHistory = Harness.Child(go, "History");
-                Harness.Child(Harness.Child(go, "HistorySearch"), "Clean", typeof(UIWidget), typeof(BoxCollider));
-            });
-            Harness.Page("Chance/OppConditionSearch", typeof(OppConditionSearch), YXPageType.SubPage, go =>
-            {
-                var page = go.GetComponent<OppConditionSearch>();
-                page.orgSearchCell = Harness.Asset("Test/OrgSearchCell", cell =>
-                {
-                    Harness.Child(cell, "photo", typeof(UITexture));
-                    Harness.Label(cell, "Name");
-                    Harness.Label(cell, "Summary");
-                    Harness.Child(cell, "BG", typeof(UIWidget), typeof(BoxCollider));
-                }, typeof(UIWidget));
-                page.gridContainer = Harness.Child(go, "Grid");
-            });
-        });
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         Harness.Frames(0.5f);
         PageJump.ToPage("Chance/OppSearch", null);
         OppSearch opp = null;
