@@ -109,12 +109,7 @@ public class PictureTests
     [Fact]
     public void PlaceholderStaysForAMissingPictureAndGoesForOneThatArrives()
     {
-        var placeholder = new Texture2D(192, 125);
-        Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            Resources.Register("Textures/loadingSmall", placeholder);
-        });
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         var missing = Texture("Missing");
         var found = Texture("Found");
         var arrived = new List<string>();
@@ -127,7 +122,7 @@ public class PictureTests
         var loading = missing.GetComponentInChildren<ImageLoading>();
         Assert.NotNull(loading);
         Assert.Equal("loadingObj", loading.name);
-        Assert.Same(placeholder, loading.GetComponent<UITexture>().mainTexture);
+        Assert.Same(Resources.Load("Textures/loadingSmall"), loading.GetComponent<UITexture>().mainTexture);
 
         Assert.Equal(new[] { "1 org/o4.png" }, arrived);
         Assert.Null(found.GetComponentInChildren<ImageLoading>());
