@@ -7,11 +7,13 @@ public static class AppPrefabs
     public static void Register()
     {
         CommonPrefabs.Register();
-        PayPrefabs.Register();
         AccountPrefabs.Register();
+        HomePrefabs.Register();
+        OrgPrefabs.Register();
+        ActivityPrefabs.Register();
+        PayPrefabs.Register();
+        MinePrefabs.Register();
         NewsPrefabs.Register();
         SettingsPrefabs.Register();
-        ActivityPrefabs.Register();
-        MinePrefabs.Register();
     }
 }
