@@ -22,7 +22,7 @@ public static class HomePrefabs
     /// Home/Home (named "Home": UIRootInit looks for "Home(Clone)") with the GPS city script on its root, and the
     /// top bar's keyword box whose search button calls JumpToSrarch.
     /// </summary>
-    public static void Home()
+    static void Home()
     {
         TopBar("TopInputSearchMenu", go =>
         {
@@ -80,7 +80,7 @@ public static class HomePrefabs
     /// The city picker: Home/SearchCity (current city, A–Z sections, index bar) and SearchCity/SearchCityInput
     /// (search box and history), their top-bar children and the city row whose button calls CityList.TurntoHome.
     /// </summary>
-    public static void City()
+    static void City()
     {
         TopBar("TopInputSearchCity", go =>
         {

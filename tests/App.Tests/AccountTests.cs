@@ -226,11 +226,7 @@ public class AccountTests
     [InlineData("changed1", false)]
     public void HomeLogsInSilentlyWithTheSavedAccount(string savedPassword, bool loggedIn)
     {
-        var scene = Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            HomePrefabs.Home();
-        });
+        var scene = Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         Harness.Frames(0.5f);
         // the account an earlier login saved on the device
         NativeStorage.Put("userName", "13800000001");

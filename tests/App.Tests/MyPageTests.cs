@@ -8,14 +8,9 @@ using Xunit;
 /// <summary>Job 13: the my page, a person's space, completing the profile and the profile page.</summary>
 public class MyPageTests
 {
-    /// <summary>The app with the login page and Home besides this job's pages.</summary>
     static StartScene StartApp()
     {
-        var scene = Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            HomePrefabs.Home();
-        });
+        var scene = Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         Harness.Frames(0.5f);
         return scene;
     }
