@@ -16,9 +16,7 @@ public class HomeTests
         var scene = Harness.Start("Test/Start", () =>
         {
             Harness.Page("Test/Start", typeof(ProbePage), YXPageType.Normal);
-            Harness.Page("ActivityDetail/ActivityDetail2", typeof(ProbePage));
             Harness.Page("Test/Other", typeof(ProbePage));
-            Harness.Page("Evaluate/EvaluatePage", typeof(ProbePage));
         });
         Harness.Until(() => scene.frame.GetCurrentYXPageRoot().GetComponentInChildren<ProbePage>()?.openCount == 1, "start page open");
         Harness.Frames(0.5f);
@@ -42,13 +40,10 @@ public class HomeTests
             .OrderByDescending(o => (long?)o["click"] ?? 0).Select(o => (string)o["name"]).ToList();
     }
 
-    static ProbePage Opened(string path)
+    static T Opened<T>(string path) where T : YXPage
     {
-        var page = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<ProbePage>();
-        Harness.Until(() => page.openCount == 1, path + " open");
-        Harness.Frames(1f);
-        Assert.Equal(path, YXFrame.Instanse().GetCurrmentPagePath());
-        return page;
+        Harness.Until(() => YXFrame.Instanse().GetCurrmentPagePath() == path, path + " open");
+        return YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<T>();
     }
 
     [Fact]
@@ -75,8 +70,7 @@ public class HomeTests
 
         // banner 1 (type 机构) is centred: a tap opens the organisation with its id (the page shows organisation 3)
         UICamera.Tap(banner.texList[0]);
-        Harness.Until(() => YXFrame.Instanse().GetCurrmentPagePath() == "Org/OrgDetail2.0/OrgDetail2.0", "organisation open");
-        var org = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<OrgDetail2>();
+        var org = Opened<OrgDetail2>("Org/OrgDetail2.0/OrgDetail2.0");
         var name = (string)Harness.Server.Store.FindById("organizations", 3)["name"];
         Harness.Until(() => org.orgName.text == name, "organisation 3 shown");
         YXFrame.Instanse().Back();
@@ -86,14 +80,14 @@ public class HomeTests
         Assert.True(UICamera.Drag(banner.texList[0], new Vector2(-1500, 0)));
         Harness.Until(() => banner.Container.centeredObject == banner.texList[2], "third banner centred");
         UICamera.Tap(banner.texList[2]);
-        var activity = Opened("ActivityDetail/ActivityDetail2");
-        Assert.Equal(1L, activity.opened["id"]);
+        var activity = Opened<ActivityDetail2>("ActivityDetail/ActivityDetail2");
+        Harness.Until(() => activity.actName.text == "少儿钢琴演奏大赛", "activity 1 shown");
         YXFrame.Instanse().Back();
         Harness.Until(() => activity == null && home.gameObject.activeInHierarchy, "back home again");
 
         // the second ad button holds the ad of position 1 (测评)
         UICamera.Tap(home.guangGaoButtons[1]);
-        Opened("Evaluate/EvaluatePage");
+        Assert.NotNull(Opened<EvaluatePage>("Evaluate/EvaluatePage"));
     }
 
     [Fact]
@@ -102,7 +96,7 @@ public class HomeTests
         var home = OpenHome("成都", 126);
         Harness.Until(() => Rows(home).Count == ServerOrgNames(126).Count, "recommended rows shown");
         PageJump.ToPage("Test/Other", null);
-        Opened("Test/Other");
+        Opened<ProbePage>("Test/Other");
         Harness.Until(() => !home.gameObject.activeInHierarchy, "Home hidden behind the other page");
 
         // the city is changed elsewhere (as CityList does); coming back, Home asks for the new city's list

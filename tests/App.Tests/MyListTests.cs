@@ -10,14 +10,10 @@ public class MyListTests
 {
     const string Phone = "13900001401";
 
-    /// <summary>The activity jobs' pages (detail with its collect star, sign-up), logged in as a person who has joined, collected
-    /// and written nothing yet.</summary>
+    /// <summary>The app logged in as a person who has joined, collected and written nothing yet.</summary>
     static long Open()
     {
         ActivityTests.Open(logIn: false);
-        // a page carrying the organisation page's collect button, as OrgDetail2 adds it to its top bar
-        Harness.Page("Test/OrgCollect", typeof(ProbePage), YXPageType.SubPage, page =>
-            Harness.Child(page, "TopBtnCollection", typeof(BoxCollider), typeof(UISprite), typeof(TopBtnCollection)));
 
         var store = Harness.Server.Store;
         long me;
@@ -95,13 +91,11 @@ public class MyListTests
 
         // collect organisation 2 with the organisation page's collect button
         Harness.Frames(0.5f);
-        PageJump.ToPage("Test/OrgCollect", null);
-        Harness.Frames(0.5f);
-        var orgStar = Current<TopBtnCollection>();
-        orgStar.GetCollectionState(2, 0);
-        Harness.Until(() => Harness.Served().Contains("POST collects/collects.do -> ok"), "collect state");
+        int asked = Harness.Served().Count;
+        PageJump.ToPage("Org/OrgDetail2.0/OrgDetail2.0", new Dictionary<string, object> { { "id", 2L } });
+        Harness.Until(() => Harness.Served().Skip(asked).Contains("POST collects/collects.do -> ok"), "collect state");
         Harness.Settle();
-        TapAndWait(orgStar.gameObject, "collects/collectsadd.do");
+        TapAndWait(Current<TopBtnCollection>().gameObject, "collects/collectsadd.do");
 
         // my activities: the joined tab, then the collected tab
         var activities = OpenPage<My_activity>("My_activity", null, "my/v2/joinAct.do", "my/v2/colAct.do");

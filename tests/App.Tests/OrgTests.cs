@@ -47,11 +47,7 @@ public class OrgTests
 
     static void Start()
     {
-        Harness.Start("Test/Main", () =>
-        {
-            Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
-            Harness.Page("Payment/OrderInfo", typeof(ProbePage));
-        });
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
         Harness.LogIn();
         // the rest of the profile that the login page keeps
         UserAccountInformation.sex = 0;
@@ -166,8 +162,9 @@ public class OrgTests
         Answered("courseBrief/pay.do", 1);
         var order = Harness.Server.Store.Table("orders").Single(o => (long)o["personId"] == 1 && (int)o["gt"] == 1 && (long)o["rid"] == 3);
         Assert.Equal(1200.0, (double)order["amount"]);
-        var orderPage = Current<ProbePage>();
-        Assert.Equal(new object[] { (string)order["sn"], 3L }, new[] { orderPage.opened["sn"], orderPage.opened["activityId"] });
+        var orderPage = Current<OrderInfo>();
+        Harness.Until(() => orderPage.Amount.text == "1200元", "order shown");
+        Assert.Equal("暑期钢琴特惠营", orderPage.Name.text);
 
         // back on the course: the student list has the user, and the button now asks for the payment
         YXFrame.Instanse().Back();
