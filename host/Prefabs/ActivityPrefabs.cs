@@ -98,16 +98,7 @@ public static class ActivityPrefabs
             list.searchResultEmptyUi = Empty();
             p.listContainer = list.gameObject;
             p.labelEmpty = Label(page, "Bottom").gameObject;
-            p.listItemContainer = Row(1, item =>
-            {
-                item.AddComponent<PreFabClickParamScript>();
-                foreach (var name in new[] { "ActivityName", "LabelState", "LabelVarName", "LabelVarContent", "LabelShipin", "LabelRest", "LabeTime" })
-                {
-                    Label(item, name);
-                }
-                Child(item, "SpriteStar", typeof(UISprite));
-                Child(item, "Img", typeof(UITexture));
-            });
+            p.listItemContainer = ActivityRow();
         });
         Page("ActivityDetail/ActivityDetail2", typeof(ActivityDetail2), YXPageType.SubPage, page =>
         {
@@ -170,6 +161,21 @@ public static class ActivityPrefabs
             s.sponsorIntro = Label(page, "Intro");
             s.itemBg = Child(page, "Bg", typeof(UISprite)).GetComponent<UISprite>();
             s.actItemPrefab = ActCell(page, "Acts");
+        });
+    }
+
+    /// <summary>An activity row (the activity lists of the app and of my page): its texts, star and picture.</summary>
+    public static GameObject ActivityRow()
+    {
+        return Row(1, item =>
+        {
+            item.AddComponent<PreFabClickParamScript>();
+            foreach (var name in new[] { "ActivityName", "LabelState", "LabelVarName", "LabelVarContent", "LabelShipin", "LabelRest", "LabeTime" })
+            {
+                Label(item, name);
+            }
+            Child(item, "SpriteStar", typeof(UISprite));
+            Child(item, "Img", typeof(UITexture));
         });
     }
 

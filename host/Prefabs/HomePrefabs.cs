@@ -183,7 +183,7 @@ public static class HomePrefabs
     }
 
     /// <summary>A search result row (a container with one item) of the type, with the type's labels; the item is tapped and drags the list.</summary>
-    static GameObject SearchRow(SearchTypeEnum type, params string[] labels)
+    public static GameObject SearchRow(SearchTypeEnum type, params string[] labels)
     {
         return Row(1, item =>
         {

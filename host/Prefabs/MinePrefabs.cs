@@ -233,16 +233,7 @@ public static class MinePrefabs
         list.searchResultEmptyUi = Empty();
         p.listContainer = list.gameObject;
         p.labelEmpty = Child(go, "Bottom");
-        p.listItemContainer = Row(1, item =>
-        {
-            item.AddComponent<PreFabClickParamScript>();
-            foreach (var name in new[] { "ActivityName", "LabelState", "LabelVarName", "LabelVarContent", "LabelShipin", "LabelRest", "LabeTime" })
-            {
-                Label(item, name);
-            }
-            Child(item, "SpriteStar", typeof(UISprite));
-            Child(item, "Img", typeof(UITexture));
-        });
+        p.listItemContainer = ActivityPrefabs.ActivityRow();
     }
 
     /// <summary>My_Org_Tiyan_Kechen_Page: the list with its empty view, the hint below it and one row per page type, in its enum's order.</summary>
@@ -255,29 +246,11 @@ public static class MinePrefabs
         p.emptylabel = Child(go, "Bottom");
         p.preFabs = new List<GameObject>
         {
-            SearchRow(SearchTypeEnum.org, "LabelOrgName", "LabelNumSee", "LabelOrgAddress", "LabelDistance"),
-            SearchRow(SearchTypeEnum.kechen, "LabelKechenName", "LabelOrgName", "LabelKechenPrice", "LabelNumSee", "LabelDistance"),
-            SearchRow(SearchTypeEnum.tehuikechen, "LabelKechenName", "LabelPrice", "LabelYouhuiDescription", "LabelNumSee", "LabelDistance"),
-            SearchRow(SearchTypeEnum.mianfeitiyan, "LabelShitingName", "LabelOrgName", "LabelKechenTime", "LabelNumSee", "LabelDistance"),
+            HomePrefabs.SearchRow(SearchTypeEnum.org, "LabelOrgName", "LabelOrgAddress"),
+            HomePrefabs.SearchRow(SearchTypeEnum.kechen, "LabelKechenName", "LabelOrgName", "LabelKechenPrice"),
+            HomePrefabs.SearchRow(SearchTypeEnum.tehuikechen, "LabelKechenName", "LabelPrice", "LabelYouhuiDescription"),
+            HomePrefabs.SearchRow(SearchTypeEnum.mianfeitiyan, "LabelShitingName", "LabelOrgName", "LabelKechenTime"),
         };
-    }
-
-    /// <summary>An organisation, course or trial row (SearchItemDataScript of that type): its labels, badges and picture.</summary>
-    static GameObject SearchRow(SearchTypeEnum type, params string[] labels)
-    {
-        return Row(1, item =>
-        {
-            var row = item.AddComponent<SearchItemDataScript>();
-            row.itemType = type;
-            foreach (var name in labels)
-            {
-                Label(item, name);
-            }
-            row.renzheng = Child(item, "renzheng", typeof(UISprite));
-            row.youhui = Child(item, "youhui", typeof(UISprite));
-            row.pinji = Child(item, "pinji", typeof(UISprite));
-            Child(item, "Img", typeof(UITexture));
-        });
     }
 
     /// <summary>Mine/MyComment: the two tabs and their lists (organisation reviews, activity comments), each with its row.</summary>
@@ -304,21 +277,10 @@ public static class MinePrefabs
             row.Time = Label(item, "Time");
             row.State = Label(item, "State");
             row.DeleteBtn = Button(item, "Delete");
-            SelectStar Rating(string name)
-            {
-                var rating = Child(item, name).AddComponent<SelectStar>();
-                rating.stars = Enumerable.Range(0, 5).Select(i =>
-                {
-                    var star = Child(rating.gameObject, "Star" + i);
-                    Child(star, "start_y", typeof(UISprite)).SetActive(false);
-                    return star;
-                }).ToList();
-                return rating;
-            }
-            row.environment = Rating("Env");
-            row.service = Rating("Service");
-            row.quality = Rating("Quality");
-            row.valueOfMonety = Rating("Cost");
+            row.environment = OrgPrefabs.Rating(item, "Env", false);
+            row.service = OrgPrefabs.Rating(item, "Service", false);
+            row.quality = OrgPrefabs.Rating(item, "Quality", false);
+            row.valueOfMonety = OrgPrefabs.Rating(item, "Cost", false);
         });
     }
 

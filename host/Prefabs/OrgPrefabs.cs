@@ -53,7 +53,7 @@ public static class OrgPrefabs
     }
 
     /// <summary>A rating of five stars, each with its lit overlay "start_y".</summary>
-    static SelectStar Rating(GameObject parent, string name, bool canSelect)
+    public static SelectStar Rating(GameObject parent, string name, bool canSelect)
     {
         var rating = Child(parent, name).AddComponent<SelectStar>();
         rating.canSelect = canSelect;
