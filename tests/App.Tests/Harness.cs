@@ -134,11 +134,6 @@ public static class Harness
         return Prefab.Page(path, script, type, build);
     }
 
-    public static GameObject Asset(string path, Action<GameObject> build = null, params Type[] components)
-    {
-        return Prefab.Asset(path, build, components);
-    }
-
     public static UILabel Label(GameObject parent, string name, string text = null)
     {
         return Prefab.Label(parent, name, text);
