@@ -18,15 +18,16 @@ public static class Program
         string city = args.Length > 4 ? args[4] : null;
 
         Debug.Log("start: config " + config + ", data " + Application.persistentDataPath);
-        var scene = StartScene.Build(config);
-        if (!string.IsNullOrEmpty(city))
-        {
-            // what the phone's own layer does once it has located the phone
-            scene.uiRoot.GetComponent<UIRootInit>().PushMyCityNameFromAndroid(city);
-        }
+        StartScene.Advert(config);
         for (float t = 0; t < seconds && !Application.isQuit; t += 1f / 30f)
         {
             EngineLoop.Step(1f / 30f);
+            if (!string.IsNullOrEmpty(city) && UIRootInit.rootInstance != null)
+            {
+                // what the phone's own layer does once it has located the phone and scene 1 is up
+                UIRootInit.rootInstance.PushMyCityNameFromAndroid(city);
+                city = null;
+            }
             System.Threading.Thread.Sleep(5);
         }
         Debug.Log("stop: IpIsOK " + DownloadText.IpIsOK);
@@ -35,11 +36,17 @@ public static class Program
     }
 
     /// <summary>
-    /// Stands in for looking at the screen (there is no renderer): the page shown, the texts of its active labels
-    /// in tree order, and the text of any message box or confirm dialog that is showing.
+    /// Stands in for looking at the screen (there is no renderer): the advert, or the page shown, the texts of its
+    /// active labels in tree order, and the text of any message box or confirm dialog that is showing.
     /// </summary>
     static void PrintScreen()
     {
+        if (UnityEngine.Object.FindObjectOfType<LodingAdt>() != null)
+        {
+            // scene 0: the advert's art, no label
+            Console.WriteLine("screen: advert");
+            return;
+        }
         Console.WriteLine("screen: page " + YXFrame.Instanse().GetCurrmentPagePath());
         GameObject page = null;
         try

@@ -3,12 +3,15 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Unity's part of the start: the objects that the start-up scene holds and the frame's own prefabs,
-/// each with only the children and components that their scripts look up. Fields that Unity would
-/// fill from the scene are set while the tree is still inactive, then the scene wakes.
+/// Unity's part of the start: scene 0, the first-launch advert, and scene 1 "Index", the objects that the
+/// start-up scene holds and the frame's own prefabs, each with only the children and components that their
+/// scripts look up. Fields that Unity would fill from the scene are set while the tree is still inactive,
+/// then the scene wakes. Application.LoadLevel (1 or "Index") ends the current scene and builds scene 1 anew.
 /// </summary>
 public class StartScene
 {
+    static string config, main;
+
     public GameObject uiRoot;
     public YXFrame frame;
     public DownloadText downloadText;
@@ -16,10 +19,41 @@ public class StartScene
     public TipDialog msgBox;
     public LeftSideBarScript sideBar;
 
+    /// <summary>What the app holds whatever the scene: its prefabs, its StreamingAssets files, and the scene loads.</summary>
+    static void App(string configUrl, string mainPage)
+    {
+        config = configUrl;
+        main = mainPage;
+        DownloadText.path = configUrl;
+        Application.streamingAssetsPath = System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        AppPrefabs.Register();
+        Application.levelLoadRequested -= Load;
+        Application.levelLoadRequested += Load;
+    }
+
+    static void Load(string level)
+    {
+        Build(config, main);
+    }
+
+    /// <summary>Scene 0: the advert that the first launch shows (blank art); a tap leaves it for scene 1.</summary>
+    public static LodingAdt Advert(string configUrl, string mainPage = "Home/Home")
+    {
+        App(configUrl, mainPage);
+        var root = new GameObject("UI Root", typeof(UIRoot), typeof(UIPanel));
+        root.SetActive(false);
+        var camera = Child(root, "Camera", typeof(Camera), typeof(UICamera));
+        var advert = Child(camera, "Advert", typeof(UITexture), typeof(BoxCollider), typeof(UIButton)).AddComponent<LodingAdt>();
+        advert.banner = Child(advert.gameObject, "Banner", typeof(UIPanel)).GetComponent<UIPanel>();
+        advert.GetComponent<UIButton>().onClick.Add(new EventDelegate(advert, "TurnToLogin"));
+        root.SetActive(true);
+        return advert;
+    }
+
+    /// <summary>Scene 1, "Index".</summary>
     public static StartScene Build(string configUrl, string mainPage = "Home/Home")
     {
-        DownloadText.path = configUrl;
-        AppPrefabs.Register();
+        App(configUrl, mainPage);
         var s = new StartScene();
         var root = s.uiRoot = new GameObject("UI Root");
         root.SetActive(false);
@@ -95,6 +129,8 @@ public class StartScene
         s.msgBox = dt.mbox = Dialog(root, "MsgBox").GetComponent<TipDialog>();
         dt.loadOnce = Child(root, "LoadOnce");
         camera.AddComponent<Share>();
+        // what the phone's layer hands a tapped push message to
+        new GameObject("PushMessage", typeof(PushMessage));
 
         root.SetActive(true);
         return s;

@@ -75,13 +75,15 @@ public class AccountTests
         Assert.Equal("注册成功！", Tip(page));
         Assert.Contains(Harness.Server.Store.Table("accounts"), a => (string)a["accountNo"] == phone);
 
-        // "skip": logs in with the saved account; then log out as the my page's button does
+        // "skip": logs in with the saved account and starts scene 1 anew; then log out as the my page's button does
         UICamera.Tap(page.jump);
-        Harness.Until(() => UserAccountInformation.isLogin, "logged in after register");
+        var frame = Harness.SceneAnew(scene.frame);
+        Assert.True(UserAccountInformation.isLogin);
         long newId = UserAccountInformation.id;
         Assert.Equal(phone, (string)Harness.Server.Store.FindById("persons", newId)["contact"]);
         ObletroTool.ExitAccount();
-        Harness.Until(() => Harness.Messages().Contains("您已成功退出登录!"), "logged out");
+        frame = Harness.SceneAnew(frame);
+        Assert.Equal("Test/Main", frame.GetCurrmentPagePath());
         Assert.False(UserAccountInformation.isLogin);
         Assert.Equal(0, UserAccountInformation.id);
         Assert.False(NativeStorage.HasKey("password"));
@@ -105,7 +107,7 @@ public class AccountTests
         Harness.Until(() => page == null, "login page closed");
 
         // the next request carries the session: keepSession.do (sent when the app regains focus) needs a login
-        scene.frame.SendMessage("OnApplicationFocus");
+        frame.SendMessage("OnApplicationFocus");
         Harness.Until(() => Harness.Served().Any(l => l.Contains("keepSession.do")), "keep-alive answered");
         Assert.Contains("GET keepSession.do -> ok", Harness.Served());
     }

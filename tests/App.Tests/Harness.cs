@@ -104,6 +104,14 @@ public static class Harness
         return scene;
     }
 
+    /// <summary>Steps until Application.LoadLevel has ended the scene of the given frame and scene 1 anew has opened its main page, and half a second more.</summary>
+    public static YXFrame SceneAnew(YXFrame old)
+    {
+        Until(() => old == null && YXFrame.Instanse() != null && YXFrame.Instanse().GetCurrmentPagePath() != null, "scene 1 anew");
+        Frames(0.5f);
+        return YXFrame.Instanse();
+    }
+
     /// <summary>Steps frames of 1/30 s until the condition holds; fails after 15 s of wall clock.</summary>
     public static void Until(Func<bool> condition, string what = null)
     {

@@ -57,7 +57,7 @@ public class MyPageTests
     [Fact]
     public void CompletedProfileIsStoredAndShownWithTheRightAge()
     {
-        StartApp();
+        var scene = StartApp();
         long id = NewUserLoggedIn("13900000088", "新学员", birth: Ms(new DateTime(2001, 3, 4)));
         var page = Open<PersonInfo>("Mine/PersonInfo");
         Harness.Until(() => UserAccountInformation.listProfession != null, "professions fetched");
@@ -105,7 +105,7 @@ public class MyPageTests
         Assert.Equal("舞蹈", (string)row["speciality"]);
         Assert.Equal("2", (string)row["yiAge"]);
         Assert.Equal("13900000089", (string)row["contact"]);
-        Harness.Until(() => Application.loadedLevelName == "Index", "back to the start scene");
+        var frame = Harness.SceneAnew(scene.frame);
 
         var info = Open<MineInfo>("Mine1.0/MineInfo");
         Assert.Equal("王小明", info.Name.text);
@@ -118,7 +118,7 @@ public class MyPageTests
         // log out from the profile page
         Assert.True(NativeStorage.HasKey("password"));
         UICamera.Tap(info.QuitBtn);
-        Harness.Until(() => Harness.Messages().Contains("您已成功退出登录!"), "logged out");
+        Harness.SceneAnew(frame);
         Assert.Contains("POST personAccount/exit.do -> ok", Harness.Served());
         Assert.False(UserAccountInformation.isLogin);
         Assert.False(NativeStorage.HasKey("password"));

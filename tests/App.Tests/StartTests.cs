@@ -6,14 +6,28 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void StartFetchesConfigSetsHostsAndOpensMainPage()
+    public void FirstLaunchStaysOnTheAdvertUntilTappedThenFetchesConfigSetsHostsAndOpensMainPageAndLaterLaunchesSkipIt()
     {
-        var scene = Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+        Harness.Restart();
+        StartScene.Advert(Harness.Server.ConfigUrl, "Test/Main");
+        Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
+        Harness.Frames(1f);
+        Assert.Null(YXFrame.Instanse());
+        Assert.True(UICamera.Tap(Object.FindObjectOfType<LodingAdt>().gameObject));
+        var frame = Harness.SceneAnew(null);
+        Harness.Until(() => DownloadText.IpIsOK, "config fetched");
+        Assert.Null(Object.FindObjectOfType<LodingAdt>());
         Assert.Equal("127.0.0.1/selbevex", Http.Instance().host);
         Assert.Equal("http://127.0.0.1:" + Harness.Server.HttpPort + "/", DownLoadPic.path);
-        Assert.Equal("Test/Main", scene.frame.GetCurrmentPagePath());
-        Harness.Until(() => scene.frame.GetCurrentYXPageRoot().GetComponentInChildren<ProbePage>()?.openCount == 1, "main page open");
-        Assert.False(scene.updateVersion.gameObject.activeSelf);
+        Assert.Equal("Test/Main", frame.GetCurrmentPagePath());
+        Harness.Until(() => frame.GetCurrentYXPageRoot().GetComponentInChildren<ProbePage>()?.openCount == 1, "main page open");
+        Assert.False(GameObject.Find("UI Root").transform.Find("UpdateVersion").gameObject.activeSelf);
+
+        Harness.Restart(Application.persistentDataPath);
+        StartScene.Advert(Harness.Server.ConfigUrl, "Test/Main");
+        Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal);
+        Assert.Equal("Test/Main", Harness.SceneAnew(null).GetCurrmentPagePath());
+        Assert.Null(Object.FindObjectOfType<LodingAdt>());
     }
 
     [Fact]

@@ -1,4 +1,6 @@
-// Stand-in for Unity's Application, Screen and SystemInfo: values the host or a test sets; Quit/OpenURL/LoadLevel are recorded.
+// Stand-in for Unity's Application, Screen and SystemInfo: values the host or a test sets; Quit/OpenURL are recorded.
+// LoadLevel as in Unity: at the end of the frame every object of the current scene ends (statics stay), then
+// levelLoadRequested asks the host to build the level (there are no scene files).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,13 +35,11 @@ namespace UnityEngine
         // Records of calls (stand-in API).
         public static bool isQuit;
         public static readonly List<string> openedURLs = new List<string>();
-        public static readonly List<string> loadedLevels = new List<string>();
-        public static string loadedLevelName { get; private set; } = "";
 
         public static void Quit() { isQuit = true; }
         public static void OpenURL(string url) { openedURLs.Add(url); }
-        // No scenes exist: records the request (by name, or "#index") and raises levelLoadRequested for the host.
-        public static void LoadLevel(string name) { loadedLevelName = name; loadedLevels.Add(name); levelLoadRequested?.Invoke(name); }
+        // EngineLoop loads the level (by name, or "#index") at the end of the frame.
+        public static void LoadLevel(string name) { EngineLoop.pendingLevel = name; }
         public static void LoadLevel(int index) { LoadLevel("#" + index); }
         public static event Action<string> levelLoadRequested;
 
@@ -47,7 +47,9 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         internal static void RaiseLog(string condition, string stack, LogType type) { logMessageReceived?.Invoke(condition, stack, type); }
 
-        internal static void ClearRecords() { isQuit = false; openedURLs.Clear(); loadedLevels.Clear(); loadedLevelName = ""; }
+        internal static void RaiseLevelLoad(string name) { levelLoadRequested?.Invoke(name); }
+
+        internal static void ClearRecords() { isQuit = false; openedURLs.Clear(); }
     }
 
     public static class Screen

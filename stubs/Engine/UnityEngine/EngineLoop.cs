@@ -2,7 +2,8 @@
 //
 // Driving API:
 //   EngineLoop.Step(float deltaTime = 1f/30f)  one frame: pending Start, Update, Invoke/coroutines, LateUpdate,
-//                                              WaitForEndOfFrame coroutines, pending Destroy, then Input "down/up" flags clear.
+//                                              WaitForEndOfFrame coroutines, pending Destroy, a level that LoadLevel
+//                                              asked for, then Input "down/up" flags clear.
 //   EngineLoop.Reset()                          destroys every object, clears Resources, in-memory PlayerPrefs, invokes,
 //                                              coroutines, Input and Time (Application/Screen settings are kept).
 //   using (EngineLoop.BuildingAssets()) { ... } GameObjects created (or Instantiated) inside the scope are assets (prefabs):
@@ -22,6 +23,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> allObjects = new List<GameObject>();
         internal static int buildingAssets;
+        internal static string pendingLevel;
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
@@ -53,6 +55,7 @@ namespace UnityEngine
                 endOfFramePhase = true;
                 RunRoutines(true);
                 RunDestroys();
+                if (pendingLevel != null) LoadLevel();
             }
             finally
             {
@@ -69,6 +72,7 @@ namespace UnityEngine
             allObjects.Clear();
             routines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             buildingAssets = 0;
+            pendingLevel = null;
             Resources.Clear();
             PlayerPrefs.Forget();
             Input.Clear();
@@ -100,6 +104,16 @@ namespace UnityEngine
                 foreach (var mb in pending)
                     if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
             }
+        }
+
+        // Ends every object of the current scene, then asks the host for the new one.
+        static void LoadLevel()
+        {
+            string name = pendingLevel;
+            pendingLevel = null;
+            foreach (var g in allObjects.ToArray())
+                if (!g.destroyed && g.tr.parentT == null && !g.isAsset) DestroyNow(g);
+            Application.RaiseLevelLoad(name);
         }
 
         internal static List<GameObject> Subtree(GameObject root)
