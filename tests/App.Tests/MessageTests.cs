@@ -45,12 +45,11 @@ public class MessageTests
         return YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<TopBtnMessage>();
     }
 
-    /// <summary>The phone's push notification tapped: the native side sends the push string to the PushMessage object.</summary>
+    /// <summary>The phone's push notification tapped: the native side sends the push string to scene 1's PushMessage object.</summary>
     static void Push(string typeRelationMessage)
     {
-        var receiver = GameObject.Find("PushMessage") ?? new GameObject("PushMessage", typeof(PushMessage));
         Harness.Frames(0.5f);
-        receiver.SendMessage("PushmessageClicked", typeRelationMessage);
+        GameObject.Find("PushMessage").SendMessage("PushmessageClicked", typeRelationMessage);
         Harness.Frames(0.5f);
     }
 
