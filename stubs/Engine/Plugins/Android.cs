@@ -1,7 +1,8 @@
 // Stand-in for Unity's AndroidJavaObject / AndroidJavaClass, the bridge to the phone's Java side: no phone.
 // Every call is recorded in AndroidJavaObject.Calls (key: method or field name, value: the arguments);
 // a call answers what the host or a test put in AndroidJavaObject.Answers under that name (getMyPos: the
-// position, see MyPos), else default(T). Nothing here ever reports a payment on its own.
+// position, see MyPos), else what a phone always answers (its status bar height), else default(T).
+// Nothing here ever reports a payment on its own.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,6 +19,9 @@ namespace UnityEngine
 			get { object v; return Answers.TryGetValue("getMyPos", out v) ? v as string : null; }
 			set { Answers["getMyPos"] = value; }
 		}
+
+		/// <summary>What a phone answers when nothing else is set: its status bar height in pixels.</summary>
+		static readonly Dictionary<string, object> Phone = new Dictionary<string, object> { { "getStatusBarHeight", "50" } };
 
 		public readonly string className;
 
@@ -45,7 +49,7 @@ namespace UnityEngine
 		protected static T Answer<T>(string name)
 		{
 			object v;
-			if (Answers.TryGetValue(name, out v) && v is T)
+			if ((Answers.TryGetValue(name, out v) || Phone.TryGetValue(name, out v)) && v is T)
 				return (T)v;
 			return default(T);
 		}
