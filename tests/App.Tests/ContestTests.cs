@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -76,10 +75,6 @@ public class ContestTests
     {
         Open();
         Harness.Server.Store.Table("activityComments").RemoveAll(c => (long?)c["personId"] == 1);
-        string rules = Path.Combine(Application.persistentDataPath, "streaming");
-        Directory.CreateDirectory(rules);
-        File.WriteAllText(Path.Combine(rules, "RuleText.txt"), "赌博,\r\n毒品,");
-        Application.streamingAssetsPath = rules;
         var detail = ActivityTests.OpenDetail(3);
         var page = Reach<Activity_Pinlun>(() => detail.PubilcPageJump(detail.transform.Find("comment").gameObject), "comment/activity.do");
         var list = page.listContainer.GetComponent<UIList>();

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -61,10 +60,6 @@ public class SideBarTests
     [Fact]
     public void FeedbackIsCheckedForEmptyTextAndBannedWordsThenStored()
     {
-        string rules = Path.Combine(Path.GetTempPath(), "app-tests", "rules-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(rules);
-        File.WriteAllText(Path.Combine(rules, "RuleText.txt"), "赌博,\r\n毒品,");
-        Application.streamingAssetsPath = rules;
         var scene = Start();
         Harness.LogIn();
         OpenSideBar(scene);
