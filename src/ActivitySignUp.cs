@@ -639,7 +639,7 @@ public class ActivitySignUp : YXPage
         }
         if (fax.gameObject.activeInHierarchy)
         {
-            param.Add("fax", fax.text);
+            param.Add("fax", fax.transform.parent.parent.gameObject.GetComponent<FaxInputInit>().getFaxNum());
         }
         if (selectPlace.activeInHierarchy)
         {
