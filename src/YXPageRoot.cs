@@ -127,7 +127,7 @@ public class YXPageRoot : MonoBehaviour {
 			    YXFrame.Instanse ().ShowMsgBox ("页面数据错误，将自动返回上一页面");
 			    // On failure every collider in the page is disabled so nothing can be tapped
 			    // during the two seconds before Back is invoked.
-			    BoxCollider[] boxs = GetYXBodyScript().page.GetComponentsInChildren<BoxCollider>() as BoxCollider[];
+			    BoxCollider[] boxs = YXBody.GetComponentsInChildren<BoxCollider>() as BoxCollider[];
 			    foreach(BoxCollider b in boxs)
 			    {
 				    b.enabled = false;

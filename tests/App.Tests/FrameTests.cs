@@ -54,7 +54,7 @@ public class FrameTests
         }
         catch (System.NullReferenceException)
         {
-            // the frame's error path reads the missing page after the message; Unity logs that and goes on
+            // after its error path the frame reads the missing page's info; Unity logs that and goes on
         }
         Harness.Frames(0.1f);
         Assert.Contains("页面数据错误，将自动返回上一页面", Harness.Messages());

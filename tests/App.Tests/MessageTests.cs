@@ -69,7 +69,7 @@ public class MessageTests
         Assert.Equal(new[] { "活动开始提醒", "订单支付成功" }, kept.OrderBy(m => m.id).Select(m => m.title));
         Assert.All(kept, m => Assert.Equal(UserAccountInformation.id, m.personId));
 
-        // no script serves the message centre's path (it gets no page): the frame's error path answers a tap on the badge
+        // no script serves the message centre's path (it gets no page): the frame's error path answers a tap on the badge and goes back 2 s later
         int missing = 0;
         Application.LogCallback log = (text, stack, type) => missing += text == "res does not exist at :PagePrefabs/MessageCenter/messageCenter" ? 1 : 0;
         Application.logMessageReceived += log;
@@ -78,6 +78,8 @@ public class MessageTests
             Assert.Equal("MessageCenter/messageCenter", YXFrame.Instanse().GetCurrmentPagePath());
             Assert.Contains("页面数据错误，将自动返回上一页面", Harness.Messages());
             Assert.Equal(times, missing);
+            Harness.Frames(2f);
+            Assert.Equal("My_MainPage", YXFrame.Instanse().GetCurrmentPagePath());
         }
         try
         {
