@@ -416,6 +416,7 @@ public class YXFrame : MonoBehaviour
             DestroyObject(pageMap[i].gameObject);
         }
         currentPageKey = pageKeyIndex;
+        currmentPagePath = pageMap[pageKeyIndex].GetComponentInChildren<YXPage>().pageName;
     }
 	/// <summary>
 	/// 回到第几个页面且没页面动画

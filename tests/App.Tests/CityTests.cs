@@ -93,7 +93,7 @@ public class CityTests
         var results = Page<SearchResult>("Home/SearchResultPage");
         Assert.Equal("广州", UserAccountInformation.currentCityName);
         Assert.Equal(122L, UserAccountInformation.cityId);
-        // opened with ToPage 2: its back button goes back past the search box to the picker (BackToPage keeps the frame's path)
+        // opened with ToPage 2: its back button goes back past the search box to the picker
         UICamera.Tap(results.GetComponentInParent<YXPageRoot>().YXTopbar.transform.Find("TopBtnBack(Clone)/Icon").gameObject);
         Harness.Until(() => YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<SearchCityScript>() != null, "back at the picker");
     }

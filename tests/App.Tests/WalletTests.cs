@@ -196,6 +196,7 @@ public class WalletTests
         Assert.Equal(60.0, (double)purse["balance"]);
         Tap(result.Achieve);
         Assert.Same(wallet, Open<My_QianbaoPage>("back on the wallet"));
+        Assert.Equal("My_QianbaoPage", YXFrame.Instanse().GetCurrmentPagePath());
         Harness.Until(() => wallet.labelYuE.text == "60.00元", "balance refreshed");
 
         // the bills of this month, then only the top-ups
