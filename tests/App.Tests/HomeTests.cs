@@ -85,6 +85,14 @@ public class HomeTests
         YXFrame.Instanse().Back();
         Harness.Until(() => activity == null && home.gameObject.activeInHierarchy, "back home again");
 
+        // banner 2 (type 资讯) opens the web page, which finds the news item it names
+        Assert.True(UICamera.Drag(banner.texList[2], new Vector2(750, 0)));
+        Harness.Until(() => banner.Container.centeredObject == banner.texList[1], "second banner centred");
+        UICamera.Tap(banner.texList[1]);
+        Harness.Until(() => Harness.Served().Contains("POST informationImg/getInformation.do -> ok"), "news item found");
+        YXFrame.Instanse().Back();
+        Harness.Until(() => Object.FindObjectOfType<WebPage>() == null && home.gameObject.activeInHierarchy, "back home a third time");
+
         // the second ad button holds the ad of position 1 (测评)
         UICamera.Tap(home.guangGaoButtons[1]);
         Assert.NotNull(Opened<EvaluatePage>("Evaluate/EvaluatePage"));
