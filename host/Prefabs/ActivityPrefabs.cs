@@ -107,7 +107,7 @@ public static class ActivityPrefabs
             d.img = Child(page, "Img", typeof(UITexture)).GetComponent<UITexture>();
             d.imgs = Child(page, "Imgs", typeof(UITexture)).GetComponent<UITexture>();
             d.actName = Label(page, "ActName");
-            d.orgName = Label(Button(page, "orgName"), "Label");
+            d.orgName = Label(Jump(page, "orgName"), "Label");
             d.address = Label(page, "Address");
             d.price = Label(page, "Price");
             d.applyState = Label(page, "Phase");
@@ -115,13 +115,12 @@ public static class ActivityPrefabs
             d.clickNum = Label(page, "Click");
             d.shareNum = Label(page, "Share");
             d.collectionNum = Label(page, "Collect");
-            d.dian = Child(Button(page, "news"), "Dian");
+            d.dian = Child(Jump(page, "news"), "Dian");
             Label(d.dian, "newcount");
             d.dian.SetActive(false);
-            // the buttons PubilcPageJump tells apart by name
             foreach (var name in new[] { "comment", "joinUser", "works" })
             {
-                Button(page, name);
+                Jump(page, name);
             }
             // the first stage's label; the others are copies of it below
             d.timePrefab = Label(Child(page, "Times"), "Time").gameObject;
@@ -162,6 +161,16 @@ public static class ActivityPrefabs
             s.itemBg = Child(page, "Bg", typeof(UISprite)).GetComponent<UISprite>();
             s.actItemPrefab = ActCell(page, "Acts");
         });
+    }
+
+    /// <summary>A button of the detail that PubilcPageJump tells apart by name: a tap sends it the button.</summary>
+    static GameObject Jump(GameObject page, string name)
+    {
+        var button = Button(page, name, typeof(UIButtonMessage));
+        var message = button.GetComponent<UIButtonMessage>();
+        message.target = page;
+        message.functionName = "PubilcPageJump";
+        return button;
     }
 
     /// <summary>An activity row (the activity lists of the app and of my page): its texts, star and picture.</summary>

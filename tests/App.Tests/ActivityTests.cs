@@ -102,7 +102,7 @@ public class ActivityTests
         var detail = OpenDetail(1);
         Assert.Equal("2", detail.dian.transform.Find("newcount").GetComponent<UILabel>().text);
 
-        detail.PubilcPageJump(detail.dian.transform.parent.gameObject);
+        Assert.True(UICamera.Tap(detail.dian.transform.parent.gameObject));
         var news = Current<ActivityTimerShaft>();
         Harness.Until(() => news != null && news.timerShaftUIList.GetListActionFinished(), "news listed");
         var titles = Shown<TimerShaftItemClick>(news.timerShaftUIList);
@@ -113,7 +113,7 @@ public class ActivityTests
 
         YXFrame.Instanse().Back();
         Still();
-        detail.PubilcPageJump(detail.orgName.transform.parent.gameObject);
+        Assert.True(UICamera.Tap(detail.orgName.transform.parent.gameObject));
         var sponsor = Current<SponsorDetail>();
         Harness.Until(() => sponsor != null && sponsor.actItemPrefab.activeSelf, "sponsor shown");
         Harness.Frames(0.3f);

@@ -81,7 +81,7 @@ public class ContestTests
         File.WriteAllText(Path.Combine(rules, "RuleText.txt"), "赌博,\r\n毒品,");
         Application.streamingAssetsPath = rules;
         var detail = ActivityTests.OpenDetail(3);
-        var page = Reach<Activity_Pinlun>(() => detail.PubilcPageJump(detail.transform.Find("comment").gameObject), "comment/activity.do");
+        var page = Reach<Activity_Pinlun>(() => UICamera.Tap(detail.transform.Find("comment").gameObject), "comment/activity.do");
         var list = page.listContainer.GetComponent<UIList>();
         string Content(PinLunLabelContentClick row) => row.GetComponent<UILabel>().text;
         Assert.Equal(new[] { "期待更多作品。", "孩子们画得真好！" }, Shown<PinLunLabelContentClick>(list).Select(Content));
@@ -120,7 +120,7 @@ public class ContestTests
         Open();
         Harness.Server.Store.Table("works").RemoveAll(w => (long?)w["personId"] == 1);
         var detail = ActivityTests.OpenDetail(3);
-        var page = Reach<Activity_ZuopinPage>(() => detail.PubilcPageJump(detail.transform.Find("works").gameObject), "activity/player/work/list.do");
+        var page = Reach<Activity_ZuopinPage>(() => UICamera.Tap(detail.transform.Find("works").gameObject), "activity/player/work/list.do");
         var list = page.listContainer.GetComponent<UIList>();
         // pictures, newest first
         Assert.Equal(new[] { "春天", "我的家" }, Titles(list));
@@ -150,7 +150,7 @@ public class ContestTests
         Open();
         Harness.Server.Store.Table("votes").RemoveAll(v => (long?)v["personId"] == 1);
         var detail = ActivityTests.OpenDetail(3);
-        var page = Reach<ParticipantUser>(() => detail.PubilcPageJump(detail.transform.Find("joinUser").gameObject), "activity/player/list.do");
+        var page = Reach<ParticipantUser>(() => UICamera.Tap(detail.transform.Find("joinUser").gameObject), "activity/player/list.do");
         List<ParticipantUserItemClick> Entrants() => Shown<ParticipantUserItemClick>(page.participantUserUIList);
         Assert.Equal(new[] { "王小明", "李小红", "张小华", "测试学员" }, Entrants().Select(e => e.UserName.text));
         Assert.Equal("入围第1轮", Entrants()[1].Detail.text);

@@ -112,7 +112,7 @@ public class NewsTests
             ActivityTests.Open();
             AndroidJavaObject.Answers["getStatusBarHeight"] = "40";
             var detail = ActivityTests.OpenDetail(1);
-            detail.PubilcPageJump(detail.dian.transform.parent.gameObject);
+            Assert.True(UICamera.Tap(detail.dian.transform.parent.gameObject));
             var news = ActivityPages.Current<ActivityTimerShaft>();
             Harness.Until(() => news != null && news.timerShaftUIList.GetListActionFinished(), "news listed");
             Harness.Frames(0.5f);
