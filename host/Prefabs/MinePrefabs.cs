@@ -62,7 +62,13 @@ public static class MinePrefabs
         // the message button: its dot shows unread messages, a tap opens the message centre
         TopBar("TopBtnMsg", go => go.AddComponent<TopBtnMessage>().spriteState = Child(go, "Dot", typeof(UISprite)),
             typeof(UIWidget), typeof(BoxCollider), typeof(ShowMsgCenter));
-        TopBar("Edit_topbar", null, typeof(UIWidget), typeof(EditBtn));
+        // the profile's edit button: a tap shows the profile form over the frame
+        TopBar("Edit_topbar", go =>
+        {
+            var edit = go.AddComponent<TopEdit>();
+            edit.MineApply = ApplyForm();
+            go.GetComponent<UIButton>().onClick.Add(new EventDelegate(edit, "OpenApply"));
+        }, typeof(UIWidget), typeof(BoxCollider), typeof(UIButton));
         TopBar("MineFansTopBar", go => go.AddComponent<My_TopBarTabList>().TabList = new[] { "Fans", "Follows" }
             .Select(n => Child(go, n, typeof(UILabel), typeof(UIToggle), typeof(BoxCollider))).ToList());
         // the album's edit button: its child 0 is tapped, its label reads 编辑 / 取消编辑
@@ -192,21 +198,81 @@ public static class MinePrefabs
         Label(p.showSex, "Female", "女").gameObject.AddComponent<BoxCollider>();
         p.showSex.SetActive(false);
 
-        p.showAdvantage = Child(go, "ShowAdvantage");
-        var advantage = p.showAdvantage.AddComponent<SelectAdvantage>();
-        advantage.AdvantageLabel = p.Advantage;
-        advantage.Grid = Child(p.showAdvantage, "Grid", typeof(UIGrid));
-        advantage.ItemPrefab = Asset(null, "Item", item => Label(item, "Label"), typeof(BoxCollider), typeof(UISprite));
-        p.showAdvantage.SetActive(false);
+        p.showAdvantage = AdvantagePicker(go, p.Advantage);
+        p.showBrithdy = BirthdayPicker(go, p.Brithdy);
+    }
 
-        p.showBrithdy = Child(go, "ShowBrithdy");
-        var birthday = p.showBrithdy.AddComponent<SelectBrithday>();
-        birthday.Date = p.Brithdy;
-        birthday.Year = Wheel(p.showBrithdy, "Year", 1950, 2025);
-        birthday.Month = Wheel(p.showBrithdy, "Month", 1, 12);
-        birthday.Day = Wheel(p.showBrithdy, "Day", 1, 31);
-        birthday.ConfirmBtn = Button(p.showBrithdy, "Confirm");
-        p.showBrithdy.SetActive(false);
+    /// <summary>
+    /// The profile form that Edit_topbar shows (MineInfoApply): the grid's rows name, phone, sex, birthday and address
+    /// (typed ones are inputs' labels), after which it adds a speciality row (its title first, its value "right", a
+    /// delete button) and an art-age row (an input whose label is "right"); the add and confirm buttons, the scroll bar,
+    /// and the sex, speciality and birthday pickers (hidden).
+    /// </summary>
+    static GameObject ApplyForm()
+    {
+        return Asset(null, "MineApply", go =>
+        {
+            var f = go.AddComponent<MineInfoApply>();
+            f.Uigrid = Child(go, "Grid", typeof(UIGrid));
+            f.Name = Input(f.Uigrid, "Name").label;
+            f.Tel = Input(f.Uigrid, "Tel").label;
+            f.SexBtn = Button(f.Uigrid, "Sex");
+            f.Sex = Label(f.SexBtn, "Label");
+            f.BirthBtn = Button(f.Uigrid, "Birth");
+            f.Age = Label(f.BirthBtn, "Label");
+            f.Addr = Input(f.Uigrid, "Addr").label;
+            f.info = new UILabel[0];
+            f.Majors = new List<GameObject>();
+            f.Yiages = new List<GameObject>();
+            f.MajorItem = Asset(null, "MajorItem", row =>
+            {
+                Label(row, "Title", "艺术特长");
+                Button(row, "Delete");
+                Label(row, "right");
+            }, typeof(UIWidget), typeof(BoxCollider));
+            f.YiageItem = Asset(null, "YiageItem", row => row.GetComponent<UIInput>().label = Label(row, "right"),
+                typeof(UIWidget), typeof(BoxCollider), typeof(UIInput));
+            f.AddMajorBtn = Button(go, "AddMajor");
+            f.ApplyConfirm = Button(go, "Confirm");
+            f.ScrollViewBar = Child(go, "ScrollBar", typeof(UIScrollBar));
+            // the sex picker: its two choices are read by their label
+            var sex = Child(go, "SexOption").AddComponent<MineInfo_choosesex>();
+            sex.ItemA = Child(sex.gameObject, "Male", typeof(UILabel), typeof(BoxCollider));
+            sex.ItemA.GetComponent<UILabel>().text = "男";
+            sex.ItemB = Child(sex.gameObject, "Female", typeof(UILabel), typeof(BoxCollider));
+            sex.ItemB.GetComponent<UILabel>().text = "女";
+            sex.sex = f.Sex;
+            sex.gameObject.SetActive(false);
+            f._SexOption = sex.gameObject;
+            f.MajorOption = f.selectAdvantage = AdvantagePicker(go, null);
+            f.BirthOption = BirthdayPicker(go, f.Age);
+        });
+    }
+
+    /// <summary>The speciality picker (hidden): a row per profession, a tap writes it into label.</summary>
+    static GameObject AdvantagePicker(GameObject parent, UILabel label)
+    {
+        var go = Child(parent, "ShowAdvantage");
+        var advantage = go.AddComponent<SelectAdvantage>();
+        advantage.AdvantageLabel = label;
+        advantage.Grid = Child(go, "Grid", typeof(UIGrid));
+        advantage.ItemPrefab = Asset(null, "Item", item => Label(item, "Label"), typeof(BoxCollider), typeof(UISprite));
+        go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>The birthday picker (hidden): year, month and day wheels and the confirm button writing the date into date.</summary>
+    static GameObject BirthdayPicker(GameObject parent, UILabel date)
+    {
+        var go = Child(parent, "ShowBrithdy");
+        var birthday = go.AddComponent<SelectBrithday>();
+        birthday.Date = date;
+        birthday.Year = Wheel(go, "Year", 1950, 2025);
+        birthday.Month = Wheel(go, "Month", 1, 12);
+        birthday.Day = Wheel(go, "Day", 1, 31);
+        birthday.ConfirmBtn = Button(go, "Confirm");
+        go.SetActive(false);
+        return go;
     }
 
     /// <summary>A picker wheel: its template item shows max, the copies min to max - 1 below it; the item on its target is the chosen one.</summary>
