@@ -178,16 +178,16 @@ public static class MinePrefabs
         p.Yiage = Label(go, "Yiage");
     }
 
-    /// <summary>Mine/PersonInfo: the form's texts, the three buttons that open the sex, speciality and birthday pickers, and the pickers (hidden).</summary>
+    /// <summary>Mine/PersonInfo: the form's texts (name, phone and art age typed into), the three buttons that open the sex, speciality and birthday pickers, and the pickers (hidden).</summary>
     static void Profile(GameObject go)
     {
         var p = go.GetComponent<PersonInfo>();
-        p.Name = Label(go, "Name");
+        p.Name = Input(go, "Name").label;
         p.Sex = Label(go, "Sex");
         p.Brithdy = Label(go, "Brithdy");
-        p.Phone = Label(go, "Phone");
+        p.Phone = Input(go, "Phone").label;
         p.Advantage = Label(go, "Advantage");
-        p.Year = Label(go, "Year");
+        p.Year = Input(go, "Year").label;
         p.selectSex = Button(go, "SelectSex");
         p.selectAdvantage = Button(go, "SelectAdvantage");
         p.selectBrithdy = Button(go, "SelectBrithdy");

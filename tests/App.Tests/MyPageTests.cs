@@ -65,8 +65,9 @@ public class MyPageTests
         Assert.Equal("13900000088", page.Phone.text);
         Assert.Equal("2001-03-04", page.Brithdy.text);
 
-        page.Name.text = "王小明";
-        page.Year.text = "2";
+        UIInput Typed(UILabel label) => label.transform.parent.GetComponent<UIInput>();
+        Typed(page.Name).value = "王小明";
+        Typed(page.Year).value = "2";
         UICamera.Tap(page.selectSex);
         UICamera.Tap(page.showSex.transform.Find("Female").gameObject);
         Assert.Equal("女", page.Sex.text);
@@ -89,13 +90,13 @@ public class MyPageTests
         Assert.Equal("舞蹈", page.Advantage.text);
 
         // a phone in the wrong form: the page's message, nothing sent
-        page.Phone.text = "12345678901";
+        Typed(page.Phone).value = "12345678901";
         var submit = page.GetComponentInParent<YXPageRoot>().GetComponentInChildren<ActivityBottomBar>().RightBtn;
         UICamera.Tap(submit);
         Assert.Contains("请输入正确的手机号码", Harness.Messages());
         Assert.DoesNotContain(Harness.Served(), l => l.Contains("personedit.do"));
 
-        page.Phone.text = "13900000089";
+        Typed(page.Phone).value = "13900000089";
         UICamera.Tap(submit);
         Harness.Until(() => Harness.Messages().Contains("提交成功"), "submitted");
         var row = Harness.Server.Store.FindById("persons", id);
