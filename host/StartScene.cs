@@ -58,8 +58,8 @@ public class StartScene
             var photo = new GameObject("PhotoGround", typeof(UIWidget), typeof(BoxCollider)).AddComponent<PhotoGround>();
             photo.photo = Child(photo.gameObject, "Photo", typeof(UITexture)).GetComponent<UITexture>();
             photo.pageLabel = Label(photo.gameObject, "Page");
-            // the picture saves to the phone's gallery when held
-            var hold = photo.photo.gameObject.AddComponent<SavePicItem>();
+            // the picture saves to the phone's gallery when held: the viewer's collider takes the hold, as it takes taps and swipes
+            var hold = photo.gameObject.AddComponent<SavePicItem>();
             hold.myTexture = photo.photo;
             var save = Child(null, "SavePic", typeof(UIWidget)).AddComponent<SavePic>();
             save.SaveBtn = Child(save.gameObject, "Save", typeof(BoxCollider));

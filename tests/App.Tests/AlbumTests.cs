@@ -103,9 +103,9 @@ public class AlbumTests
         Assert.Equal(3, viewer.photo.mainTexture.width);
 
         // held for a second, the picture offers saving; saving hands the phone's gallery a PNG of it
-        viewer.photo.gameObject.SendMessage("OnPress", true);
+        viewer.gameObject.SendMessage("OnPress", true);
         Harness.Frames(1.2f);
-        viewer.photo.gameObject.SendMessage("OnPress", false);
+        viewer.gameObject.SendMessage("OnPress", false);
         var save = viewer.GetComponentInChildren<SavePic>();
         Assert.True(UICamera.Tap(save.SaveBtn));
         var saved = AndroidJavaObject.Calls.Last(c => c.Key == "savebuttonClicked").Value;
