@@ -84,7 +84,8 @@ public static class OrgPrefabs
             Set(page, f => Button(go, f), "Comment", "environment", "teachers", "activity", "helpText");
             Set(page, f => Label(go, f), "orgName", "addr", "click", "orgbrief");
             page.photo = Child(go, "photo", typeof(UITexture)).GetComponent<UITexture>();
-            page.StudyIn = Button(go, "StudyIn", typeof(PageJumpOnClick));
+            // the page's listener (GoStudyIn sets the jump's path) hears the tap before PageJumpOnClick jumps
+            page.StudyIn = Button(go, "StudyIn", typeof(UIEventListener), typeof(PageJumpOnClick));
             Child(page.helpText, "Text", typeof(UILabel)).SetActive(false);
             page.Tab = Child(go, "Tab", typeof(TabPrefbs));
             for (int i = 0; i < 3; i++) Panel(page.Tab, "Tab" + i);
