@@ -39,8 +39,10 @@ public static class OrgPrefabs
             Set(page, f => Button(go, f), "selectSex", "selectAdvantage", "selectBrithdy", "showAdvantage", "showBrithdy");
             page.Time = Label(Child(go, "TimeRow"), "Time");
             page.showSex = Child(go, "ShowSex");
-            Label(Button(page.showSex, "Man"), "Label", "男");
-            Label(Button(page.showSex, "Woman"), "Label", "女");
+            // the choices: SetSex reads the tapped one's label
+            Label(page.showSex, "Man", "男").gameObject.AddComponent<BoxCollider>();
+            Label(page.showSex, "Woman", "女").gameObject.AddComponent<BoxCollider>();
+            page.showSex.SetActive(false);
             page.apply = Button(go, "Apply", typeof(UIButton));
             page.apply.GetComponent<UIButton>().onClick.Add(new EventDelegate(page, "Apply"));
         });
