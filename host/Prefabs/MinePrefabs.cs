@@ -319,7 +319,7 @@ public static class MinePrefabs
         };
     }
 
-    /// <summary>Mine/MyComment: the two tabs and their lists (organisation reviews, activity comments), each with its row.</summary>
+    /// <summary>Mine/MyComment: the two tabs and their lists (organisation reviews, activity comments), each with its YXPageInfo and row.</summary>
     static void Comments(GameObject go)
     {
         var p = go.GetComponent<MyComment>();
@@ -327,6 +327,8 @@ public static class MinePrefabs
         p.activityTab = Button(go, "ActivityTab");
         p.commentUIList_org = List<MyCommentUIList>(Child(go, "Org"), 300);
         p.commentUIList_activity = List<MyCommentUIList>(Child(go, "Activity"), 200);
+        p.commentUIList_org.gameObject.AddComponent<YXPageInfo>();
+        p.commentUIList_activity.gameObject.AddComponent<YXPageInfo>();
         p.orgItemPrefab = CommentRow();
         p.activityItemPrefab = CommentRow();
     }
