@@ -109,7 +109,6 @@ public class StartScene
         var pageRoot = go.AddComponent<YXPageRoot>();
         pageRoot.YXTopbar = Child(go, "YXTopbar", typeof(UIWidget), typeof(YXTopbar));
         Child(pageRoot.YXTopbar, "BG", typeof(UISprite));
-        Child(pageRoot.YXTopbar, "TopBtnBack", typeof(BoxCollider), typeof(TopBtnBack));
         pageRoot.YXBottombar = Child(go, "YXBottombar", typeof(UIWidget), typeof(YXBottombar));
         pageRoot.ScrollBar = Child(go, "ScrollBar", typeof(UIScrollBar));
         pageRoot.YXBody = Child(go, "YXBody");

@@ -5,13 +5,13 @@ using Xunit;
 /// <summary>Job 2, the frame around the pages: back key over overlays and pages, side bar, message centre.</summary>
 public class FrameJobTests
 {
-    /// <summary>Main page Test/A (Normal) open, Test/B a sub page to slide over it.</summary>
+    /// <summary>Main page Test/A (Normal) open, Test/B a sub page with its back button to slide over it.</summary>
     static StartScene StartTwoPages()
     {
         var scene = Harness.Start("Test/A", () =>
         {
             Harness.Page("Test/A", typeof(ProbePage), YXPageType.Normal);
-            Harness.Page("Test/B", typeof(ProbePage));
+            Harness.Page("Test/B", typeof(ProbePage), build: go => go.GetComponent<ProbePage>().backButton = true);
         });
         Harness.Until(() => scene.frame.GetCurrentYXPageRoot().GetComponentInChildren<ProbePage>()?.openCount == 1, "main page open");
         Harness.Frames(0.5f);

@@ -6,11 +6,14 @@ public class ProbePage : YXPage
 {
     public Dictionary<string, object> opened;
     public int openCount;
+    /// <summary>Adds the app's back button to the top bar, as the app's sub pages do.</summary>
+    public bool backButton;
 
     public override void OnOpen(Dictionary<string, object> data = null)
     {
         openCount++;
         opened = data;
+        if (backButton) AddTopBarChild("TopBtnBack");
     }
 }
 
