@@ -80,7 +80,7 @@ public static class PayPrefabs
         {
             p.ItemContainer = Child(go, "ItemContainer", typeof(WrapC));
             p.bankUIList = p.ItemContainer.AddComponent<BankUIList>();
-            p.bankItem = Asset(null, "BankRow", row => Label(Child(row, "Item", typeof(UISprite)), "name"));
+            p.bankItem = Asset(null, "BankRow", row => Label(Child(row, "Item", typeof(UISprite)), "name"), typeof(BoxCollider));
         });
         Page<WrappingBankCard>("Wallet/WrappingBankCard", (p, go) =>
         {
@@ -160,7 +160,7 @@ public static class PayPrefabs
                 var item = Child(row, "Item", typeof(UISprite)).AddComponent<ConsumeItemClick>();
                 Fields(item, item.gameObject, "name", "time", "amount", "type", "img", "payBtn", "deleteBtn");
                 Fields(item, Child(item.gameObject, "NumRow"), "num");
-            });
+            }, typeof(BoxCollider));
         });
         Page<ConsumeDetails>("Mine/ConsumeDetails", (p, go) =>
         {

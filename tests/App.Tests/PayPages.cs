@@ -58,11 +58,11 @@ public static class PayPages
         return page;
     }
 
-    /// <summary>A tap; a disabled collider takes none (NGUI sends it no touch).</summary>
+    /// <summary>A tap; an object without a collider, or with a disabled one, takes none (NGUI sends it no touch).</summary>
     public static void Tap(GameObject go)
     {
         var collider = go.GetComponent<BoxCollider>();
-        Check(collider == null || collider.enabled, "tap " + go.name + ": its collider is off");
+        Check(collider != null && collider.enabled, "tap " + go.name + ": no collider, or it is off");
         Check(UICamera.Tap(go), "tap " + go.name);
         Harness.Frames(0.05f);
     }
