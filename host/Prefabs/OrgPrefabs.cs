@@ -39,8 +39,10 @@ public static class OrgPrefabs
             Set(page, f => Button(go, f), "selectSex", "selectAdvantage", "selectBrithdy", "showAdvantage", "showBrithdy");
             page.Time = Label(Child(go, "TimeRow"), "Time");
             page.showSex = Child(go, "ShowSex");
-            Label(Button(page.showSex, "Man"), "Label", "男");
-            Label(Button(page.showSex, "Woman"), "Label", "女");
+            // the choices: SetSex reads the tapped one's label
+            Label(page.showSex, "Man", "男").gameObject.AddComponent<BoxCollider>();
+            Label(page.showSex, "Woman", "女").gameObject.AddComponent<BoxCollider>();
+            page.showSex.SetActive(false);
             page.apply = Button(go, "Apply", typeof(UIButton));
             page.apply.GetComponent<UIButton>().onClick.Add(new EventDelegate(page, "Apply"));
         });
@@ -84,7 +86,8 @@ public static class OrgPrefabs
             Set(page, f => Button(go, f), "Comment", "environment", "teachers", "activity", "helpText");
             Set(page, f => Label(go, f), "orgName", "addr", "click", "orgbrief");
             page.photo = Child(go, "photo", typeof(UITexture)).GetComponent<UITexture>();
-            page.StudyIn = Button(go, "StudyIn", typeof(PageJumpOnClick));
+            // the page's listener (GoStudyIn sets the jump's path) hears the tap before PageJumpOnClick jumps
+            page.StudyIn = Button(go, "StudyIn", typeof(UIEventListener), typeof(PageJumpOnClick));
             Child(page.helpText, "Text", typeof(UILabel)).SetActive(false);
             page.Tab = Child(go, "Tab", typeof(TabPrefbs));
             for (int i = 0; i < 3; i++) Panel(page.Tab, "Tab" + i);

@@ -93,7 +93,7 @@ public class NewsTests
     {
         ActivityTests.Open();
         var detail = ActivityTests.OpenDetail(1);
-        detail.PubilcPageJump(detail.dian.transform.parent.gameObject);
+        Assert.True(UICamera.Tap(detail.dian.transform.parent.gameObject));
         var news = ActivityPages.Current<ActivityTimerShaft>();
         Harness.Until(() => news != null && news.timerShaftUIList.GetListActionFinished(), "news listed");
         Harness.Frames(0.5f);
