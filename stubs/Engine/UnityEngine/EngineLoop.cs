@@ -66,8 +66,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in allObjects.ToArray())
-                if (!g.destroyed && g.tr.parentT == null && !g.isAsset) DestroyNow(g);
+            EndScene();
             foreach (var g in allObjects.ToArray()) MarkDestroyed(g);
             allObjects.Clear();
             routines.Clear(); invokes.Clear(); pendingDestroy.Clear();
@@ -111,9 +110,15 @@ namespace UnityEngine
         {
             string name = pendingLevel;
             pendingLevel = null;
+            EndScene();
+            Application.RaiseLevelLoad(name);
+        }
+
+        // Destroys every scene object (assets stay).
+        static void EndScene()
+        {
             foreach (var g in allObjects.ToArray())
                 if (!g.destroyed && g.tr.parentT == null && !g.isAsset) DestroyNow(g);
-            Application.RaiseLevelLoad(name);
         }
 
         internal static List<GameObject> Subtree(GameObject root)
