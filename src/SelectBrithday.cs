@@ -48,6 +48,9 @@ public class SelectBrithday : MonoBehaviour
         }
         Date.text = birth.ToString("yyyy-MM-dd");
         UserAccountInformation.applyBirth = TimeUtil.GetTimeStamp(birth);
+        UserAccountInformation.year = year;
+        UserAccountInformation.month = month;
+        UserAccountInformation.day = day;
         gameObject.SetActive(false);
     }
 
