@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// 消息管理: keeps the message-center messages on the device (NativeStorage "messageList"), counts
@@ -89,6 +90,14 @@ public class MessageController
             }
         }
         return num;
+    }
+
+    /// <summary>
+    /// The kept messages, newest first.
+    /// </summary>
+    public List<Message> GetMessages()
+    {
+        return messages.OrderByDescending(m => m.time ?? 0).ThenByDescending(m => m.id).ToList();
     }
 
     private void Save()

@@ -6,8 +6,8 @@ using static Prefab;
 
 /// <summary>
 /// The "mine" module's prefabs: the my page, a person's space, the profile pages, my lists (activities,
-/// organisations and courses, reviews), the album, fans and follows, the rank list and the week achievements,
-/// the top-bar children these pages add and the rows their lists hold.
+/// organisations and courses, reviews), the album, fans and follows, the rank list, the week achievements, the
+/// message centre and the password change, the top-bar children these pages add and the rows their lists hold.
 /// </summary>
 public static class MinePrefabs
 {
@@ -52,6 +52,29 @@ public static class MinePrefabs
                 Label(item, "PracticeTime");
                 Label(item, "Weeks");
             }, typeof(UIWidget), typeof(BoxCollider));
+        });
+        Page("MessageCenter/messageCenter", typeof(MessageCenter), build: go =>
+        {
+            var p = go.GetComponent<MessageCenter>();
+            p.messageGrid = Child(go, "Grid", typeof(UIGrid));
+            // a message row, tapped as a whole: its title, content, time and unread mark
+            p.messageItemPrefab = Asset(null, "MessageItem", item =>
+            {
+                Label(item, "title");
+                Label(item, "content");
+                Label(item, "time");
+                Child(item, "unread", typeof(UISprite));
+            }, typeof(UIWidget), typeof(BoxCollider));
+        });
+        Page("Mine/ChangePassword", typeof(ChangePassword), build: go =>
+        {
+            var p = go.GetComponent<ChangePassword>();
+            p.PhoneNum = Label(go, "PhoneNum");
+            p.GetCodeBtn = PayPrefabs.CodeButton(go);
+            p.CodeInput = Input(go, "CodeInput");
+            p.PasswordInput1 = Input(go, "PasswordInput1");
+            p.PasswordInput2 = Input(go, "PasswordInput2");
+            p.Confirm = Button(go, "Confirm");
         });
         TopBars();
     }

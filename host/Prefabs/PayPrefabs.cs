@@ -206,7 +206,7 @@ public static class PayPrefabs
     }
 
     /// <summary>A GetCodeBtn: its sprite carries the collider that the countdown switches.</summary>
-    static GameObject CodeButton(GameObject parent)
+    public static GameObject CodeButton(GameObject parent)
     {
         var btn = Button(parent, "GetCode").AddComponent<GetCodeBtn>();
         btn.Bg = btn.GetComponent<UISprite>();

@@ -155,6 +155,35 @@ public class AccountTests
     }
 
     [Fact]
+    public void ChangePasswordFromTheMyPageNeedsTheCodeAndStoresTheNewPassword()
+    {
+        StartApp();
+        const string phone = "13900000388";
+        MyPageTests.NewUserLoggedIn(phone, "改密学员");
+        PageJump.ToPage("My_MainPage");
+        My_Main_Page my = null;
+        Harness.Until(() => (my = Object.FindObjectOfType<My_Main_Page>()) != null, "my page open");
+        Harness.Frames(0.6f);
+        UICamera.Tap(my.mainClickItem[(int)My_Main_Page_MainItemEnum.MimaXiugai]);
+        Harness.Frames(0.6f);
+        var page = Object.FindObjectOfType<ChangePassword>();
+        Assert.Equal(phone, page.PhoneNum.text);
+
+        page.PasswordInput1.value = page.PasswordInput2.value = "newpass1";
+        UICamera.Tap(page.Confirm);
+        Assert.Contains("验证码为空", Harness.Messages());
+
+        UICamera.Tap(page.GetCodeBtn);
+        Harness.Until(() => Count("POST sendSMSVerification.do -> ok") == 1, "code sent");
+        page.CodeInput.value = SmsCode(phone);
+        UICamera.Tap(page.Confirm);
+        Harness.Until(() => Harness.Messages().Contains("修改成功"), "password changed");
+        Harness.Frames(0.6f);
+        Assert.Equal("My_MainPage", YXFrame.Instanse().GetCurrmentPagePath());
+        Assert.Equal("newpass1", (string)Harness.Server.Store.Find("accounts", "accountNo", phone)["password"]);
+    }
+
+    [Fact]
     public void WeChatLoginMakesOneAccountPerOpenidAndCancelStaysLoggedOut()
     {
         StartApp();

@@ -54,7 +54,7 @@ public class MessageTests
     }
 
     [Fact]
-    public void TwoStoredMessagesAreUnreadUntilReadAndAnOrderPushReadsTheLastOne()
+    public void TheMessageCentreListsTheKeptMessagesAndATapOrAnOrderPushReadsOne()
     {
         Open();
         var ids = PersonWithMessages("13900001701", (0, 3, "活动开始提醒"), (2, 8, "订单支付成功"));
@@ -68,44 +68,37 @@ public class MessageTests
         Assert.Equal(new[] { "活动开始提醒", "订单支付成功" }, kept.OrderBy(m => m.id).Select(m => m.title));
         Assert.All(kept, m => Assert.Equal(UserAccountInformation.id, m.personId));
 
-        // no script serves the message centre's path (it gets no page): the frame's error path answers a tap on the badge and goes back 2 s later
-        int missing = 0;
-        Application.LogCallback log = (text, stack, type) => missing += text == "res does not exist at :PagePrefabs/MessageCenter/messageCenter" ? 1 : 0;
-        Application.logMessageReceived += log;
-        void MessageCentreMissing(int times)
-        {
-            Assert.Equal("MessageCenter/messageCenter", YXFrame.Instanse().GetCurrmentPagePath());
-            Assert.Contains("页面数据错误，将自动返回上一页面", Harness.Messages());
-            Assert.Equal(times, missing);
-            Harness.Frames(2f);
-            Assert.Equal("My_MainPage", YXFrame.Instanse().GetCurrmentPagePath());
-        }
-        try
-        {
-            Assert.True(UICamera.Tap(badge.gameObject));
-            Harness.Frames(0.5f);
-            MessageCentreMissing(1);
+        // the badge opens the message centre: both messages, newest first, unread
+        Assert.True(UICamera.Tap(badge.gameObject));
+        Harness.Frames(0.5f);
+        Assert.Equal("MessageCenter/messageCenter", YXFrame.Instanse().GetCurrmentPagePath());
+        var grid = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<MessageCenter>().messageGrid.transform;
+        var rows = Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i)).ToList();
+        Assert.Equal(new[] { "订单支付成功", "活动开始提醒" }, rows.Select(r => r.Find("title").GetComponent<UILabel>().text));
+        Assert.All(rows, r => Assert.True(r.Find("unread").gameObject.activeSelf));
 
-            // an activity push read: the activity opens, one message is left unread, also after the messages are fetched again
-            Push("0,3," + ids[0]);
-            Assert.Equal("ActivityDetail/ActivityDetail2", YXFrame.Instanse().GetCurrmentPagePath());
-            var page = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<ActivityDetail2>();
-            Harness.Until(() => page.actName.text == "童心绘画作品评选", "activity 3 shown");
-            Assert.Equal(1, MessageController.Instance().GetUnReadMessNum(0));
-            badge = MyPage();
-            Assert.Equal(1, MessageController.Instance().GetUnReadMessNum(0));
-            Assert.True(badge.spriteState.activeSelf);
+        // a tap on the activity row opens the activity and reads it; back on the my page one message is left unread
+        Assert.True(UICamera.Tap(rows[1].gameObject));
+        Harness.Frames(0.5f);
+        Assert.Equal("ActivityDetail/ActivityDetail2", YXFrame.Instanse().GetCurrmentPagePath());
+        var page = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<ActivityDetail2>();
+        Harness.Until(() => page.actName.text == "童心绘画作品评选", "activity 3 shown");
+        Assert.Equal(1, MessageController.Instance().GetUnReadMessNum(0));
+        YXFrame.Instanse().Back();
+        Harness.Frames(0.5f);
+        Assert.False(rows[1].Find("unread").gameObject.activeSelf);
+        int served = Harness.Served().Count;
+        YXFrame.Instanse().Back();
+        Harness.Until(() => Harness.Served().Skip(served).Contains("POST messageCenter/getMess.do -> ok"), "messages fetched again");
+        Harness.Settle();
+        Assert.Equal("My_MainPage", YXFrame.Instanse().GetCurrmentPagePath());
+        Assert.True(badge.spriteState.activeSelf);
 
-            // an order push asks for the message centre (the same error path) and reads the last one
-            Push("2,8," + ids[1]);
-            MessageCentreMissing(2);
-            Assert.Equal(0, MessageController.Instance().GetUnReadMessNum(0));
-            badge = MyPage();
-            Assert.False(badge.spriteState.activeSelf);
-        }
-        finally
-        {
-            Application.logMessageReceived -= log;
-        }
+        // an order push opens the message centre and reads the last one
+        Push("2,8," + ids[1]);
+        Assert.Equal("MessageCenter/messageCenter", YXFrame.Instanse().GetCurrmentPagePath());
+        Assert.Equal(0, MessageController.Instance().GetUnReadMessNum(0));
+        badge = MyPage();
+        Assert.False(badge.spriteState.activeSelf);
     }
 }

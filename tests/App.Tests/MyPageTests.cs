@@ -25,7 +25,7 @@ public class MyPageTests
     }
 
     /// <summary>A person with a phone account (password 123456) made on the server, logged in through the login page.</summary>
-    static long NewUserLoggedIn(string phone, string name, long fans = 0, long follows = 0, long? birth = null)
+    internal static long NewUserLoggedIn(string phone, string name, long fans = 0, long follows = 0, long? birth = null)
     {
         var store = Harness.Server.Store;
         lock (store.Sync)
