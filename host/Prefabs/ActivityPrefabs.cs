@@ -319,7 +319,7 @@ public static class ActivityPrefabs
     }
 
     /// <summary>The birthday picker: three wheels (year, month, day) and a confirm button.</summary>
-    static void Wheels(GameObject go)
+    public static void Wheels(GameObject go)
     {
         var picker = go.AddComponent<SelectBrithday>();
         SlideSelect Wheel(string name, int min, int max, float x)
@@ -341,7 +341,7 @@ public static class ActivityPrefabs
             view.transform.localPosition = new Vector3(x, 0, 0);
             return wheel;
         }
-        picker.Year = Wheel("Year", 1990, 2020, -200);
+        picker.Year = Wheel("Year", 1950, 2025, -200);
         picker.Month = Wheel("Month", 1, 12, 0);
         picker.Day = Wheel("Day", 1, 31, 200);
         picker.ConfirmBtn = Button(go, "Confirm");

@@ -273,7 +273,7 @@ public static class MinePrefabs
     }
 
     /// <summary>The speciality picker (hidden): a row per profession, a tap writes it into label.</summary>
-    static GameObject AdvantagePicker(GameObject parent, UILabel label)
+    public static GameObject AdvantagePicker(GameObject parent, UILabel label)
     {
         var go = Child(parent, "ShowAdvantage");
         var advantage = go.AddComponent<SelectAdvantage>();
@@ -284,33 +284,14 @@ public static class MinePrefabs
         return go;
     }
 
-    /// <summary>The birthday picker (hidden): year, month and day wheels and the confirm button writing the date into date.</summary>
-    static GameObject BirthdayPicker(GameObject parent, UILabel date)
+    /// <summary>The birthday picker (hidden): the sign-up form's wheels and confirm button, writing the date into date.</summary>
+    public static GameObject BirthdayPicker(GameObject parent, UILabel date)
     {
         var go = Child(parent, "ShowBrithdy");
-        var birthday = go.AddComponent<SelectBrithday>();
-        birthday.Date = date;
-        birthday.Year = Wheel(go, "Year", 1950, 2025);
-        birthday.Month = Wheel(go, "Month", 1, 12);
-        birthday.Day = Wheel(go, "Day", 1, 31);
-        birthday.ConfirmBtn = Button(go, "Confirm");
+        ActivityPrefabs.Wheels(go);
+        go.GetComponent<SelectBrithday>().Date = date;
         go.SetActive(false);
         return go;
-    }
-
-    /// <summary>A picker wheel: its template item shows max, the copies min to max - 1 below it; the item on its target is the chosen one.</summary>
-    static SlideSelect Wheel(GameObject parent, string name, int min, int max)
-    {
-        var wheel = Child(parent, name).AddComponent<SlideSelect>();
-        wheel.Grid = Child(wheel.gameObject, "Grid");
-        wheel.Item = Child(wheel.Grid, "Item", typeof(BoxCollider));
-        Label(wheel.Item, "Label");
-        wheel.Target = Child(wheel.gameObject, "Target");
-        wheel.MinNum = min;
-        wheel.MaxNum = max;
-        wheel.ItemCount = max - min + 1;
-        wheel.ItemHight = 60;
-        return wheel;
     }
 
     /// <summary>My_activity: the list with its empty view, the hint below it and the activity row.</summary>

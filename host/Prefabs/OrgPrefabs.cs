@@ -35,8 +35,12 @@ public static class OrgPrefabs
         Page("Org/ApplyOrg/ApplyOrg", typeof(ApplyOrg), YXPageType.SubPage, go =>
         {
             var page = go.GetComponent<ApplyOrg>();
-            Set(page, f => Input(go, f).label, "Name", "Sex", "Brithdy", "Phone", "Advantage", "Year");
-            Set(page, f => Button(go, f), "selectSex", "selectAdvantage", "selectBrithdy", "showAdvantage", "showBrithdy");
+            Set(page, f => Input(go, f).label, "Name", "Sex", "Phone", "Year");
+            // the birthday and speciality are labels that their pickers fill
+            Set(page, f => Label(go, f), "Brithdy", "Advantage");
+            Set(page, f => Button(go, f), "selectSex", "selectAdvantage", "selectBrithdy");
+            page.showAdvantage = MinePrefabs.AdvantagePicker(go, page.Advantage);
+            page.showBrithdy = MinePrefabs.BirthdayPicker(go, page.Brithdy);
             page.Time = Label(Child(go, "TimeRow"), "Time");
             page.showSex = Child(go, "ShowSex");
             // the choices: SetSex reads the tapped one's label

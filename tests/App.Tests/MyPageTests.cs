@@ -77,9 +77,9 @@ public class MyPageTests
         UICamera.Tap(page.selectBrithdy);
         Harness.Frames(0.1f);
         var picker = page.showBrithdy.GetComponent<SelectBrithday>();
-        picker.Year.CenterLabel.text = birthday.Year.ToString();
-        picker.Month.CenterLabel.text = birthday.Month.ToString();
-        picker.Day.CenterLabel.text = birthday.Day.ToString();
+        ActivityPages.Turn(picker.Year, birthday.Year);
+        ActivityPages.Turn(picker.Month, birthday.Month);
+        ActivityPages.Turn(picker.Day, birthday.Day);
         UICamera.Tap(picker.ConfirmBtn);
         Assert.Equal(birthday.ToString("yyyy-MM-dd"), page.Brithdy.text);
 

@@ -141,6 +141,41 @@ public class OrgTests
     }
 
     [Fact]
+    public void NewAccountJoinsAnOrganisationWithThePickedBirthdayAndSpeciality()
+    {
+        using var kept = new StoreRows("orgRegistrations");
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+        Harness.Frames(0.5f);
+        long id = MyPageTests.NewUserLoggedIn("13900000070", "新加入学员");
+        PageJump.ToPage("Org/ApplyOrg/ApplyOrg", new Dictionary<string, object> { { "type", 0 }, { "id", 1L } });
+        var apply = Current<ApplyOrg>();
+        Answered("profession/appQuery.do", 1);
+        apply.Year.transform.parent.GetComponent<UIInput>().value = "2";
+
+        // the birthday wheels turned to 2012-06-15, then the speciality 舞蹈 (id 3)
+        UICamera.Tap(apply.selectBrithdy);
+        Harness.Frames(0.1f);
+        var wheels = apply.showBrithdy.GetComponent<SelectBrithday>();
+        ActivityPages.Turn(wheels.Year, 2012);
+        ActivityPages.Turn(wheels.Month, 6);
+        ActivityPages.Turn(wheels.Day, 15);
+        UICamera.Tap(wheels.ConfirmBtn);
+        UICamera.Tap(apply.selectAdvantage);
+        Harness.Frames(0.1f);
+        var dance = apply.showAdvantage.GetComponent<SelectAdvantage>().Grid.GetComponentsInChildren<UILabel>().First(l => l.text == "舞蹈");
+        UICamera.Tap(dance.transform.parent.gameObject);
+        Assert.Equal(new[] { "2012-06-15", "舞蹈" }, new[] { apply.Brithdy.text, apply.Advantage.text });
+
+        UICamera.Tap(apply.apply);
+        Answered("registration/reg.do", 1);
+        Assert.Contains("报名成功", Harness.Messages());
+        var reg = Harness.Server.Store.Table("orgRegistrations").Single(g => (long)g["personId"] == id);
+        long birth = new DateTimeOffset(new DateTime(2012, 6, 15)).ToUnixTimeMilliseconds();
+        Assert.Equal(new object[] { 0, 1L, birth, "3", "2" },
+            new object[] { (int)reg["type"], (long)reg["relationId"], (long)reg["birth"], (string)reg["speciality"], (string)reg["yiAge"] });
+    }
+
+    [Fact]
     public void EnrolInADiscountCourseMakesItsOrderAndThePageAsksForPayment()
     {
         using var kept = new StoreRows("orgRegistrations", "orders");
