@@ -153,8 +153,13 @@ public class Activity_XuanshouZuopin_UIList : UIList
         {
             Dictionary<string, object> args = new Dictionary<string, object>();
             args.Add("activityId", (this.pageScript as Activity_ZuopinPage).GetActivityId());
-            // int.Parse throws when the name is empty, which happens when the work had no pid.
-            args.Add("playerId", int.Parse(obj.name));
+            // The name is empty when the work had no pid; then no player page is opened.
+            int playerId;
+            if (!int.TryParse(obj.name, out playerId))
+            {
+                return;
+            }
+            args.Add("playerId", playerId);
             YXFrame.Instanse().ToPage("Activity_XuanshouXiangqingPage", args, false, false);
         }
     }
