@@ -29,6 +29,16 @@ public class Activity_ZuopinPage : YXPage
 
     private bool isRequestList = false;
 
+    /// <summary>
+    /// Keyword of the latest first-page request, reused when later pages are fetched.
+    /// </summary>
+    private string searchKeyWord;
+
+    /// <summary>
+    /// Page number of the request whose reply is being handled.
+    /// </summary>
+    private int responsePage;
+
     private DropdownListControl dropdownListControl;
     private long? activityId;
 
@@ -228,6 +238,7 @@ public class Activity_ZuopinPage : YXPage
         {
             // The list is cleared only on a first-page request; later pages append.
             ObletroTool.ClearChildren(this.listContainer);
+            this.searchKeyWord = nameKeyWord;
 
             YXFrame.Instanse().ShowLoading("加载中", null, null, true);
         }
@@ -242,7 +253,8 @@ public class Activity_ZuopinPage : YXPage
         httpDic.Add("type", (int)this.currmentSelectType);
         httpDic.Add("order", (int)this.dropdownListControl.GetSelectItemData());
 
-        Http.Post<Activity_XuanshouZuopinListModel>("activity/player/work/list.do", string.Empty, httpDic, this.requestCallback, this.FailCallback, this.ErrCallback, false, null, .3f);
+        int requestPage = this.currmentPage;
+        Http.Post<Activity_XuanshouZuopinListModel>("activity/player/work/list.do", string.Empty, httpDic, result => { this.responsePage = requestPage; this.requestCallback(result); }, this.FailCallback, this.ErrCallback, false, null, .3f);
     }
 
     private void requestCallback(Activity_XuanshouZuopinListModel result)
@@ -275,7 +287,7 @@ public class Activity_ZuopinPage : YXPage
             requestData.Add(dataCell);
         }
 
-        if (this.currmentPage == 1) // 是否第一页
+        if (this.responsePage == 1) // 是否第一页
         {
             // A missing total is stored as 0; isEnd never reports the end while the total is 0.
             this.requestDatas[index] = new KeyValuePair<int?, List<UIListItemDataStruct>>(result.total == null ? 0 : result.total, requestData);
@@ -292,7 +304,7 @@ public class Activity_ZuopinPage : YXPage
         {
             Activity_XuanshouZuopin_UIList uiList = this.listContainer.GetComponent<Activity_XuanshouZuopin_UIList>();
             uiList.SetListActionFinished(false);
-            if (this.currmentPage == 1) // 是否第一页
+            if (this.responsePage == 1) // 是否第一页
             {
                 this.ShowFirstPageData(requestData, this.requestDatas[index].Key.Value);
             }
@@ -328,7 +340,7 @@ public class Activity_ZuopinPage : YXPage
                 // next page.
                 this.currmentPage++;
                 ObletroTool.UIListPageShowLoading(this.gameObject, LoadingStateEnum.Loading, 20);
-                this.RequestInterface();
+                this.RequestInterface(this.searchKeyWord);
             }
         }
         else
