@@ -434,7 +434,7 @@ public class ApplyActivity : YXPage
     protected override void OnDestroy()
     {
         UserAccountInformation.placeName = null;
-        if (updateVersion.gameObject.activeInHierarchy)
+        if (updateVersion != null && updateVersion.gameObject.activeInHierarchy)
         {
             updateVersion.gameObject.SetActive(false);
         }
