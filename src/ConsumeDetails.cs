@@ -198,6 +198,7 @@ public class ConsumeDetails : YXPage
         // a refresh.
         if (result.rest == null)
         {
+            CancelInvoke("CodeTimer");
             CountDown.text = string.Empty;
         }
         if (result.sn != null)
@@ -253,6 +254,7 @@ public class ConsumeDetails : YXPage
         CountDown.SetAnchor(bottomBtn.transform.parent.gameObject, 0, 100, 0, 60);
         tipInfo = value;
         CountDown.text = GetMSTime(rest) + tipInfo;
+        CancelInvoke("CodeTimer");
         InvokeRepeating("CodeTimer", 1f, 1f);
     }
     string GetMSTime(long msTime)
