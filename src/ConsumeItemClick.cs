@@ -90,7 +90,7 @@ public class ConsumeItemClick : MonoBehaviour {
         }
         // The cast throws when state is null. Codes outside 1 to 7 keep the prefab's label and pay
         // button as they are.
-        long state = (long)info.state;
+        state = (int)(long)info.state;
         if (state >= 1 && state <= 7)
         {
             // Subtracting 1 makes the case numbers 0 to 6; case k means server state k+1.
@@ -134,6 +134,7 @@ public class ConsumeItemClick : MonoBehaviour {
             }
         }
         UIEventListener.Get(payBtn).onClick = JumpToPay;
+        UIEventListener.Get(deleteBtn).onClick = DeleteInfo;
         UIEventListener.Get(transform.parent.gameObject).onClick = ItemClick;
       
     }
@@ -176,8 +177,8 @@ public class ConsumeItemClick : MonoBehaviour {
         deleteBtn.SetActive(false);
         type.text = "已取消";
         type.color = new Color32(255, 0, 0, 255);
-        // This checks the field state, which Init never assigns (Init uses a local of the same
-        // name), so the field is always 0 and this branch never runs.
+        // This checks the field state, which Init sets from the order's state code; 1 means the
+        // order was unpaid.
         if (state == 1)
         {
             int a = script.consumUIList.GetDataIndexFromGameObject(gameObject);

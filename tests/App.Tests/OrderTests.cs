@@ -199,4 +199,26 @@ public class OrderTests
         Assert.Equal(500.0, (double)purse["balance"]);
         Assert.Equal(new[] { 0, 1 }, WalletTests.Bills().Select(b => (int)b["type"]));
     }
+
+    [Fact]
+    public void AnUnpaidOrderIsCancelledFromItsRowAndLeavesTheWaitingList()
+    {
+        using var kept = Keep();
+        WalletTests.StartWithWallet(500, Phone, "111111");
+        var store = Harness.Server.Store;
+        JObject unpaid;
+        lock (store.Sync)
+        {
+            unpaid = Server.Orders.Make(store, 1, Server.Orders.Course, 3, "暑期钢琴特惠营", 1200);
+        }
+        PageJump.ToPage("Mine/MyConsume", null);
+        var mine = Open<MyConsume>();
+        Tap(TopBar(mine, "MyConsumeTopBar(Clone)").GetComponent<MyConsumeTabTopBar>().TabList[1]);
+        Harness.Until(() => Harness.Served().Count(l => l == "POST Orders/my.do -> ok") == 2 && Rows(mine).Count == 1, "waiting for payment");
+
+        Tap(mine.consumUIList.GetComponentInChildren<ConsumeItemClick>().deleteBtn);
+        Shows("取消成功");
+        Assert.Equal(3, (int)unpaid["state"]);
+        Harness.Until(() => Rows(mine).Count == 0, "the row is gone");
+    }
 }
