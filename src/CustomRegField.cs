@@ -37,9 +37,8 @@ public class CustomRegField : MonoBehaviour {
 
 	public string GetInfo()
 	{
-		// Produces "name":"content" with no escaping, so a quote in either text breaks the
-		// surrounding JSON.
-		return "\""+fieldNameLabel.text+"\":\""+fieldContent.text+"\"";
+		// Produces "name":"content" with both texts escaped as JSON strings.
+		return Newtonsoft.Json.JsonConvert.ToString(fieldNameLabel.text)+":"+Newtonsoft.Json.JsonConvert.ToString(fieldContent.text);
 	}
 
 	void Update () {
