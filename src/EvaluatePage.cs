@@ -139,8 +139,8 @@ public class EvaluatePage : YXPage
             UIDatalist.Add(uiListItemDataStruct);
         }
 
-        // Reads result.total without a null check, unlike the first-request branch.
-        evaUiList.AddData(UIDatalist, result.total.Value, isFirstRequest);
+        // Uses result.total when present, otherwise the stored total.
+        evaUiList.AddData(UIDatalist, result.total ?? Total.Value, isFirstRequest);
         isFirstRequest = false;
     }
 
