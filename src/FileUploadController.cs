@@ -171,7 +171,7 @@ public class FileUploadController : MonoBehaviour {
 	
 	public void UploadFile()
     {
-		fileReadFinish = false;
+		fileReadFinish = b != null;
 		// A previously loaded byte buffer is reused; ResetController or a successful upload clears
 		// it.
 		if(b == null)
@@ -316,9 +316,12 @@ public class FileUploadController : MonoBehaviour {
 		            
 		            YXFrame.Instanse().ShowMsgBox("由于未登陆或长时间未连接，将跳转至登陆页面");
 		            
-		            string[] cookies = setCookie.Split("; ".ToCharArray());
-		            Http._session = WWW.EscapeURL(cookies[0]);
-		            Http._session = Http._session.Replace("%3d","=");
+		            if(!string.IsNullOrEmpty(setCookie))
+		            {
+		                string[] cookies = setCookie.Split("; ".ToCharArray());
+		                Http._session = WWW.EscapeURL(cookies[0]);
+		                Http._session = Http._session.Replace("%3d","=");
+		            }
 		            
 		             YXFrame.Instanse().HideLoading();
 		               
