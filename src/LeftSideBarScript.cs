@@ -212,8 +212,12 @@ public class LeftSideBarScript : MonoBehaviour
                         canToPage = "Item5";
                         break;
                 }
-                // Every collider hit must have a child named Bg with a UISprite, or this throws.
-                hit.collider.gameObject.transform.FindChild("Bg").GetComponent<UISprite>().color = new Color32(255, 255, 255, 178);
+                // A child named Bg on the collider hit, when present, must have a UISprite.
+                Transform bgTransform = hit.collider.gameObject.transform.FindChild("Bg");
+                if (bgTransform != null)
+                {
+                    bgTransform.GetComponent<UISprite>().color = new Color32(255, 255, 255, 178);
+                }
             }
         }
         RePosZ();
