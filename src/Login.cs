@@ -195,7 +195,7 @@ public class Login : YXPage
 	void FindPasswordCommit(GameObject obj)
 	{
 		SelbeVexAudio.Instanse().Play(SelbeVexAudio.MusicType.Button);
-		if (pageState[pageState.Count - 1] == LoginPageState.FindPasswordCommitPassword)
+		if (currmentPageState == LoginPageState.FindPasswordCommitPassword)
 		{
 			string mima1 = findPasswordInputMima1.GetComponent<UIInput>().value;
 			string mima2 = findPasswordInputMima2.GetComponent<UIInput>().value;
@@ -295,7 +295,7 @@ public class Login : YXPage
 		findPasswordResetBtn.GetComponent<BoxCollider>().enabled = true;
 		if (r.result == 1)
 		{
-			pageState.Add(LoginPageState.FindPasswordCommitPassword);
+			pageState.Clear();
 			ShowLoading("修改成功");
 			SetPage(LoginPageState.LoginState);
 		}
@@ -307,7 +307,7 @@ public class Login : YXPage
 		findPasswordResetBtn.GetComponent<BoxCollider>().enabled = true;
 		if (r.result == 1)
 		{
-			pageState.Add(LoginPageState.FindPasswordCommitPassword);
+			pageState.Add(LoginPageState.FindPasswordGetYanzhenma);
 			SetPage(LoginPageState.FindPasswordCommitPassword);
 		}
 	}
@@ -409,7 +409,8 @@ public class Login : YXPage
 		else if (state == LoginPageState.FindPasswordGetYanzhenma)
 		{
 			pageTitle.text = "忘记密码";
-			findPasswordInputUserName.GetComponentInChildren<UILabel>().text = extraParam;
+			if (extraParam != null)
+				findPasswordInputUserName.GetComponentInChildren<UILabel>().text = extraParam;
 			findPasswordInputYanzhenma.transform.GetComponentInChildren<UILabel>().text = "请输入验证码";
 			findPasswordResetBtn.transform.GetComponentInChildren<UILabel>().text = "重置密码";
 			//重设计数

@@ -135,6 +135,13 @@ public class AccountTests
         UICamera.Tap(page.findPasswordResetBtn);
         Harness.Until(() => page.findPasswordPageCommitPasswordPanel.activeInHierarchy, "code accepted");
         Assert.Equal("重置密码", page.pageTitle.text);
+        // back from the new password goes to the code step, whose button sends the code again
+        UICamera.Tap(page.backButton);
+        Assert.Equal("忘记密码", page.pageTitle.text);
+        Assert.Equal(phone, GameObject.Find("UserNameFindPage").GetComponent<UILabel>().text);
+        Field("FindCode").value = SmsCode(phone);
+        UICamera.Tap(page.findPasswordResetBtn);
+        Harness.Until(() => page.findPasswordPageCommitPasswordPanel.activeInHierarchy, "code accepted again");
 
         Field("Mima1").value = "newpass1";
         Field("Mima2").value = "newpass2";
@@ -146,7 +153,12 @@ public class AccountTests
         UICamera.Tap(page.findPasswordResetBtn);
         Harness.Until(() => page.loginButton.activeInHierarchy, "back on the login form");
         Assert.Equal("newpass1", (string)Harness.Server.Store.Find("accounts", "accountNo", phone)["password"]);
+        // the reset is over: back leaves the login page
+        UICamera.Tap(page.backButton);
+        Harness.Until(() => page == null, "login page closed");
 
+        page = OpenLogin();
+        Field("SpriteUserNameBg").value = phone;
         Field("LoginSpriteMimaBg").value = "newpass1";
         UICamera.Tap(page.loginButton);
         Harness.Until(() => UserAccountInformation.isLogin, "logged in with the new password");
