@@ -63,10 +63,16 @@ public class MineInfoApply : MonoBehaviour
         ReadMineInfo();
     }
 
+    private bool scrollBarSet;
+
     public void Update()
     {
-        // Forces the scroll bar to value 1 on every frame, so the user cannot leave it elsewhere.
-        ScrollViewBar.GetComponent<UIScrollBar>().value = 1;
+        // Sets the scroll bar to value 1 once, on the first frame; the user may scroll freely afterwards.
+        if (!scrollBarSet)
+        {
+            ScrollViewBar.GetComponent<UIScrollBar>().value = 1;
+            scrollBarSet = true;
+        }
     }
 
     public void sexOption(GameObject go)
