@@ -18,9 +18,9 @@ public class MianfeitiyanModel:ResultModel
         public long click;
         public double longitude;
         /// <summary>
-        /// Latitude is a long here while longitude is a double, so it holds only whole numbers.
+        /// Latitude is a double, like longitude, so it holds fractional values.
         /// </summary>
-        public long latitude;
+        public double latitude;
         public string orgName;
         public int? labelVip;
     }
