@@ -62,6 +62,10 @@ public class MyConsume : YXPage {
         ttvInt = (int)ttv; tlvInt = (int)tlv;
         page = 1;
         consumeInfoList.Clear();
+        if (requestDatas.ContainsKey(ttvInt.ToString() + tlvInt.ToString()) && requestDatas[ttvInt.ToString() + tlvInt.ToString()].Count > 0) {
+            List<UIListItemDataStruct> cached = requestDatas[ttvInt.ToString() + tlvInt.ToString()];
+            consumeInfoList.Add((MyConsumeInfo)cached[cached.Count - 1].data);
+        }
         // Re-selecting the current tab pair does nothing else; the list already shows it.
         if (ttvIntTemp == ttvInt && tlvIntTemp == tlvInt) { return; }
       
@@ -97,7 +101,7 @@ public class MyConsume : YXPage {
             data.Add("id", consumeInfoList[consumeInfoList.Count - 1].id);
         }
 
-        Http.Post<MyConsumeModel>(string.Empty, "Orders/my.do", data, ConsumeSuccessCallBack, FailCallback, ErrCallback);
+        Http.Post<MyConsumeModel>(string.Empty, "Orders/my.do", data, result => { ttvIntHttp = gtType; tlvIntHttp = state; ConsumeSuccessCallBack(result); }, FailCallback, ErrCallback);
     }
     private void ConsumeSuccessCallBack(MyConsumeModel result) {
         ObletroTool.UIListPageHideLoading(base.gameObject);
