@@ -145,6 +145,7 @@ public class My_activity : YXPage,ITopTabControlClicked
     private void RequestInterface()
     {
         YXFrame.Instanse().ShowLoading();
+        isRequestList = true;
         Dictionary<string, object> need = new Dictionary<string, object>();
         need.Add("personId",playerId);
         if (pageType == ActivityPageType.My_Join_Collect_ActivityPage)
