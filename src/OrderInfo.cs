@@ -604,6 +604,10 @@ public class OrderInfo : YXPage
             DoWxPost();
             YXFrame.Instanse().ShowMsgBox("将会再次尝试连接一次");
         }
+        else
+        {
+            Pay_Btn.GetComponent<BoxCollider>().enabled = true;
+        }
         wxCtyOnceMoreAgain = false;
     }
 
@@ -615,6 +619,10 @@ public class OrderInfo : YXPage
         {
             DoWxPost();
             YXFrame.Instanse().ShowMsgBox("将会再次尝试连接一次");
+        }
+        else
+        {
+            Pay_Btn.GetComponent<BoxCollider>().enabled = true;
         }
         wxCtyOnceMoreAgain = false;
     }
