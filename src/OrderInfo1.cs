@@ -20,7 +20,7 @@ public class OrderInfo1 : YXPage
 
     /// <summary>
     /// Allows one automatic WeChat request retry per page instance; it is never reset to true, so a
-    /// later failure shows nothing and the button stays disabled.
+    /// later failure shows the error and re-enables the button without retrying.
     /// </summary>
     private bool wxCtyOnceMoreAgain = true;
 
@@ -174,6 +174,11 @@ public class OrderInfo1 : YXPage
             DoWxPost();
             YXFrame.Instanse().ShowMsgBox("将会再次尝试连接一次");
         }
+        else
+        {
+            YXFrame.Instanse().ShowMsgBox(message);
+            btn_wxPay.GetComponent<BoxCollider>().enabled = true;
+        }
         wxCtyOnceMoreAgain = false;
     }
 
@@ -185,6 +190,11 @@ public class OrderInfo1 : YXPage
         {
             DoWxPost();
             YXFrame.Instanse().ShowMsgBox("将会再次尝试连接一次");
+        }
+        else
+        {
+            YXFrame.Instanse().ShowMsgBox(message);
+            btn_wxPay.GetComponent<BoxCollider>().enabled = true;
         }
         wxCtyOnceMoreAgain = false;
     }
