@@ -449,20 +449,23 @@ public class OrgDetail2 : YXPage
     //跳转到环境
     public void Environment(GameObject go)
     {
-        YXFrame.Instanse().ShowPhotoGround(schoolalbum,0,null);
+        if (httpFinished)
+            YXFrame.Instanse().ShowPhotoGround(schoolalbum,0,null);
     }
 
     //跳转到教师
     public void Teachers(GameObject go)
     {
-        YXFrame.Instanse().ShowPhotoGround(teacheralbum,0,null);
+        if (httpFinished)
+            YXFrame.Instanse().ShowPhotoGround(teacheralbum,0,null);
     }
 
     //跳转到活动
     public void Activity(GameObject go)
     {
 
-        YXFrame.Instanse().ShowPhotoGround(actalbum,0,null);
+        if (httpFinished)
+            YXFrame.Instanse().ShowPhotoGround(actalbum,0,null);
     }
 
     public override List<string> BeforeClose()
