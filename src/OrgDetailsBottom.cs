@@ -125,8 +125,8 @@ public class OrgDetailsBottom : MonoBehaviour
         }
         else if(rightButtontype == ButtonType.TehuiKechenBaoming || rightButtontype == ButtonType.KechenBaoming)
         {
-            // Disabled at once to block double taps; it is re-enabled only on the logged-in path,
-            // so after the guest path it stays off.
+            // Disabled at once to block double taps; it is re-enabled once the next page has been
+            // opened.
             rightButton.GetComponent<BoxCollider>().enabled = false;
             if (!UserAccountInformation.isLogin)
             {
@@ -138,6 +138,7 @@ public class OrgDetailsBottom : MonoBehaviour
                 pathList.Add("courseBrief/refresh");
                 param.Add("updateInterface", pathList);
                 ObletroTool.ShowLoginpage(param);
+                rightButton.GetComponent<BoxCollider>().enabled = true;
             }
             else
             {
@@ -151,8 +152,8 @@ public class OrgDetailsBottom : MonoBehaviour
         }
         else if(rightButtontype == ButtonType.TehuiKechenNoPay)
         {
-            // Stays disabled until the order callback succeeds; on failure the button is not
-            // re-enabled here.
+            // Stays disabled until the order callback returns; it is re-enabled on success and on
+            // failure.
             rightButton.GetComponent<BoxCollider>().enabled = false;
             Dictionary<string, object> sndisiparam = new Dictionary<string, object>();
             // data must hold "orderInfoPageParam" as a dictionary with "activityId", or the cast
@@ -191,6 +192,7 @@ public class OrgDetailsBottom : MonoBehaviour
         else
         {
             YXFrame.Instanse().ShowMsgBox("获取订单失败");
+            rightButton.GetComponent<BoxCollider>().enabled = true;
         }
     }
     void PhoneInvoking()
