@@ -285,8 +285,8 @@ public class PayPasswordPage : YXPage
     {
         YXFrame.Instanse().HideLoading();
         Dictionary<string, object> data = new Dictionary<string, object>();
-        // This key is spelled backTopPage, unlike the backToPage used elsewhere.
-        data.Add("backTopPage", 2);
+        // This key is spelled backToPage, the same as elsewhere.
+        data.Add("backToPage", 2);
         data.Add("phoneNum", phoneNum);
         PageJump.ToPage("My_QianbaoPage", data);
 
