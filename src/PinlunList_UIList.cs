@@ -94,8 +94,9 @@ public class PinlunList_UIList : UIList
         }
         GameObject obj = itemFrefab.transform.FindChild("LabelContent").gameObject;
         obj.GetComponent<PinLunLabelContentClick>().SetTextParam(datas.name, floor, content);
-        // The photo click reads personId when tapped, and personId holds the last item filled.
-        UIEventListener.Get(itemFrefab.GetComponentInChildren<UITexture>().gameObject).onClick = FaceClick;
+        // The photo click sets personId to this row's id before reading it when tapped.
+        long rowPersonId = datas.personId;
+        UIEventListener.Get(itemFrefab.GetComponentInChildren<UITexture>().gameObject).onClick = delegate(GameObject go) { personId = rowPersonId; FaceClick(go); };
     }
 
     void FaceClick(GameObject obj)
