@@ -105,8 +105,12 @@ public class SearchResult : YXPage {
 	//请求失败或出错的回调
 	private void SearchFailOrErrorCallback (string message) {
 		ObletroTool.UIListPageHideLoading(gameObject);
-		dataTotalCount = 0;
 		isRequest = false;
+		if (currentPage > 1) {
+			currentPage--;
+			return;
+		}
+		dataTotalCount = 0;
 		
 		ObletroTool.ClearChildren(listContainer);
 	}
