@@ -33,7 +33,7 @@ public class SelbevexZixunList : YXPage
     /// </summary>
     private long GetCurrmentSearchType()
     {
-        if(typeAndString != null )
+        if(typeAndString != null && selectTab < typeAndString.Count)
         {
             return typeAndString[selectTab].id;
         }
@@ -182,7 +182,7 @@ public class SelbevexZixunList : YXPage
         YixunzixunList_UIList uilist = listContainer.GetComponent<YixunzixunList_UIList>();
         // A click is ignored while the list is busy or before banner data has arrived, and for any
         // index beyond the loaded banners.
-        if (uilist != null && uilist.GetListActionFinished() && index < loopDatas.Count)
+        if (uilist != null && uilist.GetListActionFinished() && loopDatas != null && index < loopDatas.Count)
         {
             Dictionary<string, object> inputDatas = new Dictionary<string, object>();
 			inputDatas.Add("id", loopDatas[index].informationId);
