@@ -99,7 +99,6 @@ public class Share : MonoBehaviour {
 		}
 
 		yield return _ScreenShot;
-		Destroy(screenShot);
 	}
 
 	public void ShowShareMenu(string url,string contentText,long? actId,string title = "乐途"){
@@ -230,6 +229,7 @@ public class Share : MonoBehaviour {
 
 
 		var imageData = _ScreenShot.EncodeToJPG();
+		Destroy(_ScreenShot);
 		
 		WWWForm form = new WWWForm();
 		form.headers.Add("Cookie", Http.Instance().session);
@@ -443,6 +443,7 @@ public class Share : MonoBehaviour {
     /// <param name="message"></param>
     void ThirdPlatformLoginFailOrError(string message)
     {
+        YXFrame.Instanse().HideLoading();
         YXFrame.Instanse().ShowMsgBox("登录失败");
         loginPlatForm = null;
         UserAccountInformation.loginType = null;
