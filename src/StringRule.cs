@@ -71,7 +71,9 @@ public abstract class StringRule
     /// <returns></returns>
    public static IEnumerator GetRuleText()
     {
-        string sPath = "file://" + Application.streamingAssetsPath + "//RuleText.txt";
+        string sPath = Application.streamingAssetsPath.Contains("://")
+            ? Application.streamingAssetsPath + "/RuleText.txt"
+            : "file://" + Application.streamingAssetsPath + "//RuleText.txt";
         WWW www = new WWW(sPath);
         while (!www.isDone)
         {
