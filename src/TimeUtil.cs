@@ -17,14 +17,14 @@ public class TimeUtil
     }
 
     public static long GetMonthStartTimeStamp(DateTime time){
-		// Keeps the time of day. For example, the 15th at 14:30 becomes the 1st at 14:30.
-		DateTime monthStart = time.AddDays(1 - time.Day);
+		// Drops the time of day. For example, the 15th at 14:30 becomes the 1st at 00:00.
+		DateTime monthStart = time.Date.AddDays(1 - time.Day);
 		P.LogGreen("monthStart" + monthStart);
 		return GetTimeStamp(monthStart);
 	}
 	
 	public static long GetMonthEndTimeStamp(DateTime time){
-		DateTime monthStart = time.AddDays(1 - time.Day);
+		DateTime monthStart = time.Date.AddDays(1 - time.Day);
 		// The end is the first of the next month, exclusive.
 		DateTime monthEnd = monthStart.AddMonths(1);
 		P.LogGreen("monthEnd:" + monthEnd);
