@@ -103,8 +103,9 @@ public class TopBtnCollection : MonoBehaviour
 
     void CollectsAddSuccCallback(CollectHttpGetModel obj)
     {
-        this.GetComponent<BoxCollider>().enabled = true;
-        // Queries the state again to get the new collect record, whose id CollectDel needs.
+        // The collider stays disabled until the query below returns the new collect record, whose
+        // id CollectDel needs.
+        this.GetComponent<BoxCollider>().enabled = false;
         GetCollectionState(_relationId, _type);
         isCollected = true;
         ShowCollectState();
