@@ -113,7 +113,7 @@ public class UIRootInit : MonoBehaviour {
 			var radLat = latitude.Value/ 180.0 * Math.PI;
 			var myLng = (double)UserAccountInformation.longitude/ 180.0 * Math.PI;
 			var myLat = (double)UserAccountInformation.latitude/ 180.0 * Math.PI;
-			return Math.Acos(Math.Sin(radLat) * Math.Sin(myLat) + Math.Cos(radLat) * Math.Cos(myLat) * Math.Cos(myLng - radLng)) * EARTH_RADIUS;	
+			return Math.Acos(Math.Max(-1.0, Math.Min(1.0, Math.Sin(radLat) * Math.Sin(myLat) + Math.Cos(radLat) * Math.Cos(myLat) * Math.Cos(myLng - radLng)))) * EARTH_RADIUS;	
 	}
 	//获取我的地理位置
 	public void GetMyPositionJWD(string jwd)
