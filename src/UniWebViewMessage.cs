@@ -22,7 +22,7 @@ public struct UniWebViewMessage {
 		private set;
 	}
 
-	public UniWebViewMessage (string rawMessage) {
+	public UniWebViewMessage (string rawMessage) : this() {
 		this.rawMessage = rawMessage;
 		string[] strs = rawMessage.Split(new string[]{"://"}, System.StringSplitOptions.None);
 		
