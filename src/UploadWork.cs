@@ -592,7 +592,7 @@ public class UploadWork : YXPage
         }
         // On error the slot is cleared and the controller is reset, which leaves the error state,
         // so this runs only once for each failure.
-        if (FileUploadController.Instanse().state == uploadWorkState.error)
+        if (FileUploadController.Instanse().state == uploadWorkState.error && currWorkItem != null)
         {
             currWorkItem.GetComponent<UploadWorkItem>().InitNewUploadWork();
             currWorkItem.GetComponent<UploadWorkItem>().ResetData();
@@ -663,7 +663,7 @@ public class UploadWork : YXPage
         }
         ResetUploadState();
         writeLog("调用了openFileManage，参数=1");
-        UIRootInit.rootInstance.CallAndroidFunction("openPhoto", "UploadMovie");
+        UIRootInit.rootInstance.CallAndroidFunction("openPhoto", "UploadWork");
     }
 
     //当点击上传按钮
