@@ -99,7 +99,10 @@ public class VideoList : YXPage
                 Debug.LogWarning(ex.Message);
             }
 
-            info = videoList[0];
+            if (videoList.Count > 0)
+            {
+                info = videoList[0];
+            }
             // Starts at 1 because item 0 is shown in the header.
             for (int i = 1; i < videoList.Count; i++)
             {
