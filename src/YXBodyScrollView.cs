@@ -120,7 +120,7 @@ public class YXBodyScrollView : MonoBehaviour {
                 panel.transform.localPosition = new Vector3(0, panel.transform.localPosition.y + dp, 0);
                 // The clip offset moves opposite to the position so the visible content stays put
                 // while the panel shifts.
-                panel.clipOffset = new Vector2(0, panel.clipOffset.y - panelY);
+                panel.clipOffset = new Vector2(0, panel.clipOffset.y - dp);
             }
             // A hint still present on release means the pull passed the limit, so the refresh
             // event fires once and the hint is removed.
