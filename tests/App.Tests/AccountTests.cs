@@ -5,7 +5,7 @@ using cn.sharesdk.unity3d;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 3: the login page (login, register, find password, QQ/WeChat), log out, session expiry.</summary>
+/// <summary>The login page (login, register, find password, QQ/WeChat), log out, session expiry.</summary>
 public class AccountTests
 {
     static Login OpenLogin(Dictionary<string, object> data = null)

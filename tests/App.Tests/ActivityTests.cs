@@ -5,7 +5,7 @@ using Xunit;
 using static ActivityPages;
 using static Harness;
 
-/// <summary>Job 8: activity types, the list of a type in the city, detail with stages and similar activities,
+/// <summary>Activity types, the list of a type in the city, detail with stages and similar activities,
 /// collect, news timeline, sponsor, venues nearest first.</summary>
 public class ActivityTests
 {

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 15: the album (MineAlbum): upload through the picker, list, edit and delete, view and save a picture.</summary>
+/// <summary>The album (MineAlbum): upload through the picker, list, edit and delete, view and save a picture.</summary>
 public class AlbumTests
 {
     const string Phone = "13900001501";

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 5: choosing the city — the picker (Home/SearchCity), the search box with its history
+/// Choosing the city — the picker (Home/SearchCity), the search box with its history
 /// (SearchCity/SearchCityInput), the city row (CityList) and the stored city.
 /// </summary>
 public class CityTests

@@ -5,7 +5,7 @@ using Xunit;
 using static ActivityPages;
 using static Harness;
 
-/// <summary>Job 10: the contest's vote list (counts, one vote, name search) and the activity's comments.</summary>
+/// <summary>The contest's vote list (counts, one vote, name search) and the activity's comments.</summary>
 public class ContestTests
 {
     /// <summary>The titles of the works a list shows.</summary>

@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 16: fans and follows (MineFans, MySpace's follow buttons).</summary>
+/// <summary>Fans and follows (MineFans, MySpace's follow buttons).</summary>
 public class FansTests
 {
     static StartScene Open()

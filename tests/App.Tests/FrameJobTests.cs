@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 2, the frame around the pages: back key over overlays and pages, side bar, message centre.</summary>
+/// <summary>The frame around the pages: back key over overlays and pages, side bar, message centre.</summary>
 public class FrameJobTests
 {
     /// <summary>Main page Test/A (Normal) open, Test/B a sub page with its back button to slide over it.</summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 4: the Home page — banners, ad buttons, activity types, professions and the recommended organisations of
+/// The Home page — banners, ad buttons, activity types, professions and the recommended organisations of
 /// the current city; banner taps.
 /// </summary>
 public class HomeTests

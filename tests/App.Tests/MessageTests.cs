@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 17: the message centre's messages, the unread count on the my page, push messages from the phone.</summary>
+/// <summary>The message centre's messages, the unread count on the my page, push messages from the phone.</summary>
 public class MessageTests
 {
     static void Open()

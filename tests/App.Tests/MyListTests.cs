@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 14: my joined and collected activities (My_activity) and organisations (My_Org_Tiyan_Kechen_Page), my reviews (MyComment).</summary>
+/// <summary>My joined and collected activities (My_activity) and organisations (My_Org_Tiyan_Kechen_Page), my reviews (MyComment).</summary>
 public class MyListTests
 {
     const string Phone = "13900001401";

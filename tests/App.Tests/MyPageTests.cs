@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13: the my page, a person's space, completing the profile and the profile page.</summary>
+/// <summary>The my page, a person's space, completing the profile and the profile page.</summary>
 public class MyPageTests
 {
     static StartScene StartApp()

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 21: the news page (SelbevexZixunList: banner and category tabs), the web page (WebPage in the UniWebView
+/// The news page (SelbevexZixunList: banner and category tabs), the web page (WebPage in the UniWebView
 /// stand-in) and the assessment list (EvaluatePage).
 /// </summary>
 public class NewsTests

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 /// <summary>
-/// What the order and wallet tests (jobs 11, 12) do on the app's pages: the server's rows kept and put back, a page
+/// What the order and wallet tests do on the app's pages: the server's rows kept and put back, a page
 /// waited for, taps, PIN keys and SMS codes.
 /// </summary>
 public static class PayPages

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 24: pictures from DownLoadPic.path, kept in persistentDataPath/ImageCache and in the memory Cache.
+/// Pictures from DownLoadPic.path, kept in persistentDataPath/ImageCache and in the memory Cache.
 /// </summary>
 public class PictureTests
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 19, the practice clock (PracticeColock, "StudyHepler/StudyHelper"), and the calendar (TCalendar).
+/// The practice clock (PracticeColock, "StudyHepler/StudyHelper"), and the calendar (TCalendar).
 /// The server's clock follows the app's frame clock here, so frames stepped are time practised on both sides.
 /// </summary>
 public class PracticeTests

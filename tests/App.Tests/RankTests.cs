@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 18: the weekly practice rank (RankList), the week achievements (MyAch) and the clock's level-up popup.</summary>
+/// <summary>The weekly practice rank (RankList), the week achievements (MyAch) and the clock's level-up popup.</summary>
 public class RankTests
 {
     static JObject Person(long id, string name)

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 22, share: an activity detail's share button (TopShare) through Share on the "Camera" object: the screenshot
+/// Share: an activity detail's share button (TopShare) through Share on the "Camera" object: the screenshot
 /// with the QR code goes up to ShTemp.do, the ShareSDK stand-in's menu gets the activity's text and link, and a share
 /// that went out is counted (activity/share.do).
 /// </summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 23, the side bar's menus: clear cache with its size, feedback to the platform, terms, about.</summary>
+/// <summary>The side bar's menus: clear cache with its size, feedback to the platform, terms, about.</summary>
 public class SideBarTests
 {
     /// <summary>Main page Test/A open, then the side bar slid fully open.</summary>

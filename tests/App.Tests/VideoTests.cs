@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 20: the video list (VideoList, "SelbevexZixun/VideoList"): the newest video as the header, the rest as rows.</summary>
+/// <summary>The video list (VideoList, "SelbevexZixun/VideoList"): the newest video as the header, the rest as rows.</summary>
 public class VideoTests
 {
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the backend's account actions (job 3): login, register with SMS code, find password, QQ/WeChat login, log out.
+// Stand-in for the backend's account actions: login, register with SMS code, find password, QQ/WeChat login, log out.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;

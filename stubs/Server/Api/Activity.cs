@@ -1,4 +1,4 @@
-// Stand-in for the backend's activity actions (job 8): activity search source, list, detail, similar, role, news, sponsor.
+// Stand-in for the backend's activity actions: activity search source, list, detail, similar, role, news, sponsor.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for the backend's activity sign-up and works upload actions (job 9): venues, sign-up, older join, its order
+// Stand-in for the backend's activity sign-up and works upload actions: venues, sign-up, older join, its order
 // view, works upload (plain HTTP multipart) and the user's uploaded works.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the backend's album actions (job 15): a person's photo list, deleting a photo, and the photo upload SavePhoto.do.
+// Stand-in for the backend's album actions: a person's photo list, deleting a photo, and the photo upload SavePhoto.do.
 using System;
 using System.IO;
 using System.Linq;

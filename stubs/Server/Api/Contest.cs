@@ -1,4 +1,4 @@
-// Stand-in for the backend's contest actions (job 10): entrants, entrant detail, works, views, votes, activity comments.
+// Stand-in for the backend's contest actions: entrants, entrant detail, works, views, votes, activity comments.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Stand-in for the backend's follow actions (job 16): fans and following lists of a person, follow and unfollow.
+// Stand-in for the backend's follow actions: fans and following lists of a person, follow and unfollow.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for the backend's platform feedback action (job 23): feedbackPlatform/feedbackPlatfromAdd.do.
+// Stand-in for the backend's platform feedback action: feedbackPlatform/feedbackPlatfromAdd.do.
 using System;
 using Newtonsoft.Json.Linq;
 

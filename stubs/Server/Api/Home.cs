@@ -1,4 +1,4 @@
-// Stand-in for the backend's home-page actions (job 4): banners, ads, activity types, hot organisations, professions, rank, dictionaries.
+// Stand-in for the backend's home-page actions: banners, ads, activity types, hot organisations, professions, rank, dictionaries.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;

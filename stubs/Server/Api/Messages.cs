@@ -1,4 +1,4 @@
-// Stand-in for the backend's message centre (job 17): the logged-in person's messages, which other actions add with Messages.Add.
+// Stand-in for the backend's message centre: the logged-in person's messages, which other actions add with Messages.Add.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for the backend's "mine" actions (job 13): the my page's counts, a person's space, editing the profile.
+// Stand-in for the backend's "mine" actions: the my page's counts, a person's space, editing the profile.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;

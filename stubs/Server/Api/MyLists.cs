@@ -1,4 +1,4 @@
-// Stand-in for the backend's "my lists" actions (job 14): a person's joined and collected activities, organisations, courses and
+// Stand-in for the backend's "my lists" actions: a person's joined and collected activities, organisations, courses and
 // free trials, and the logged-in person's own reviews (list and delete).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the backend's news and assessment actions (job 21): news by category, news banner, one news item,
+// Stand-in for the backend's news and assessment actions: news by category, news banner, one news item,
 // the assessment list (the news categories come from dataDicDetail/getDic.do in Home.cs, code INF_CATEGORY).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the backend's orders and payments (job 11): orders of activities, discount courses and wallet top-ups,
+// Stand-in for the backend's orders and payments: orders of activities, discount courses and wallet top-ups,
 // paying from the wallet, the pay parameters for the Alipay / WeChat Pay / UnionPay SDKs, order state, my orders,
 // order detail, refund and cancel.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the backend's organisation actions (job 7): detail, courses, trial lessons, students, reviews, booking, enquiry, join and enrol.
+// Stand-in for the backend's organisation actions: detail, courses, trial lessons, students, reviews, booking, enquiry, join and enrol.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for the backend's practice-clock actions (job 19): start and end a session, a day's sessions, the totals, level-ups.
+// Stand-in for the backend's practice-clock actions: start and end a session, a day's sessions, the totals, level-ups.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

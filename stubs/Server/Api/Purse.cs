@@ -1,4 +1,4 @@
-// Stand-in for the backend's wallet actions (job 12): balance, bills, top-up order, withdraw, bank cards, pay PIN, wallet phone.
+// Stand-in for the backend's wallet actions: balance, bills, top-up order, withdraw, bank cards, pay PIN, wallet phone.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

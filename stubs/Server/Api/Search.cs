@@ -1,4 +1,4 @@
-// Stand-in for the backend's search action (job 6): search/q.do over organisations, courses and trial lessons of a city.
+// Stand-in for the backend's search action: search/q.do over organisations, courses and trial lessons of a city.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

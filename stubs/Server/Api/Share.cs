@@ -1,4 +1,4 @@
-// Stand-in for the backend's share actions (job 22): the activity share count and the share screenshot uploads.
+// Stand-in for the backend's share actions: the activity share count and the share screenshot uploads.
 using System.IO;
 using System.Linq;
 

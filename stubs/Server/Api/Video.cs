@@ -1,4 +1,4 @@
-// Stand-in for the backend's video list (job 20): video/listVideo.do.
+// Stand-in for the backend's video list: video/listVideo.do.
 using System;
 using System.Linq;
 
