@@ -42,8 +42,8 @@ public class ApplyActivity : YXPage
         pageType = (long)data["pageType"];
         BottomBar = AddBottomBarChild("ActivityBottomBar").GetComponent<ActivityBottomBar>();
         AddTopBarChild("TopBtnBack");
-        UISprite okk = transform.parent.parent.parent.parent.FindChild("Background").GetComponent<UISprite>();
-        okk.spriteName = "背景-白色";
+        UISprite background = transform.parent.parent.parent.parent.FindChild("Background").GetComponent<UISprite>();
+        background.spriteName = "背景-白色";
         if (pageType == 1)
         {
             ApplyPage(data);

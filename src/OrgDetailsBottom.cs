@@ -155,12 +155,12 @@ public class OrgDetailsBottom : MonoBehaviour
             // Stays disabled until the order callback returns; it is re-enabled on success and on
             // failure.
             rightButton.GetComponent<BoxCollider>().enabled = false;
-            Dictionary<string, object> sndisiparam = new Dictionary<string, object>();
+            Dictionary<string, object> payParam = new Dictionary<string, object>();
             // data must hold "orderInfoPageParam" as a dictionary with "activityId", or the cast
             // or lookup throws.
-            sndisiparam.Add("courseId", ((Dictionary<string, object>)data["orderInfoPageParam"])["activityId"]);
+            payParam.Add("courseId", ((Dictionary<string, object>)data["orderInfoPageParam"])["activityId"]);
             YXFrame.Instanse().ShowMsgBox("正在获取订单");
-            Http.Post<ActivitySnModel>(string.Empty,"courseBrief/pay.do", sndisiparam, GetOrderInfoSuccCallback);
+            Http.Post<ActivitySnModel>(string.Empty,"courseBrief/pay.do", payParam, GetOrderInfoSuccCallback);
         }
     }
 

@@ -422,19 +422,19 @@ public class Share : MonoBehaviour {
         {
             loginPlatForm = null;
             YXFrame.Instanse().HideLoading();
-            string tfexpensemonty = "QQ登录失败";
+            string msg = "QQ登录失败";
             if (type == PlatformType.WeChat)
-                tfexpensemonty = "微信登录失败";
-            YXFrame.Instanse().ShowMsgBox(tfexpensemonty);
+                msg = "微信登录失败";
+            YXFrame.Instanse().ShowMsgBox(msg);
         }
         else if (state == ResponseState.Cancel)
         {
             loginPlatForm = null;
             YXFrame.Instanse().HideLoading();
-            string tfexpensemonty = "QQ登录取消";
+            string msg = "QQ登录取消";
             if (type == PlatformType.WeChat)
-                tfexpensemonty = "微信登录取消";
-            YXFrame.Instanse().ShowMsgBox(tfexpensemonty);
+                msg = "微信登录取消";
+            YXFrame.Instanse().ShowMsgBox(msg);
         }
     }
     /// <summary>

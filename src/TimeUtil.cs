@@ -75,26 +75,26 @@ public class TimeUtil
     /// </summary>
     public static int GetTimeMonth(long miliSecond)
     {
-        System.DateTime oo = DateTime.Today;
-        int oos = 1;
-        while ((long)(oo.AddMonths(oos) - oo).TotalMilliseconds <= miliSecond)
+        System.DateTime start = DateTime.Today;
+        int months = 1;
+        while ((long)(start.AddMonths(months) - start).TotalMilliseconds <= miliSecond)
         {
-            oos++;
+            months++;
         }
-        return oos - 1;   
+        return months - 1;   
     }
 
     public static int GetTimeDay(long miliSecond)
     { 
         // Counts the days left after the whole months, starting from the date those months reach.
-        DateTime oo = DateTime.Today.AddMonths(GetTimeMonth(miliSecond));
-        long ds = (long)(oo - DateTime.Today).TotalMilliseconds;
-        int oos = 1;
-        while ((long)(oo.AddDays(oos) - oo).TotalMilliseconds <= miliSecond - ds)
+        DateTime start = DateTime.Today.AddMonths(GetTimeMonth(miliSecond));
+        long ds = (long)(start - DateTime.Today).TotalMilliseconds;
+        int days = 1;
+        while ((long)(start.AddDays(days) - start).TotalMilliseconds <= miliSecond - ds)
         {
-            oos++;
+            days++;
         }
-        return oos - 1;
+        return days - 1;
     }
 
 	/// <summary>
