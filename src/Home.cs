@@ -287,20 +287,20 @@ public class Home : YXPage
     /// The index comes from the order rows were added, so it matches the child index in
     /// listContainer.
     /// </summary>
-    private void DownLoadHotOrgPicSuc(int index, Texture text)
+    private void DownLoadHotOrgPicSuc(int index, Texture pic)
     {
         // A repeat download for the same index replaces the old image rather than throwing on Add.
         if (hotOrgTexture.ContainsKey(index))
         {
             hotOrgTexture.Remove(index);
         }
-        hotOrgTexture.Add(index, text);
+        hotOrgTexture.Add(index, pic);
 
         GameObject obj = listContainer.transform.GetChild(index).gameObject;
         if ((obj != null) && obj.activeInHierarchy)
         {
             UITexture t = obj.GetComponentInChildren<UITexture>();
-            t.mainTexture = text;
+            t.mainTexture = pic;
         }
     }
 

@@ -747,10 +747,10 @@ public class Login : YXPage
 	{
 		SelbeVexAudio.Instanse().Play(SelbeVexAudio.MusicType.Button);
 		selbevexTxt.SetActive(true);
-		UIEventListener.Get(selbevexTxt.transform.FindChild("bg").gameObject).onClick = EnabledText;
+		UIEventListener.Get(selbevexTxt.transform.FindChild("bg").gameObject).onClick = HideAppText;
 	}
 
-	void EnabledText(GameObject go)
+	void HideAppText(GameObject go)
 	{
 		SelbeVexAudio.Instanse().Play(SelbeVexAudio.MusicType.Button);
 		selbevexTxt.SetActive(false);

@@ -210,16 +210,16 @@ public class MineInfoApply : MonoBehaviour
         Destroy(gameObject);
     }
 
-    public void PPCallback(PersionAccountHttpPostModel list)
+    public void PPCallback(PersionAccountHttpPostModel result)
     {
     }
 
     
-    public void FailCallback(string list)
+    public void FailCallback(string message)
     {
 
     }
-    public void ErrCallback(string list)
+    public void ErrCallback(string message)
     {
 
     }

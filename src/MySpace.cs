@@ -443,19 +443,19 @@ public class MySpace : YXPage
 	string GetLv(int Hours)
 	{
 		int returnvalue=0;
-		int Distance=Hours;
+		int rest=Hours;
 		
 		// The loop subtracts i at each step. It stops the first time the running remainder hits
 		// zero (level i) or drops below zero (level i−1).
 		for(int i=0;i<=Hours;i++)
 		{
-			Distance=Distance-i;
-			if(Distance<0)
+			rest=rest-i;
+			if(rest<0)
 			{
 				returnvalue=i-1;
 				break;
 			}
-			else if(Distance==0)
+			else if(rest==0)
 			{
 				returnvalue=i;
 				break;

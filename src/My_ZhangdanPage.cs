@@ -206,8 +206,8 @@ public class My_ZhangdanPage : YXPage {
         ObletroTool.UIListPageHideLoading(gameObject);
 
         // The net investment label is updated even when the result fails or is empty.
-        double network = result.invest == null ? 0 : result.invest.Value;
-        topShuaixuanBar.transform.FindChild("LabelTouziEdu").gameObject.GetComponent<UILabel>().text = "为孩子的净投资额度：" + ObletroTool.GetMoneyString(network) + "元";
+        double netInvest = result.invest == null ? 0 : result.invest.Value;
+        topShuaixuanBar.transform.FindChild("LabelTouziEdu").gameObject.GetComponent<UILabel>().text = "为孩子的净投资额度：" + ObletroTool.GetMoneyString(netInvest) + "元";
 
 
         // On failure or no rows, totalDataCount keeps its previous value and the list is not

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class RankUIList : UIList
 {
-    private Fan rankList;
+    private Fan fan;
 
     /// <summary>
     /// Counts the rows that fit between the top and bottom bars. If the panel has moved less than 9
@@ -39,8 +39,8 @@ public class RankUIList : UIList
 
     protected override void InitItemData(GameObject itemFrefab, object data)
     {
-        rankList = (Fan)data;
-        itemFrefab.GetComponent<RankListItemClick>().Init(rankList);
+        fan = (Fan)data;
+        itemFrefab.GetComponent<RankListItemClick>().Init(fan);
     }
     protected override UITexture ItemPrefabGetTexture(GameObject itemPrefab)
     {

@@ -69,9 +69,9 @@ public class SearchCityInput : YXPage
 		// Keys 0 through 25 must all be present in allCity; a missing key throws.
 		for(int key=0;key<26;key++)
 		{
-			for(int Name=0;Name<allCity[key].Length;Name++)
+			for(int i=0;i<allCity[key].Length;i++)
 			{
-				_allCity.Add(allCity[key][Name]);
+				_allCity.Add(allCity[key][i]);
 			}
         }
 	}

@@ -45,10 +45,10 @@ public class TimerShaftUIList : UIList {
 
 
 		// The click handler and ItemInfo live on the prefab's parent, not on the prefab itself.
-		var returnType = itemFrefab.transform.parent.GetComponent<TimerShaftItemClick>();
-		returnType.DetailsTxt = activityNews.detail;
-		returnType.url = activityNews.detailUrl;
-		returnType.title = activityNews.title;
+		var itemClick = itemFrefab.transform.parent.GetComponent<TimerShaftItemClick>();
+		itemClick.DetailsTxt = activityNews.detail;
+		itemClick.url = activityNews.detailUrl;
+		itemClick.title = activityNews.title;
 
 		GameObject Img =  itemFrefab.transform.FindChild("ItemValue").FindChild("Img").gameObject;
 

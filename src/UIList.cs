@@ -713,10 +713,10 @@ public class UIList : MonoBehaviour {
 
 
 	//下载图片成功的回调方法
-	private void DownLoadPicSuc(int index, Texture text){
+	private void DownLoadPicSuc(int index, Texture pic){
 		// The texture is stored even if the item has scrolled away, and it is shown only when an
 		// object is still mapped to that data index.
-		pics[index] = text;
+		pics[index] = pic;
 		if(currmentValid_Dic_DataIndex_GameObjectIndex.ContainsKey(index))
 			SetItemPrefabTexture(currmentValid_Dic_DataIndex_GameObjectIndex[index], index);
 	}

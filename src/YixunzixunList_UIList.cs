@@ -36,17 +36,17 @@ public class YixunzixunList_UIList : UIList
 
     protected override void InitItemData(GameObject itemFrefab, object data)
     {
-        Yixunzixun ui = (Yixunzixun)data;
+        Yixunzixun zixun = (Yixunzixun)data;
         // Text of more than 20 characters, type tag included, is cut to 20 followed by "...".
-        if (("[" + ui.type + "]" + ui.title).Length > 20)
+        if (("[" + zixun.type + "]" + zixun.title).Length > 20)
         {
-            itemFrefab.transform.GetChild(0).GetComponent<UILabel>().text = ("[" + ui.type + "]" + ui.title).Substring(0, 20) + "...";
+            itemFrefab.transform.GetChild(0).GetComponent<UILabel>().text = ("[" + zixun.type + "]" + zixun.title).Substring(0, 20) + "...";
         }
         else 
         {
-            itemFrefab.transform.GetChild(0).GetComponent<UILabel>().text = "[" + ui.type + "]" + ui.title;
+            itemFrefab.transform.GetChild(0).GetComponent<UILabel>().text = "[" + zixun.type + "]" + zixun.title;
         }
         // The title passed here is the raw title, without the type tag.
-        itemFrefab.GetComponentInChildren<YixunzixunListItemClick>().SetUrl(ui.title,ui.path);
+        itemFrefab.GetComponentInChildren<YixunzixunListItemClick>().SetUrl(zixun.title,zixun.path);
     }
 }
