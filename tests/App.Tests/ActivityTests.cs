@@ -51,7 +51,7 @@ public class ActivityTests
     public void TypeGridOpensTheCitysListThenDetailWithStagesSimilarAndCollect()
     {
         Open();
-        Harness.Server.Store.Table("collects").RemoveAll(c => (long?)c["personId"] == 1 && (int?)c["type"] == 1);
+        Harness.Server.Store.Table("collects").RemoveAll(c => (long?)c["personId"] == 1 && (int?)c["type"] == Server.Activity.CollectType);
         var list = OpenType(1);
         var rows = Shown<PreFabClickParamScript>(list.listContainer.GetComponent<UIList>());
         Assert.Equal(new[] { "少儿钢琴演奏大赛", "青少年街舞挑战赛" }, rows.Select(r => r.transform.Find("ActivityName").GetComponent<UILabel>().text));
@@ -80,7 +80,7 @@ public class ActivityTests
         Assert.True(UICamera.Tap(star.gameObject));
         Served("collects/collectsadd.do", served);
         Shows("收藏成功");
-        Assert.Single(Harness.Server.Store.Table("collects"), c => (long?)c["personId"] == 1 && (long?)c["relationId"] == 1 && (int?)c["type"] == 1);
+        Assert.Single(Harness.Server.Store.Table("collects"), c => (long?)c["personId"] == 1 && (long?)c["relationId"] == 1 && (int?)c["type"] == Server.Activity.CollectType);
         Assert.Equal("图标-试听-收藏", star.GetComponent<UISprite>().spriteName);
         Assert.True(star.CollectStatedChanged());
     }

@@ -57,7 +57,7 @@ public class MessageTests
     public void TheMessageCentreListsTheKeptMessagesAndATapOrAnOrderPushReadsOne()
     {
         Open();
-        var ids = PersonWithMessages("13900001701", (0, 3, "活动开始提醒"), (2, 8, "订单支付成功"));
+        var ids = PersonWithMessages("13900001701", (Server.Messages.Activity, 3, "活动开始提醒"), (Server.Messages.Order, 8, "订单支付成功"));
         Harness.LogIn("13900001701", "123456");
 
         var badge = MyPage();

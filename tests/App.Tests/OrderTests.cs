@@ -75,7 +75,7 @@ public class OrderTests
         Tap(pay.Pay_Btn);
         Keys("999999");
         Shows("支付密码错误");
-        Assert.Equal(1, (int)Order(made.sn)["state"]);
+        Assert.Equal(Server.Orders.Unpaid, (int)Order(made.sn)["state"]);
         Assert.Equal(1500.0, (double)purse["balance"]);
 
         Keys("111111");
@@ -85,7 +85,7 @@ public class OrderTests
         Assert.Equal((2, 1200.0), ((int)order["state"], (double)order["pamount"]));
         Assert.Equal(300.0, (double)purse["balance"]);
         var bill = Assert.Single(WalletTests.Bills());
-        Assert.Equal((0, 1200.0, "-", "暑期钢琴特惠营"), ((int)bill["type"], (double)bill["amount"], (string)bill["op"], (string)bill["title"]));
+        Assert.Equal((Server.Purse.BillPay, 1200.0, "-", "暑期钢琴特惠营"), ((int)bill["type"], (double)bill["amount"], (string)bill["op"], (string)bill["title"]));
 
         Tap(result.OrderInfo);
         var detail = Open<ConsumeDetails>();
@@ -130,22 +130,22 @@ public class OrderTests
         Harness.Until(() => AndroidJavaObject.Calls.Skip(calls).Any(c => c.Key == "alipay"), "Alipay called");
         Assert.Contains("out_trade_no=\"" + joined.sn + "\"", (string)AndroidJavaObject.Calls.Skip(calls).Last(c => c.Key == "alipay").Value[0]);
         Assert.Contains("total_fee=\"80.00\"", (string)AndroidJavaObject.Calls.Skip(calls).Last(c => c.Key == "alipay").Value[0]);
-        Assert.Equal(1, (int)Order(joined.sn)["state"]);
+        Assert.Equal(Server.Orders.Unpaid, (int)Order(joined.sn)["state"]);
 
         // back from the SDK with nothing paid
         pay.CheckOrderState("7");
         Shows("支付失败");
         Assert.False(pay.mask.activeSelf);
-        Assert.Equal(1, (int)Order(joined.sn)["state"]);
+        Assert.Equal(Server.Orders.Unpaid, (int)Order(joined.sn)["state"]);
 
         Server.Orders.PlatformPaid(Harness.Server.Store, joined.sn, "7");
         pay.CheckOrderState("7");
         var result = Open<PayResult>();
         Assert.Equal("80元", result.Price.text);
-        Assert.Equal(2, (int)Order(joined.sn)["state"]);
+        Assert.Equal(Server.Orders.Paid, (int)Order(joined.sn)["state"]);
         Assert.Equal(30.0, (double)purse["balance"]);
         var bill = Assert.Single(WalletTests.Bills());
-        Assert.Equal((4, 80.0, "7"), ((int)bill["type"], (double)bill["amount"], (string)bill["plat"]));
+        Assert.Equal((Server.Purse.BillPlatformPay, 80.0, "7"), ((int)bill["type"], (double)bill["amount"], (string)bill["plat"]));
     }
 
     [Fact]
@@ -183,7 +183,7 @@ public class OrderTests
         Tap(bar.LeftBtn);
         Shows("取消成功");
         Assert.Same(mine, Open<MyConsume>("back on my orders"));
-        Assert.Equal(3, (int)unpaid["state"]);
+        Assert.Equal(Server.Orders.Cancelled, (int)unpaid["state"]);
         Harness.Until(() => Rows(mine).Count == 0, "nothing waits for payment");
 
         Tap(tabs.TopTabList[1]);
@@ -195,9 +195,9 @@ public class OrderTests
         bar = detail.GetComponentInParent<YXPageRoot>().YXBottombar.GetComponentInChildren<ActivityBottomBar>();
         Tap(bar.CenterBtn);
         Harness.Until(() => bar.CenterBtn.transform.FindChild("name").GetComponent<UILabel>().text == "退款成功", "refunded");
-        Assert.Equal(5, (int)paid["state"]);
+        Assert.Equal(Server.Orders.Refunded, (int)paid["state"]);
         Assert.Equal(500.0, (double)purse["balance"]);
-        Assert.Equal(new[] { 0, 1 }, WalletTests.Bills().Select(b => (int)b["type"]));
+        Assert.Equal(new[] { Server.Purse.BillPay, Server.Purse.BillRefund }, WalletTests.Bills().Select(b => (int)b["type"]));
     }
 
     [Fact]
@@ -218,7 +218,7 @@ public class OrderTests
 
         Tap(mine.consumUIList.GetComponentInChildren<ConsumeItemClick>().deleteBtn);
         Shows("取消成功");
-        Assert.Equal(3, (int)unpaid["state"]);
+        Assert.Equal(Server.Orders.Cancelled, (int)unpaid["state"]);
         Harness.Until(() => Rows(mine).Count == 0, "the row is gone");
     }
 }

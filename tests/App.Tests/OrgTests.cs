@@ -195,7 +195,7 @@ public class OrgTests
         UICamera.Tap(apply.apply);
         Answered("courseBrief/reg.do", 1);
         Answered("courseBrief/pay.do", 1);
-        var order = Harness.Server.Store.Table("orders").Single(o => (long)o["personId"] == 1 && (int)o["gt"] == 1 && (long)o["rid"] == 3);
+        var order = Harness.Server.Store.Table("orders").Single(o => (long)o["personId"] == 1 && (int)o["gt"] == Server.Orders.Course && (long)o["rid"] == 3);
         Assert.Equal(1200.0, (double)order["amount"]);
         var orderPage = Current<OrderInfo>();
         Harness.Until(() => orderPage.Amount.text == "1200元", "order shown");

@@ -109,7 +109,7 @@ public class WalletTests
         Harness.Until(() => withdraw.Bg2.activeSelf, "withdrawn");
         Assert.Equal(379.5, (double)purse["balance"]);
         var bill = Assert.Single(Bills());
-        Assert.Equal((3, 120.5, "-", 0), ((int)bill["type"], (double)bill["amount"], (string)bill["op"], (int)bill["state"]));
+        Assert.Equal((Server.Purse.BillWithdraw, 120.5, "-", 0), ((int)bill["type"], (double)bill["amount"], (string)bill["op"], (int)bill["state"]));
 
         Tap(withdraw.AchieveBtn);
         Assert.Same(wallet, Open<My_QianbaoPage>("back on the wallet"));
@@ -183,7 +183,7 @@ public class WalletTests
         {
             order = Harness.Server.Store.Table("orders").Last(o => (long)o["personId"] == 1);
         }
-        Assert.Equal((2, 1, 50.0), ((int)order["gt"], (int)order["state"], (double)order["amount"]));
+        Assert.Equal((Server.Orders.TopUp, Server.Orders.Unpaid, 50.0), ((int)order["gt"], (int)order["state"], (double)order["amount"]));
         Assert.Equal((string)order["tradeNo"], AndroidJavaObject.Calls.Skip(calls).Last(c => c.Key == "Upay").Value[0]);
         topUp.CheckOrderState("5");
         Shows("支付失败");

@@ -251,7 +251,7 @@ namespace Server
         static int? RegState(Store store, JObject reg)
         {
             if ((int?)reg["state"] == 1 && store.Table("orders").Any(o => (long?)o["personId"] == (long?)reg["personId"]
-                && (int?)o["gt"] == Orders.Course && (long?)o["rid"] == (long?)reg["relationId"] && ((int?)o["state"] == 2 || (int?)o["state"] == 6)))
+                && (int?)o["gt"] == Orders.Course && (long?)o["rid"] == (long?)reg["relationId"] && ((int?)o["state"] == Orders.Paid || (int?)o["state"] == Orders.Done)))
             {
                 reg["state"] = 2;
             }
