@@ -7,7 +7,7 @@ public static class NGUITools
     /// <summary>A copy of prefab under parent, at the parent's origin with scale 1 and the parent's layer.</summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = Object.Instantiate(prefab) as GameObject;
+        GameObject go = Object.Instantiate(prefab);
         if (go != null && parent != null)
         {
             Transform t = go.transform;
