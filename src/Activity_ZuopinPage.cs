@@ -34,11 +34,6 @@ public class Activity_ZuopinPage : YXPage
     /// </summary>
     private string searchKeyWord;
 
-    /// <summary>
-    /// Page number of the request whose reply is being handled.
-    /// </summary>
-    private int responsePage;
-
     private DropdownListControl dropdownListControl;
     private long? activityId;
 
@@ -254,10 +249,10 @@ public class Activity_ZuopinPage : YXPage
         httpDic.Add("order", (int)this.dropdownListControl.GetSelectItemData());
 
         int requestPage = this.currmentPage;
-        Http.Post<Activity_XuanshouZuopinListModel>("activity/player/work/list.do", string.Empty, httpDic, result => { this.responsePage = requestPage; this.requestCallback(result); }, this.FailCallback, this.ErrCallback, false, null, .3f);
+        Http.Post<Activity_XuanshouZuopinListModel>("activity/player/work/list.do", string.Empty, httpDic, result => this.requestCallback(result, requestPage), this.FailCallback, this.ErrCallback, false, null, .3f);
     }
 
-    private void requestCallback(Activity_XuanshouZuopinListModel result)
+    private void requestCallback(Activity_XuanshouZuopinListModel result, int responsePage)
     {
         ObletroTool.UIListPageHideLoading(this.gameObject);
         this.isRequestList = false;
@@ -287,7 +282,7 @@ public class Activity_ZuopinPage : YXPage
             requestData.Add(dataCell);
         }
 
-        if (this.responsePage == 1) // 是否第一页
+        if (responsePage == 1) // 是否第一页
         {
             // A missing total is stored as 0; isEnd never reports the end while the total is 0.
             this.requestDatas[index] = new KeyValuePair<int?, List<UIListItemDataStruct>>(result.total == null ? 0 : result.total, requestData);
@@ -304,7 +299,7 @@ public class Activity_ZuopinPage : YXPage
         {
             Activity_XuanshouZuopin_UIList uiList = this.listContainer.GetComponent<Activity_XuanshouZuopin_UIList>();
             uiList.SetListActionFinished(false);
-            if (this.responsePage == 1) // 是否第一页
+            if (responsePage == 1) // 是否第一页
             {
                 this.ShowFirstPageData(requestData, this.requestDatas[index].Key.Value);
             }
