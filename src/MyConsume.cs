@@ -62,8 +62,8 @@ public class MyConsume : YXPage {
         ttvInt = (int)ttv; tlvInt = (int)tlv;
         page = 1;
         consumeInfoList.Clear();
-        if (requestDatas.ContainsKey(ttvInt.ToString() + tlvInt.ToString()) && requestDatas[ttvInt.ToString() + tlvInt.ToString()].Count > 0) {
-            List<UIListItemDataStruct> cached = requestDatas[ttvInt.ToString() + tlvInt.ToString()];
+        List<UIListItemDataStruct> cached;
+        if (requestDatas.TryGetValue(ttvInt.ToString() + tlvInt.ToString(), out cached) && cached.Count > 0) {
             consumeInfoList.Add((MyConsumeInfo)cached[cached.Count - 1].data);
         }
         // Re-selecting the current tab pair does nothing else; the list already shows it.
