@@ -103,9 +103,8 @@ public class TopBtnCollection : MonoBehaviour
 
     void CollectsAddSuccCallback(CollectHttpGetModel obj)
     {
-        // The collider stays disabled until the query below returns the new collect record, whose
-        // id CollectDel needs.
-        this.GetComponent<BoxCollider>().enabled = false;
+        // The collider, disabled in OnClick, stays so until the query below returns the new collect
+        // record, whose id CollectDel needs.
         GetCollectionState(_relationId, _type);
         isCollected = true;
         ShowCollectState();
