@@ -127,8 +127,15 @@ public class Http
         {
             P.Log("Cache NOT Existed!\n");
 
-            ++requestCount;
-            TryRequestNext();
+            // 从网络请求，成功后存入缓存再回调
+            Get<T>(moduelName, actionName, paramsDic, result =>
+            {
+                NativeStorage.PutObject(cacheKey, result);
+                if (succCallback != null)
+                {
+                    succCallback(result);
+                }
+            }, failCallback, errCallback);
         }
     }
 
