@@ -344,10 +344,14 @@ public class Http
             yield return request.isDone;
         }
 
-        // A transport exception is rethrown, which ends the coroutine. No callback runs on this
-        // path.
+        // A transport exception (no reply, or the timeout) goes to errCallback and is then
+        // rethrown, which ends the coroutine; RunOne clears _currRequest and starts the next.
         if (request.exception != null)
         {
+            if (errCallback != null)
+            {
+                errCallback(request.exception.Message);
+            }
             throw request.exception;
         }
         else

@@ -74,6 +74,32 @@ public class StartTests
     }
 
     [Fact]
+    public void ARequestThatGetsNoReplyRunsItsErrorCallbackAndTheNextIsStillAnswered()
+    {
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+        Harness.Frames(1f);
+        var outcomes = new List<string>();
+        string host = Http.Instance().host;
+        try
+        {
+            // nothing listens on port 1: the connection is refused
+            Http.Instance().host = "127.0.0.1:1/selbevex";
+            Http.Post<ResultModel>("", "sendSMSVerification.do",
+                new Dictionary<string, object> { { "mobile", "13900000005" }, { "type", "0" } },
+                r => outcomes.Add("first ok"), null, msg => outcomes.Add("first failed"));
+        }
+        finally
+        {
+            Http.Instance().host = host;
+        }
+        Http.Post<ResultModel>("", "sendSMSVerification.do",
+            new Dictionary<string, object> { { "mobile", "13900000006" }, { "type", "0" } },
+            r => outcomes.Add("second " + r.result), null, msg => outcomes.Add("second: " + msg));
+        Harness.Until(() => outcomes.Count == 2 && Http.queueSize() == 0, "both answered");
+        Assert.Equal(new[] { "first failed", "second 1" }, outcomes);
+    }
+
+    [Fact]
     public void ARequestStartedInsideAnAnswerAfterStopAllLoadIsCountedUntilItIsAnswered()
     {
         Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
