@@ -107,6 +107,7 @@ public class ObletroTool
         // A search is never sent without a city id.
         if (c == null)
         {
+            YXFrame.Instanse().HideLoading();
             YXFrame.Instanse().ShowMsgBox("城市参数错误");
             return;
         }

@@ -71,6 +71,18 @@ public class SearchTests
     }
 
     [Fact]
+    public void WithoutACityTheSearchSaysSoAndLeavesNoLoadingShown()
+    {
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+        UserAccountInformation.cityId = null;
+        Harness.Frames(0.5f);
+        PageJump.ToPage(ResultPage, new Dictionary<string, object> { { "type", SearchTypeEnum.org } });
+        Harness.Until(() => Harness.Messages().Contains("城市参数错误"), "city refused");
+        Assert.DoesNotContain(Object.FindObjectsOfType<HttpLoading>(), l => l.isShow);
+        Assert.Equal(0, Searches());
+    }
+
+    [Fact]
     public void ScrollingToTheEndOfFiftyAsksForPageTwoAndAppendsIt()
     {
         const long city = 120;
