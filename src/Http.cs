@@ -316,7 +316,7 @@ public class Http
         float? timef = 15.0f;
         if (timeOut != null)
         {
-            timef = null;
+            timef = timeOut;
             request.Timeout = (float)timeOut;
         }
 

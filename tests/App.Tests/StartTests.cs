@@ -100,6 +100,36 @@ public class StartTests
     }
 
     [Fact]
+    public void ARequestWithItsOwnTimeOutThatIsNotAnsweredFailsInThatTime()
+    {
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+        Harness.Frames(1f);
+        var outcomes = new List<string>();
+        // takes the connection and never answers
+        var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        silent.Start();
+        string host = Http.Instance().host;
+        try
+        {
+            Http.Instance().host = "127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port + "/selbevex";
+            Http.Post<ResultModel>("", "sendSMSVerification.do",
+                new Dictionary<string, object> { { "mobile", "13900000007" }, { "type", "0" } },
+                r => outcomes.Add("first ok"), null, msg => outcomes.Add("first failed"), false, 2f);
+            Http.Instance().host = host;
+            Http.Post<ResultModel>("", "sendSMSVerification.do",
+                new Dictionary<string, object> { { "mobile", "13900000008" }, { "type", "0" } },
+                r => outcomes.Add("second " + r.result), null, msg => outcomes.Add("second: " + msg));
+            Harness.Until(() => outcomes.Count == 2 && Http.queueSize() == 0, "both answered");
+            Assert.Equal(new[] { "first failed", "second 1" }, outcomes);
+        }
+        finally
+        {
+            Http.Instance().host = host;
+            silent.Stop();
+        }
+    }
+
+    [Fact]
     public void ARequestStartedInsideAnAnswerAfterStopAllLoadIsCountedUntilItIsAnswered()
     {
         Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
