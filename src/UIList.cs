@@ -732,8 +732,9 @@ public class UIList : MonoBehaviour {
 			allItems.Clear ();
 		if(firstLineSpecialChildren != null)
 			firstLineSpecialChildren.Clear ();
+		//特殊项列表是调用者的，只放开引用，不清空
 		if(firstLineNeedSpecialObjects != null)
-			firstLineNeedSpecialObjects.Clear ();
+			firstLineNeedSpecialObjects = null;
 		if(currmentValid_Dic_DataIndex_GameObjectIndex != null)
 			currmentValid_Dic_DataIndex_GameObjectIndex.Clear ();
 		if(requestDatas != null)

@@ -130,6 +130,19 @@ public class AlbumTests
     }
 
     [Fact]
+    public void TheUploadCellStaysWhenTheFirstPageIsLaidOutAgainWithTheSameCellList()
+    {
+        Open();
+        var album = OpenAlbum(me);
+        var cells = new List<GameObject> { album.Upload };
+        album.albumItemList.AddData(new List<UIListItemDataStruct>(), cells, true);
+        album.albumItemList.AddData(new List<UIListItemDataStruct>(), cells, true);
+        Harness.Frames(0.2f);
+        Assert.Equal(new[] { album.Upload }, cells);
+        Assert.Single(album.GetComponentsInChildren<UploadPhoto>(), u => u.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void AnotherPersonsAlbumPagesOnToTheLastPhoto()
     {
         Open();
