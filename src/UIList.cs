@@ -215,6 +215,7 @@ public class UIList : MonoBehaviour {
 		// The special path is taken only when the special items fit inside the first row;
 		// otherwise they are ignored and the data is laid out normally.
 		if (isFirstPage && specialItems != null && specialItems.Count<lineItemCount) {
+			dataTotalCount = datas.Count;
 			AddFirstPageData(datas, specialItems);
 		} else {
 			AddData(datas, isFirstPage);
