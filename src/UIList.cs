@@ -305,8 +305,11 @@ public class UIList : MonoBehaviour {
 	public void DeleteData(List<int> dataIndexList){
 		if(dataIndexList == null)
 			return;
-		for(int i=0; i<dataIndexList.Count; i++)
-			DeleteData(dataIndexList[i]);
+		//从大到小删除，先删的数据不会移动后删数据的索引
+		List<int> sortedIndexList = new List<int>(dataIndexList);
+		sortedIndexList.Sort();
+		for(int i=sortedIndexList.Count-1; i>=0; i--)
+			DeleteData(sortedIndexList[i]);
 	}
 	
 	//显示的所有预制item处理

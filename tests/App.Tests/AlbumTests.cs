@@ -143,6 +143,33 @@ public class AlbumTests
     }
 
     [Fact]
+    public void DeletingTwoRowsAtOnceDeletesTheRowsAtThoseIndices()
+    {
+        Open();
+        var store = Harness.Server.Store;
+        lock (store.Sync)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                store.Insert("photos", new JObject { ["personId"] = 901L, ["img"] = "personPhoto/901/" + i + ".png", ["scaleimg"] = "personPhoto/901/" + i + ".png", ["time"] = 0L });
+            }
+        }
+        try
+        {
+            var album = OpenAlbum(901, "别人");
+            var ids = Shown(album).Select(a => a.personPhoto.id).ToList();
+            Assert.Equal(3, ids.Count);
+            album.albumItemList.DeleteData(new List<int> { 0, 1 });
+            Harness.Frames(0.2f);
+            Assert.Equal(new[] { ids[2] }, Shown(album).Select(a => a.personPhoto.id));
+        }
+        finally
+        {
+            lock (store.Sync) store.Table("photos").RemoveAll(p => (long)p["personId"] == 901);
+        }
+    }
+
+    [Fact]
     public void AnotherPersonsAlbumPagesOnToTheLastPhoto()
     {
         Open();
