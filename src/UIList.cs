@@ -537,16 +537,13 @@ public class UIList : MonoBehaviour {
 	#region 管理网络数据到物体数据具体操作
 	//清除pic里的所有dataIndex下的pic数据
 	private void RemovePicData(int dataIndex){
-		if(!pics.ContainsKey(dataIndex))
-			return;
-		if(pics[dataIndex] != null)
+		//被删的数据没有图片时，后面的图片也要前移
+		if(pics.ContainsKey(dataIndex) && pics[dataIndex] != null)
 			Destroy (pics [dataIndex]);
 		for(int i=dataIndex; i<requestDatas.Count; i++){
-			if(!pics.ContainsKey(i))
-				break;
 			if(!pics.ContainsKey(i+1)){
 				pics.Remove(i);
-				break;
+				continue;
 			}
 			pics[i] = pics[i+1];
 		}

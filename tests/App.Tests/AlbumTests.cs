@@ -170,6 +170,32 @@ public class AlbumTests
     }
 
     [Fact]
+    public void DeletingAPhotoWithoutThumbnailLeavesEachLaterThumbnailOnItsOwnPhoto()
+    {
+        Open();
+        var store = Harness.Server.Store;
+        lock (store.Sync)
+        {
+            foreach (var (name, width) in new[] { ("c", 3), ("b", 5) })
+            {
+                store.Pictures["personPhoto/" + me + "/" + name + ".png"] = new Texture2D(width, 2).EncodeToPNG();
+                store.Insert("photos", new JObject { ["personId"] = me, ["img"] = "personPhoto/" + me + "/" + name + ".png", ["scaleimg"] = "personPhoto/" + me + "/" + name + ".png", ["time"] = 0L });
+            }
+            store.Insert("photos", new JObject { ["personId"] = me, ["img"] = "", ["scaleimg"] = "", ["time"] = 0L });
+        }
+        var album = OpenAlbum(me);
+        var shown = Shown(album);
+        Harness.Until(() => shown.Skip(1).All(a => a.PhotoTexture.mainTexture != null), "thumbnails downloaded");
+
+        Assert.True(UICamera.Tap(YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<TopEditAlbum>().Btn));
+        Assert.True(UICamera.Tap(shown[0].DeleteBtn));
+        Harness.Until(() => album.AllDataCache.Count == 2, "deleted");
+        shown = Shown(album);
+        Harness.Until(() => shown.All(a => a.PhotoTexture.mainTexture != null), "thumbnails shown");
+        Assert.Equal(new[] { 5, 3 }, shown.Select(a => a.PhotoTexture.mainTexture.width));
+    }
+
+    [Fact]
     public void AnotherPersonsAlbumPagesOnToTheLastPhoto()
     {
         Open();
