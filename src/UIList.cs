@@ -547,6 +547,8 @@ public class UIList : MonoBehaviour {
 			}
 			pics[i] = pics[i+1];
 		}
+		//原来最后一条的索引已没有数据，去掉它的图片（已前移或已销毁）
+		pics.Remove(requestDatas.Count);
 	}
 
 	//设置数据索引和gameobject物体索引对应

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -193,6 +194,9 @@ public class AlbumTests
         shown = Shown(album);
         Harness.Until(() => shown.All(a => a.PhotoTexture.mainTexture != null), "thumbnails shown");
         Assert.Equal(new[] { 5, 3 }, shown.Select(a => a.PhotoTexture.mainTexture.width));
+        // no picture stays under the old last index, where a next page's photo would show it
+        var pics = (Dictionary<int, Texture>)typeof(UIList).GetField("pics", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(album.albumItemList);
+        Assert.Equal(new[] { 0, 1 }, pics.Keys.OrderBy(k => k));
     }
 
     [Fact]
