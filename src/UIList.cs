@@ -627,7 +627,13 @@ public class UIList : MonoBehaviour {
 				// A null entry marks a download in progress, so a later call shows nothing instead
 				// of starting a second download. DownLoadPicSuc fills the entry in.
 				pics.Add(dataIndex, null);
-				StartCoroutine(DownLoadPic.GetImg(requestDatas[dataIndex].img, dataIndex, DownLoadPicSuc));
+				//下载完成时按开始下载的那条数据找它现在的索引：列表已重新加载或删除了它就不存也不显示
+				System.Object itemData = requestDatas[dataIndex].data;
+				StartCoroutine(DownLoadPic.GetImg(requestDatas[dataIndex].img, dataIndex, delegate(int index, Texture pic){
+					int currDataIndex = GetDataIndex(itemData);
+					if(currDataIndex >= 0)
+						DownLoadPicSuc(currDataIndex, pic);
+				}));
 			}
 		}
 		return true;

@@ -74,6 +74,36 @@ public class MyListTests
     }
 
     [Fact]
+    public void APictureStillArrivingWhenTheTabChangesBackStaysOffTheOtherTabsRow()
+    {
+        long me = Open();
+        var store = Harness.Server.Store;
+        byte[] joinedPicture;
+        lock (store.Sync)
+        {
+            store.Insert("players", new JObject { ["personId"] = me, ["activityId"] = 4L });
+            store.Insert("collects", new JObject { ["personId"] = me, ["type"] = 1, ["relationId"] = 1L });
+            // the joined activity's picture is not on the picture host
+            joinedPicture = store.Pictures["activity/a4.png"];
+            store.Pictures.Remove("activity/a4.png");
+        }
+        try
+        {
+            var activities = OpenPage<My_activity>("My_activity", null, "my/v2/joinAct.do", "my/v2/colAct.do");
+            var activityList = activities.listContainer.GetComponent<ActiviyUIList>();
+            Assert.True(UICamera.Tap(Current<MyTopTabControl>().topButtons[1]));
+            Assert.True(UICamera.Tap(Current<MyTopTabControl>().topButtons[0]));
+            Harness.Frames(0.5f);
+            Assert.Equal(new[] { "北京少儿合唱节" }, Rows(activityList, "ActivityName"));
+            Assert.All(Harness.Shown<UITexture>(activityList), t => Assert.Null(t.mainTexture));
+        }
+        finally
+        {
+            lock (store.Sync) store.Pictures["activity/a4.png"] = joinedPicture;
+        }
+    }
+
+    [Fact]
     public void CollectedAndJoinedActivitiesAndCollectedOrganisationAreListedAndMyReviewDeletes()
     {
         long me = Open();
