@@ -224,6 +224,10 @@ public class PracticeColock : YXPage
         }
         else
         {
+            // No session was started: the page goes back to its stopped state, so Start can be pressed again.
+            isStart = false;
+            StratBtn.SetActive(true);
+            EndBtn.SetActive(false);
             YXFrame.Instanse().ShowMsgBox("请链接网络!");
         }
 

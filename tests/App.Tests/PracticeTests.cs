@@ -129,6 +129,31 @@ public class PracticeTests
     }
 
     [Fact]
+    public void AStartAnsweredWithoutASessionLeavesTheClockReadyToStartAgain()
+    {
+        try
+        {
+            Start();
+            var page = Open();
+            Harness.Server.Api.On("practice/start.do", r => null);
+            Assert.True(UICamera.Tap(page.StratBtn));
+            Harness.Until(() => Harness.Messages().Contains("请链接网络!"), "failure shown");
+            Assert.True(page.StratBtn.activeSelf && !page.EndBtn.activeSelf);
+
+            Server.Practice.Map(Harness.Server.Api);
+            StartClock(page);
+            Harness.Frames(10f);
+            StopClock(page);
+            Assert.Single(Sessions());
+        }
+        finally
+        {
+            Server.Practice.Map(Harness.Server.Api);
+            Server.Practice.Now = () => DateTime.Now;
+        }
+    }
+
+    [Fact]
     public void CalendarShowsTheMonthAndTheLunarDayOfTheTappedDay()
     {
         Harness.Restart();
