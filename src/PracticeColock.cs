@@ -66,7 +66,7 @@ public class PracticeColock : YXPage
     public long practice_id;
 
     /// <summary>
-    /// Total practice so far, in milliseconds, as passed in through "AllTime".
+    /// Total practice so far, in milliseconds, as passed in through "AllTime", plus each session ended on this page.
     /// </summary>
     long allTime;
 
@@ -261,6 +261,7 @@ public class PracticeColock : YXPage
         StratBtn.SetActive(true);
         EndBtn.SetActive(false);
         Point.transform.localPosition = new Vector3(0, 217, 0);
+        allTime += Time_ * 1000L;
         Time_ = 0;
         ColockMask.GetComponent<UISprite>().fillAmount = 0;
 

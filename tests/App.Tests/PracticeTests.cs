@@ -154,6 +154,34 @@ public class PracticeTests
     }
 
     [Fact]
+    public void TheFirstHourReachedInASecondSessionIsLevelOne()
+    {
+        try
+        {
+            Start();
+            var page = Open();
+            int levels;
+            lock (Harness.Server.Store.Sync) levels = Harness.Server.Store.Table("levels").Count;
+
+            // 40 minutes, then 21 more: the hour is crossed in the second session and counts the first
+            StartClock(page);
+            Harness.Frames(2400f);
+            StopClock(page);
+            StartClock(page);
+            Harness.Frames(1260f);
+            Harness.Settle();
+            lock (Harness.Server.Store.Sync)
+            {
+                Assert.Equal(new[] { 1 }, Harness.Server.Store.Table("levels").Skip(levels).Select(l => (int)l["level"]));
+            }
+        }
+        finally
+        {
+            Server.Practice.Now = () => DateTime.Now;
+        }
+    }
+
+    [Fact]
     public void CalendarShowsTheMonthAndTheLunarDayOfTheTappedDay()
     {
         Harness.Restart();
