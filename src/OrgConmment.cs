@@ -645,6 +645,7 @@ public class OrgConmment : YXPage
         {
             if (list.Contains("orgComment/refresh"))
             {
+                currentPage = 1;
                 Init();
             }
         }

@@ -141,6 +141,39 @@ public class OrgTests
     }
 
     [Fact]
+    public void ReviewsScrolledToTheSecondPageReloadFromTheFirstAfterTheLoginPage()
+    {
+        using var kept = new StoreRows("comments");
+        lock (Harness.Server.Store.Sync)
+            for (int i = 0; i < 15; i++)
+                Harness.Server.Store.Insert("comments", new JObject { ["organizationId"] = 3, ["personId"] = 2, ["content"] = "评论" + i, ["orgEnv"] = 5, ["service"] = 5, ["quality"] = 5, ["cost"] = 5, ["commentTime"] = 1767000000000 + i, ["status"] = 0 });
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+        Harness.Frames(0.5f);
+        PageJump.ToPage("Mine1.0/OrgComment", new Dictionary<string, object> { { "orgId", 3L } });
+        var comments = Current<OrgConmment>();
+        Answered("comment/org.do", 1);
+        var wrap = comments.listContainer.GetComponent<WrapC>();
+        Assert.Equal(-9, wrap.minIndex);
+        var drag = comments.listContainer.transform.parent.Find("Drag").gameObject;
+        for (int i = 0; i < 20 && Count("comment/org.do") < 2; i++)
+        {
+            UICamera.Drag(drag, new Vector2(0, 100), 2);
+            Harness.Frames(0.1f);
+        }
+        Answered("comment/org.do", 2);
+        Assert.Equal(-14, wrap.minIndex);
+
+        // sending without a login opens the login page; back from it, the list is page 1 again, not page 2 twice
+        UICamera.Tap(comments.Confirm);
+        Harness.Until(() => YXFrame.Instanse().GetCurrmentPagePath() == "Login/LoginPage", "login page");
+        Harness.LogIn();
+        YXFrame.Instanse().Back();
+        Answered("comment/org.do", 3);
+        Assert.Equal(-9, wrap.minIndex);
+        Assert.Equal("评论14", comments.listContainer.transform.GetChild(0).GetComponent<CommentItem>().CommentLabel.text);
+    }
+
+    [Fact]
     public void NewAccountJoinsAnOrganisationWithThePickedBirthdayAndSpeciality()
     {
         using var kept = new StoreRows("orgRegistrations");
