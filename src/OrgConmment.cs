@@ -540,8 +540,9 @@ public class OrgConmment : YXPage
         // ask for the org info to refresh.
         commentStatus = "0";
         commentStatusChanged = true;
-        // Page 1 is requested directly, but currentPage is not reset here.
-        GetOrgComments(orgId, currType, 1, pageRows);
+        // The list is rebuilt from page 1 rather than appended to.
+        currentPage = 1;
+        GetOrgComments(orgId, currType, currentPage, pageRows);
         CheckStatus();
     }
 

@@ -171,6 +171,21 @@ public class OrgTests
         Answered("comment/org.do", 3);
         Assert.Equal(-9, wrap.minIndex);
         Assert.Equal("评论14", comments.listContainer.transform.GetChild(0).GetComponent<CommentItem>().CommentLabel.text);
+
+        // scrolled to page 2 again, a sent review reloads page 1 with it on top, not page 1 appended
+        for (int i = 0; i < 20 && Count("comment/org.do") < 4; i++)
+        {
+            UICamera.Drag(drag, new Vector2(0, 100), 2);
+            Harness.Frames(0.1f);
+        }
+        Answered("comment/org.do", 4);
+        Assert.Equal(-14, wrap.minIndex);
+        comments.Comment.value = "老师讲得很细致，孩子学得很开心，环境也不错。";
+        UICamera.Tap(comments.Confirm);
+        Answered("comment/addOrg.do", 1);
+        Answered("comment/org.do", 5);
+        Assert.Equal(-9, wrap.minIndex);
+        Assert.Equal("老师讲得很细致，孩子学得很开心，环境也不错。", comments.listContainer.transform.GetChild(0).GetComponent<CommentItem>().CommentLabel.text);
     }
 
     [Fact]
