@@ -249,7 +249,7 @@ public class Activity_ZuopinPage : YXPage
         httpDic.Add("order", (int)this.dropdownListControl.GetSelectItemData());
 
         int requestPage = this.currmentPage;
-        Http.Post<Activity_XuanshouZuopinListModel>("activity/player/work/list.do", string.Empty, httpDic, result => this.requestCallback(result, requestPage), this.FailCallback, this.ErrCallback, false, null, .3f);
+        Http.Post<Activity_XuanshouZuopinListModel>("activity/player/work/list.do", string.Empty, httpDic, result => this.requestCallback(result, requestPage), message => { this.isRequestList = false; this.FailCallback(message); }, message => { this.isRequestList = false; this.ErrCallback(message); }, false, null, .3f);
     }
 
     private void requestCallback(Activity_XuanshouZuopinListModel result, int responsePage)
@@ -331,6 +331,8 @@ public class Activity_ZuopinPage : YXPage
             }
             else if (!this.isRequestList)
             {
+                // Set until the reply, or its failure, so scrolling meanwhile sends no second request.
+                this.isRequestList = true;
                 // The page is moved forward before the request so that the request asks for the
                 // next page.
                 this.currmentPage++;

@@ -140,6 +140,31 @@ public class ContestTests
     }
 
     [Fact]
+    public void WorksScrolledWhileTheNextPageLoadsAskForItOnce()
+    {
+        Open();
+        var store = Harness.Server.Store;
+        lock (store.Sync)
+            for (int i = 0; i < 130; i++)
+                store.Insert("works", new Newtonsoft.Json.Linq.JObject { ["activityId"] = 3, ["playerId"] = 1, ["type"] = 0, ["title"] = "翻页作品" + i, ["click"] = 0, ["uploadTime"] = 1700000000000 + i, ["name"] = "王小明" });
+        try
+        {
+            var detail = ActivityTests.OpenDetail(3);
+            var page = Reach<Activity_ZuopinPage>(() => UICamera.Tap(detail.transform.Find("works").gameObject), "activity/player/work/list.do");
+            var drag = page.listContainer.transform.parent.Find("Drag").gameObject;
+            int served = Harness.Served().Count;
+            // many drags before the reply: page 2 is asked for once, not page 3 behind it
+            for (int i = 0; i < 50; i++) UICamera.Drag(drag, new Vector2(0, 100), 2);
+            Settle();
+            Assert.Single(Harness.Served().Skip(served), "POST activity/player/work/list.do -> ok");
+        }
+        finally
+        {
+            lock (store.Sync) store.Table("works").RemoveAll(w => ((string)w["title"] ?? "").StartsWith("翻页作品"));
+        }
+    }
+
+    [Fact]
     public void EntrantsSearchedByNameOpenAnEntrantsDetailWithWorksAndAVote()
     {
         Open();
