@@ -126,6 +126,11 @@ public class ActivityListPage : YXPage
     {
         ObletroTool.UIListPageHideLoading(gameObject);
         isRequestList = false;
+        // 失败的页下次滚动时重新请求
+        if (Search_Org_Course_Experience_Activity_Param.page > 1)
+        {
+            Search_Org_Course_Experience_Activity_Param.page--;
+        }
     }
 
     public override bool isEnd()

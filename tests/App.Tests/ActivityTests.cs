@@ -96,6 +96,41 @@ public class ActivityTests
     }
 
     [Fact]
+    public void APageThatFailedIsAskedForAgainOnTheNextScroll()
+    {
+        Open(false);
+        var store = Harness.Server.Store;
+        var actions = (Dictionary<string, System.Func<Server.Req, object>>)typeof(Server.Api).GetField("actions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Harness.Server.Api);
+        var search = actions["search/q.do"];
+        var pages = new List<int?>();
+        // the first ask for page 2 fails (the server answers an error), later ones are answered
+        Harness.Server.Api.On("search/q.do", r =>
+        {
+            pages.Add(r.Int("page"));
+            return r.Int("page") == 2 && pages.Count(p => p == 2) == 1 ? throw new Server.ApiError("服务器繁忙") : search(r);
+        });
+        lock (store.Sync)
+            for (int i = 0; i < 70; i++)
+                store.Insert("activities", new Newtonsoft.Json.Linq.JObject { ["title"] = "翻页活动" + i, ["typeId"] = 5, ["city"] = 126, ["phase"] = 0, ["start_time"] = 1780315200000, ["end_time"] = 1790769600000 });
+        try
+        {
+            var list = OpenType(5);
+            var drag = list.listContainer.transform.parent.Find("Drag").gameObject;
+            for (int i = 0; i < 150 && pages.Count < 2; i++) UICamera.Drag(drag, new Vector2(0, 100), 2);
+            Harness.Until(() => Harness.Served().Any(l => l.StartsWith("POST search/q.do -> 2")), "page 2 failed");
+            Harness.Frames(0.3f);
+            Assert.Equal(new int?[] { 1, 2 }, pages);
+            // the next scroll builds on page 1 again, so it asks for page 2 and not page 3
+            Assert.Equal(1, Search_Org_Course_Experience_Activity_Param.page);
+        }
+        finally
+        {
+            Harness.Server.Api.On("search/q.do", search);
+            lock (store.Sync) store.Table("activities").RemoveAll(a => ((string)a["title"] ?? "").StartsWith("翻页活动"));
+        }
+    }
+
+    [Fact]
     public void NewsTimelineNewestFirstAndSponsorWithItsActivities()
     {
         Open();
