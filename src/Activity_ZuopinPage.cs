@@ -249,7 +249,17 @@ public class Activity_ZuopinPage : YXPage
         httpDic.Add("order", (int)this.dropdownListControl.GetSelectItemData());
 
         int requestPage = this.currmentPage;
-        Http.Post<Activity_XuanshouZuopinListModel>("activity/player/work/list.do", string.Empty, httpDic, result => this.requestCallback(result, requestPage), message => { this.isRequestList = false; this.FailCallback(message); }, message => { this.isRequestList = false; this.ErrCallback(message); }, false, null, .3f);
+        Http.Post<Activity_XuanshouZuopinListModel>("activity/player/work/list.do", string.Empty, httpDic, result => this.requestCallback(result, requestPage), message => { this.RequestErrorOrFail(requestPage); this.FailCallback(message); }, message => { this.RequestErrorOrFail(requestPage); this.ErrCallback(message); }, false, null, .3f);
+    }
+
+    private void RequestErrorOrFail(int requestPage)
+    {
+        this.isRequestList = false;
+        // 失败的页下次滚动时重新请求
+        if (requestPage > 1 && this.currmentPage == requestPage)
+        {
+            this.currmentPage--;
+        }
     }
 
     private void requestCallback(Activity_XuanshouZuopinListModel result, int responsePage)

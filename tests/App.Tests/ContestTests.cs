@@ -165,6 +165,36 @@ public class ContestTests
     }
 
     [Fact]
+    public void WorksPageThatFailedIsNotCountedAsLoaded()
+    {
+        Open();
+        var store = Harness.Server.Store;
+        var actions = (Dictionary<string, System.Func<Server.Req, object>>)typeof(Server.Api).GetField("actions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Harness.Server.Api);
+        var works = actions["activity/player/work/list.do"];
+        // page 2 fails (the server answers an error)
+        Harness.Server.Api.On("activity/player/work/list.do", r => r.Int("page") == 2 ? throw new Server.ApiError("服务器繁忙") : works(r));
+        lock (store.Sync)
+            for (int i = 0; i < 70; i++)
+                store.Insert("works", new Newtonsoft.Json.Linq.JObject { ["activityId"] = 3, ["playerId"] = 1, ["type"] = 0, ["title"] = "翻页作品" + i, ["click"] = 0, ["uploadTime"] = 1700000000000 + i, ["name"] = "王小明" });
+        try
+        {
+            var detail = ActivityTests.OpenDetail(3);
+            var page = Reach<Activity_ZuopinPage>(() => UICamera.Tap(detail.transform.Find("works").gameObject), "activity/player/work/list.do");
+            var drag = page.listContainer.transform.parent.Find("Drag").gameObject;
+            for (int i = 0; i < 50 && !Harness.Served().Any(l => l.StartsWith("POST activity/player/work/list.do -> 2")); i++) UICamera.Drag(drag, new Vector2(0, 100), 2);
+            Harness.Until(() => Harness.Served().Any(l => l.StartsWith("POST activity/player/work/list.do -> 2")), "page 2 failed");
+            Harness.Frames(0.3f);
+            // 60 of 72 works loaded: the list is not at its end, the next scroll asks for page 2 again
+            Assert.False(page.isEnd());
+        }
+        finally
+        {
+            Harness.Server.Api.On("activity/player/work/list.do", works);
+            lock (store.Sync) store.Table("works").RemoveAll(w => ((string)w["title"] ?? "").StartsWith("翻页作品"));
+        }
+    }
+
+    [Fact]
     public void EntrantsSearchedByNameOpenAnEntrantsDetailWithWorksAndAVote()
     {
         Open();
