@@ -150,7 +150,14 @@ public class OrgConmment : YXPage
         param.Add("page", page);
         param.Add("rows", rows);
 
-        Http.Post<OrgCommentsModel>(string.Empty, "comment/org.do", param, GetOrgCommentsCallBack, FailCallback, ErrCallback);
+        Http.Post<OrgCommentsModel>(string.Empty, "comment/org.do", param, GetOrgCommentsCallBack, s => { ListErrorOrFail(page); FailCallback(s); }, s => { ListErrorOrFail(page); ErrCallback(s); });
+    }
+
+    void ListErrorOrFail(int page)
+    {
+        isRequest = false;
+        // 失败的页下次滚动时重新请求
+        if (page > 1 && currentPage == page) { currentPage--; }
     }
 
     private void GetOrgCommentsCallBack(OrgCommentsModel result)

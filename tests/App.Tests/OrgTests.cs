@@ -189,6 +189,41 @@ public class OrgTests
     }
 
     [Fact]
+    public void AReviewPageThatFailedIsNotCountedAsLoaded()
+    {
+        using var kept = new StoreRows("comments");
+        var actions = (Dictionary<string, Func<Server.Req, object>>)typeof(Server.Api).GetField("actions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Harness.Server.Api);
+        var reviews = actions["comment/org.do"];
+        // page 2 fails (the server answers an error)
+        Harness.Server.Api.On("comment/org.do", r => r.Int("page") == 2 ? throw new Server.ApiError("服务器繁忙") : reviews(r));
+        lock (Harness.Server.Store.Sync)
+            for (int i = 0; i < 15; i++)
+                Harness.Server.Store.Insert("comments", new JObject { ["organizationId"] = 3, ["personId"] = 2, ["content"] = "评论" + i, ["orgEnv"] = 5, ["service"] = 5, ["quality"] = 5, ["cost"] = 5, ["commentTime"] = 1767000000000 + i, ["status"] = 0 });
+        try
+        {
+            Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+            Harness.Frames(0.5f);
+            PageJump.ToPage("Mine1.0/OrgComment", new Dictionary<string, object> { { "orgId", 3L } });
+            var comments = Current<OrgConmment>();
+            Answered("comment/org.do", 1);
+            var drag = comments.listContainer.transform.parent.Find("Drag").gameObject;
+            for (int i = 0; i < 20 && !Harness.Served().Any(l => l.StartsWith("POST comment/org.do -> 2")); i++)
+            {
+                UICamera.Drag(drag, new Vector2(0, 100), 2);
+                Harness.Frames(0.1f);
+            }
+            Harness.Until(() => Harness.Served().Any(l => l.StartsWith("POST comment/org.do -> 2")), "page 2 failed");
+            Harness.Frames(0.3f);
+            // 10 of 15 reviews loaded: the list is not at its end, the next scroll asks for page 2 again
+            Assert.False(comments.isEnd());
+        }
+        finally
+        {
+            Harness.Server.Api.On("comment/org.do", reviews);
+        }
+    }
+
+    [Fact]
     public void NewAccountJoinsAnOrganisationWithThePickedBirthdayAndSpeciality()
     {
         using var kept = new StoreRows("orgRegistrations");
