@@ -128,7 +128,8 @@ public class MineFans : YXPage
         param.Add("rows", rows);
         param.Add("personId", personId);
 
-        Http.Post<MineFansModel>(string.Empty, address, param, GetFansListCallBack, FailCallback, ErrCallback);
+        // A failed request gives the tabs and paging back, as a reply does.
+        Http.Post<MineFansModel>(string.Empty, address, param, GetFansListCallBack, s => { GetFansListFinished = true; SetEnable(true); FailCallback(s); }, s => { GetFansListFinished = true; SetEnable(true); ErrCallback(s); });
 
         // Cleared after the post is sent; UIListRefresh only requests the next page while this is
         // true.

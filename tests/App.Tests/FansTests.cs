@@ -127,6 +127,31 @@ public class FansTests
     }
 
     [Fact]
+    public void AFailedListLeavesTheTabsUsable()
+    {
+        Open();
+        Person("13900001605", "失败戊");
+        Harness.LogIn("13900001605", "123456");
+        var actions = (Dictionary<string, System.Func<Server.Req, object>>)typeof(Server.Api).GetField("actions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Harness.Server.Api);
+        var fans = actions["attention/listFans.do"];
+        // the fans list fails (the server answers an error)
+        Harness.Server.Api.On("attention/listFans.do", r => throw new Server.ApiError("服务器繁忙"));
+        try
+        {
+            Harness.Frames(0.5f);
+            PageJump.ToPage("Mine2.0/MineFans", new Dictionary<string, object> { { "type", 0 } });
+            Harness.Until(() => Harness.Served().Any(l => l.StartsWith("POST attention/listFans.do -> 2")), "fans list failed");
+            Harness.Frames(0.3f);
+            var tabs = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<My_TopBarTabList>();
+            Assert.All(tabs.TabList, t => Assert.True(t.GetComponent<BoxCollider>().enabled));
+        }
+        finally
+        {
+            Harness.Server.Api.On("attention/listFans.do", fans);
+        }
+    }
+
+    [Fact]
     public void OwnFansPageOnAndReloadFromTheFirstAfterAFollowElsewhere()
     {
         Open();
