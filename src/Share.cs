@@ -236,9 +236,9 @@ public class Share : MonoBehaviour {
 		form.AddBinaryData("file", imageData, "screenShot.jpg", "image/png");
 		var url = "";
 		if (!WithQR) {
-			url =  "http://"+Http.Instance().hostAndwp + "saveShaPho.do";
+			url =  "https://"+Http.Instance().host + "/saveShaPho.do";
 		} else {
-			url = "http://"+Http.Instance().hostAndwp + "ShTemp.do";
+			url = "https://"+Http.Instance().host + "/ShTemp.do";
 		}
 		YXFrame.Instanse().ShowLoading("正在处理",null);
 		

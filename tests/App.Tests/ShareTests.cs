@@ -35,6 +35,9 @@ public class ShareTests
     {
         int before = Shares(1);
         int pictures = Harness.Server.Store.Pictures.Keys.Count(k => k.StartsWith("share/temp/"));
+        var posted = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (text.EndsWith("ShTemp.do")) posted.Add(text); };
+        Application.logMessageReceived += log;
         try
         {
             ShareSDK.NextResult = ResponseState.Success;
@@ -45,6 +48,7 @@ public class ShareTests
         finally
         {
             ShareSDK.NextResult = ResponseState.Cancel;
+            Application.logMessageReceived -= log;
         }
         var content = ShareSDK.LastShareContent;
         Assert.Equal("少儿钢琴演奏大赛快来参加吧~", content["content"]);
@@ -53,6 +57,8 @@ public class ShareTests
         Assert.True(System.IO.File.Exists((string)content["image"]));
         // the screenshot with the QR code went up first and is kept on the picture host
         Assert.Contains("POST ShTemp.do -> ok", Harness.Served());
+        // with the session cookie, over TLS to the API host
+        Assert.Equal("https://127.0.0.1/" + Harness.Server.Context + "/ShTemp.do", Assert.Single(posted));
         Assert.NotEmpty(Harness.Server.Store.Pictures["share/temp/" + (pictures + 1) + ".jpg"]);
         Assert.Equal(before + 1, Shares(1));
         Assert.Contains("分享成功", Harness.Messages());

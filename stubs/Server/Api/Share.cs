@@ -17,7 +17,7 @@ namespace Server
                 return new { result = 1 };
             });
 
-            // The screenshot for a share (Share posts "file" as multipart over plain HTTP and reads {result, ImgUrl}):
+            // The screenshot for a share (Share posts "file" as multipart over HTTPS to the API host and reads {result, ImgUrl}):
             // ShTemp.do the one with the QR code, saveShaPho.do the one without. It is kept on the picture host and
             // ImgUrl is its path there.
             api.OnRaw("ShTemp.do", r => Upload(r, "share/temp/"));
