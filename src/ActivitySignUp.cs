@@ -658,9 +658,12 @@ public class ActivitySignUp : YXPage
         {
             param.Add("costom", GetCustomParam());
         }
-        Http.Post<ResultModel>(string.Empty, "activity/reg.do", param, ActivityRegCallBack, FailCallback, ErrCallback);
-        // The flag is set after Post is called; it guards against a second submit until the
-        // callback clears it.
+        Http.Post<ResultModel>(string.Empty, "activity/reg.do", param, ActivityRegCallBack,
+            (string message) => { waitForSignUpResult = false; mask.SetActive(false); FailCallback(message); },
+            (string message) => { waitForSignUpResult = false; mask.SetActive(false); ErrCallback(message); });
+        // The flag is set after Post is called; it guards against a second submit until a
+        // callback clears it (a failed or errored request also lifts the mask, so the form can be
+        // corrected and sent again).
         waitForSignUpResult = true;
     }
 
