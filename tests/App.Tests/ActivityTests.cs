@@ -100,8 +100,7 @@ public class ActivityTests
     {
         Open(false);
         var store = Harness.Server.Store;
-        var actions = (Dictionary<string, System.Func<Server.Req, object>>)typeof(Server.Api).GetField("actions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Harness.Server.Api);
-        var search = actions["search/q.do"];
+        var search = Harness.Action("search/q.do");
         var pages = new List<int?>();
         // the first ask for page 2 fails (the server answers an error), later ones are answered
         Harness.Server.Api.On("search/q.do", r =>

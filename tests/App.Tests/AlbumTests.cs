@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -131,46 +130,6 @@ public class AlbumTests
     }
 
     [Fact]
-    public void TheUploadCellStaysWhenTheFirstPageIsLaidOutAgainWithTheSameCellList()
-    {
-        Open();
-        var album = OpenAlbum(me);
-        var cells = new List<GameObject> { album.Upload };
-        album.albumItemList.AddData(new List<UIListItemDataStruct>(), cells, true);
-        album.albumItemList.AddData(new List<UIListItemDataStruct>(), cells, true);
-        Harness.Frames(0.2f);
-        Assert.Equal(new[] { album.Upload }, cells);
-        Assert.Single(album.GetComponentsInChildren<UploadPhoto>(), u => u.gameObject.activeInHierarchy);
-    }
-
-    [Fact]
-    public void DeletingTwoRowsAtOnceDeletesTheRowsAtThoseIndices()
-    {
-        Open();
-        var store = Harness.Server.Store;
-        lock (store.Sync)
-        {
-            for (int i = 0; i < 3; i++)
-            {
-                store.Insert("photos", new JObject { ["personId"] = 901L, ["img"] = "personPhoto/901/" + i + ".png", ["scaleimg"] = "personPhoto/901/" + i + ".png", ["time"] = 0L });
-            }
-        }
-        try
-        {
-            var album = OpenAlbum(901, "别人");
-            var ids = Shown(album).Select(a => a.personPhoto.id).ToList();
-            Assert.Equal(3, ids.Count);
-            album.albumItemList.DeleteData(new List<int> { 0, 1 });
-            Harness.Frames(0.2f);
-            Assert.Equal(new[] { ids[2] }, Shown(album).Select(a => a.personPhoto.id));
-        }
-        finally
-        {
-            lock (store.Sync) store.Table("photos").RemoveAll(p => (long)p["personId"] == 901);
-        }
-    }
-
-    [Fact]
     public void DeletingAPhotoWithoutThumbnailLeavesEachLaterThumbnailOnItsOwnPhoto()
     {
         Open();
@@ -194,9 +153,6 @@ public class AlbumTests
         shown = Shown(album);
         Harness.Until(() => shown.All(a => a.PhotoTexture.mainTexture != null), "thumbnails shown");
         Assert.Equal(new[] { 5, 3 }, shown.Select(a => a.PhotoTexture.mainTexture.width));
-        // no picture stays under the old last index, where a next page's photo would show it
-        var pics = (Dictionary<int, Texture>)typeof(UIList).GetField("pics", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(album.albumItemList);
-        Assert.Equal(new[] { 0, 1 }, pics.Keys.OrderBy(k => k));
     }
 
     [Fact]

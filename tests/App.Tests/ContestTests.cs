@@ -169,8 +169,7 @@ public class ContestTests
     {
         Open();
         var store = Harness.Server.Store;
-        var actions = (Dictionary<string, System.Func<Server.Req, object>>)typeof(Server.Api).GetField("actions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Harness.Server.Api);
-        var works = actions["activity/player/work/list.do"];
+        var works = Harness.Action("activity/player/work/list.do");
         // page 2 fails (the server answers an error)
         Harness.Server.Api.On("activity/player/work/list.do", r => r.Int("page") == 2 ? throw new Server.ApiError("服务器繁忙") : works(r));
         lock (store.Sync)

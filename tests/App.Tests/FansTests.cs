@@ -132,8 +132,7 @@ public class FansTests
         Open();
         Person("13900001605", "失败戊");
         Harness.LogIn("13900001605", "123456");
-        var actions = (Dictionary<string, System.Func<Server.Req, object>>)typeof(Server.Api).GetField("actions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Harness.Server.Api);
-        var fans = actions["attention/listFans.do"];
+        var fans = Harness.Action("attention/listFans.do");
         // the fans list fails (the server answers an error)
         Harness.Server.Api.On("attention/listFans.do", r => throw new Server.ApiError("服务器繁忙"));
         try

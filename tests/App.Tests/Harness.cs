@@ -195,4 +195,11 @@ public static class Harness
     {
         lock (ServerLog) return ServerLog.ToList();
     }
+
+    /// <summary>The server's handler for an action, to be put back after a test swaps it.</summary>
+    public static Func<Req, object> Action(string action)
+    {
+        var actions = (Dictionary<string, Func<Req, object>>)typeof(Api).GetField("actions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Server.Api);
+        return actions[action];
+    }
 }

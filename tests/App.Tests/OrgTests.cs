@@ -192,8 +192,7 @@ public class OrgTests
     public void AReviewPageThatFailedIsNotCountedAsLoaded()
     {
         using var kept = new StoreRows("comments");
-        var actions = (Dictionary<string, Func<Server.Req, object>>)typeof(Server.Api).GetField("actions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Harness.Server.Api);
-        var reviews = actions["comment/org.do"];
+        var reviews = Harness.Action("comment/org.do");
         // page 2 fails (the server answers an error)
         Harness.Server.Api.On("comment/org.do", r => r.Int("page") == 2 ? throw new Server.ApiError("服务器繁忙") : reviews(r));
         lock (Harness.Server.Store.Sync)

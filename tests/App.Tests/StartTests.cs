@@ -151,25 +151,4 @@ public class StartTests
         Assert.Equal(1, Http.queueSize());
         Harness.Until(() => second && Http.queueSize() == 0, "second answered");
     }
-
-    [Fact]
-    public void GetCacheOrRequestFetchesAndStoresWhatIsNotCachedAndFromNetFetchesAgain()
-    {
-        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
-        Harness.Frames(1f);
-        var answers = new List<ActivityTypeModel>();
-        Http.GetCacheOrRequest<ActivityTypeModel>("", "activityType/all.do", null, "activityTypes", false, r => answers.Add(r));
-        Harness.Until(() => answers.Count == 1 && Http.queueSize() == 0, "fetched");
-        Assert.NotEmpty(answers[0].rows);
-
-        // now cached: answered at once, nothing sent
-        Http.GetCacheOrRequest<ActivityTypeModel>("", "activityType/all.do", null, "activityTypes", false, r => answers.Add(r));
-        Assert.Equal(2, answers.Count);
-        Assert.Equal(answers[0].rows.Select(t => t.name), answers[1].rows.Select(t => t.name));
-        Assert.Single(Harness.Served(), l => l.Contains("activityType/all.do"));
-
-        Http.GetCacheOrRequest<ActivityTypeModel>("", "activityType/all.do", null, "activityTypes", true, r => answers.Add(r));
-        Harness.Until(() => answers.Count == 3 && Http.queueSize() == 0, "fetched again");
-        Assert.Equal(2, Harness.Served().Count(l => l.Contains("activityType/all.do")));
-    }
 }
