@@ -119,8 +119,10 @@ public class ActivityTests
             Harness.Until(() => Harness.Served().Any(l => l.StartsWith("POST search/q.do -> 2")), "page 2 failed");
             Harness.Frames(0.3f);
             Assert.Equal(new int?[] { 1, 2 }, pages);
-            // the next scroll builds on page 1 again, so it asks for page 2 and not page 3
-            Assert.Equal(1, Search_Org_Course_Experience_Activity_Param.page);
+            // the next scroll asks for page 2 again, not page 3
+            for (int i = 0; i < 150 && pages.Count < 3; i++) UICamera.Drag(drag, new Vector2(0, 100), 2);
+            Harness.Until(() => pages.Count == 3, "asked again");
+            Assert.Equal(new int?[] { 1, 2, 2 }, pages);
         }
         finally
         {
