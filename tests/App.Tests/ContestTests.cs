@@ -139,18 +139,29 @@ public class ContestTests
         Assert.Equal(new[] { "画画的故事" }, Titles(list));
     }
 
+    // The works page of activity 3, with count more works of its entrant stored first
+    static Activity_ZuopinPage OpenWorks(int count)
+    {
+        var store = Harness.Server.Store;
+        lock (store.Sync)
+            for (int i = 0; i < count; i++)
+                store.Insert("works", new Newtonsoft.Json.Linq.JObject { ["activityId"] = 3, ["playerId"] = 1, ["type"] = 0, ["title"] = "翻页作品" + i, ["click"] = 0, ["uploadTime"] = 1700000000000 + i, ["name"] = "王小明" });
+        var detail = ActivityTests.OpenDetail(3);
+        return Reach<Activity_ZuopinPage>(() => UICamera.Tap(detail.transform.Find("works").gameObject), "activity/player/work/list.do");
+    }
+
+    static void RemoveWorks()
+    {
+        lock (Harness.Server.Store.Sync) Harness.Server.Store.Table("works").RemoveAll(w => ((string)w["title"] ?? "").StartsWith("翻页作品"));
+    }
+
     [Fact]
     public void WorksScrolledWhileTheNextPageLoadsAskForItOnce()
     {
         Open();
-        var store = Harness.Server.Store;
-        lock (store.Sync)
-            for (int i = 0; i < 130; i++)
-                store.Insert("works", new Newtonsoft.Json.Linq.JObject { ["activityId"] = 3, ["playerId"] = 1, ["type"] = 0, ["title"] = "翻页作品" + i, ["click"] = 0, ["uploadTime"] = 1700000000000 + i, ["name"] = "王小明" });
         try
         {
-            var detail = ActivityTests.OpenDetail(3);
-            var page = Reach<Activity_ZuopinPage>(() => UICamera.Tap(detail.transform.Find("works").gameObject), "activity/player/work/list.do");
+            var page = OpenWorks(130);
             var drag = page.listContainer.transform.parent.Find("Drag").gameObject;
             int served = Harness.Served().Count;
             // many drags before the reply: page 2 is asked for once, not page 3 behind it
@@ -160,7 +171,7 @@ public class ContestTests
         }
         finally
         {
-            lock (store.Sync) store.Table("works").RemoveAll(w => ((string)w["title"] ?? "").StartsWith("翻页作品"));
+            RemoveWorks();
         }
     }
 
@@ -168,17 +179,12 @@ public class ContestTests
     public void WorksPageThatFailedIsNotCountedAsLoaded()
     {
         Open();
-        var store = Harness.Server.Store;
         var works = Harness.Action("activity/player/work/list.do");
         // page 2 fails (the server answers an error)
         Harness.Server.Api.On("activity/player/work/list.do", r => r.Int("page") == 2 ? throw new Server.ApiError("服务器繁忙") : works(r));
-        lock (store.Sync)
-            for (int i = 0; i < 70; i++)
-                store.Insert("works", new Newtonsoft.Json.Linq.JObject { ["activityId"] = 3, ["playerId"] = 1, ["type"] = 0, ["title"] = "翻页作品" + i, ["click"] = 0, ["uploadTime"] = 1700000000000 + i, ["name"] = "王小明" });
         try
         {
-            var detail = ActivityTests.OpenDetail(3);
-            var page = Reach<Activity_ZuopinPage>(() => UICamera.Tap(detail.transform.Find("works").gameObject), "activity/player/work/list.do");
+            var page = OpenWorks(70);
             var drag = page.listContainer.transform.parent.Find("Drag").gameObject;
             for (int i = 0; i < 50 && !Harness.Served().Any(l => l.StartsWith("POST activity/player/work/list.do -> 2")); i++) UICamera.Drag(drag, new Vector2(0, 100), 2);
             Harness.Until(() => Harness.Served().Any(l => l.StartsWith("POST activity/player/work/list.do -> 2")), "page 2 failed");
@@ -189,7 +195,7 @@ public class ContestTests
         finally
         {
             Harness.Server.Api.On("activity/player/work/list.do", works);
-            lock (store.Sync) store.Table("works").RemoveAll(w => ((string)w["title"] ?? "").StartsWith("翻页作品"));
+            RemoveWorks();
         }
     }
 

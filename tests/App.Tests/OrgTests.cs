@@ -140,10 +140,9 @@ public class OrgTests
         Assert.Equal(new object[] { 1L, "13912345678", 1L }, new object[] { (long)booking["organizationId"], (string)booking["phone"], (long)booking["personId"] });
     }
 
-    [Fact]
-    public void ReviewsScrolledToTheSecondPageReloadFromTheFirstAfterTheLoginPage()
+    // The reviews of organisation 3, with 15 more stored first, once their first page is answered
+    static OrgConmment OpenReviews()
     {
-        using var kept = new StoreRows("comments");
         lock (Harness.Server.Store.Sync)
             for (int i = 0; i < 15; i++)
                 Harness.Server.Store.Insert("comments", new JObject { ["organizationId"] = 3, ["personId"] = 2, ["content"] = "评论" + i, ["orgEnv"] = 5, ["service"] = 5, ["quality"] = 5, ["cost"] = 5, ["commentTime"] = 1767000000000 + i, ["status"] = 0 });
@@ -152,14 +151,27 @@ public class OrgTests
         PageJump.ToPage("Mine1.0/OrgComment", new Dictionary<string, object> { { "orgId", 3L } });
         var comments = Current<OrgConmment>();
         Answered("comment/org.do", 1);
-        var wrap = comments.listContainer.GetComponent<WrapC>();
-        Assert.Equal(-9, wrap.minIndex);
-        var drag = comments.listContainer.transform.parent.Find("Drag").gameObject;
-        for (int i = 0; i < 20 && Count("comment/org.do") < 2; i++)
+        return comments;
+    }
+
+    static void Scroll(GameObject drag, Func<bool> done)
+    {
+        for (int i = 0; i < 20 && !done(); i++)
         {
             UICamera.Drag(drag, new Vector2(0, 100), 2);
             Harness.Frames(0.1f);
         }
+    }
+
+    [Fact]
+    public void ReviewsScrolledToTheSecondPageReloadFromTheFirstAfterTheLoginPage()
+    {
+        using var kept = new StoreRows("comments");
+        var comments = OpenReviews();
+        var wrap = comments.listContainer.GetComponent<WrapC>();
+        Assert.Equal(-9, wrap.minIndex);
+        var drag = comments.listContainer.transform.parent.Find("Drag").gameObject;
+        Scroll(drag, () => Count("comment/org.do") >= 2);
         Answered("comment/org.do", 2);
         Assert.Equal(-14, wrap.minIndex);
 
@@ -173,11 +185,7 @@ public class OrgTests
         Assert.Equal("评论14", comments.listContainer.transform.GetChild(0).GetComponent<CommentItem>().CommentLabel.text);
 
         // scrolled to page 2 again, a sent review reloads page 1 with it on top, not page 1 appended
-        for (int i = 0; i < 20 && Count("comment/org.do") < 4; i++)
-        {
-            UICamera.Drag(drag, new Vector2(0, 100), 2);
-            Harness.Frames(0.1f);
-        }
+        Scroll(drag, () => Count("comment/org.do") >= 4);
         Answered("comment/org.do", 4);
         Assert.Equal(-14, wrap.minIndex);
         comments.Comment.value = "老师讲得很细致，孩子学得很开心，环境也不错。";
@@ -195,22 +203,11 @@ public class OrgTests
         var reviews = Harness.Action("comment/org.do");
         // page 2 fails (the server answers an error)
         Harness.Server.Api.On("comment/org.do", r => r.Int("page") == 2 ? throw new Server.ApiError("服务器繁忙") : reviews(r));
-        lock (Harness.Server.Store.Sync)
-            for (int i = 0; i < 15; i++)
-                Harness.Server.Store.Insert("comments", new JObject { ["organizationId"] = 3, ["personId"] = 2, ["content"] = "评论" + i, ["orgEnv"] = 5, ["service"] = 5, ["quality"] = 5, ["cost"] = 5, ["commentTime"] = 1767000000000 + i, ["status"] = 0 });
         try
         {
-            Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
-            Harness.Frames(0.5f);
-            PageJump.ToPage("Mine1.0/OrgComment", new Dictionary<string, object> { { "orgId", 3L } });
-            var comments = Current<OrgConmment>();
-            Answered("comment/org.do", 1);
+            var comments = OpenReviews();
             var drag = comments.listContainer.transform.parent.Find("Drag").gameObject;
-            for (int i = 0; i < 20 && !Harness.Served().Any(l => l.StartsWith("POST comment/org.do -> 2")); i++)
-            {
-                UICamera.Drag(drag, new Vector2(0, 100), 2);
-                Harness.Frames(0.1f);
-            }
+            Scroll(drag, () => Harness.Served().Any(l => l.StartsWith("POST comment/org.do -> 2")));
             Harness.Until(() => Harness.Served().Any(l => l.StartsWith("POST comment/org.do -> 2")), "page 2 failed");
             Harness.Frames(0.3f);
             // 10 of 15 reviews loaded: the list is not at its end, the next scroll asks for page 2 again
