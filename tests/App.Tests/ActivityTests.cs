@@ -120,9 +120,10 @@ public class ActivityTests
             Harness.Frames(0.3f);
             Assert.Equal(new int?[] { 1, 2 }, pages);
             // the next scroll asks for page 2 again, not page 3
-            for (int i = 0; i < 150 && pages.Count < 3; i++) UICamera.Drag(drag, new Vector2(0, 100), 2);
-            Harness.Until(() => pages.Count == 3, "asked again");
+            Harness.Until(() => { UICamera.Drag(drag, new Vector2(0, 100), 2); return pages.Count == 3; }, "asked again");
             Assert.Equal(new int?[] { 1, 2, 2 }, pages);
+            // its reply is in before the next test clears the server's log
+            Harness.Until(() => Http.queueSize() == 0, "page 2 answered");
         }
         finally
         {

@@ -187,8 +187,7 @@ public class ContestTests
             var page = OpenWorks(70);
             var drag = page.listContainer.transform.parent.Find("Drag").gameObject;
             for (int i = 0; i < 50 && !Harness.Served().Any(l => l.StartsWith("POST activity/player/work/list.do -> 2")); i++) UICamera.Drag(drag, new Vector2(0, 100), 2);
-            Harness.Until(() => Harness.Served().Any(l => l.StartsWith("POST activity/player/work/list.do -> 2")), "page 2 failed");
-            Harness.Frames(0.3f);
+            Shows("服务器繁忙");
             // 60 of 72 works loaded: the list is not at its end, the next scroll asks for page 2 again
             Assert.False(page.isEnd());
         }

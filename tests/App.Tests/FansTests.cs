@@ -139,8 +139,7 @@ public class FansTests
         {
             Harness.Frames(0.5f);
             PageJump.ToPage("Mine2.0/MineFans", new Dictionary<string, object> { { "type", 0 } });
-            Harness.Until(() => Harness.Served().Any(l => l.StartsWith("POST attention/listFans.do -> 2")), "fans list failed");
-            Harness.Frames(0.3f);
+            Harness.Until(() => Harness.Messages().Contains("服务器繁忙"), "failure shown");
             var tabs = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<My_TopBarTabList>();
             Assert.All(tabs.TabList, t => Assert.True(t.GetComponent<BoxCollider>().enabled));
         }

@@ -208,8 +208,7 @@ public class OrgTests
             var comments = OpenReviews();
             var drag = comments.listContainer.transform.parent.Find("Drag").gameObject;
             Scroll(drag, () => Harness.Served().Any(l => l.StartsWith("POST comment/org.do -> 2")));
-            Harness.Until(() => Harness.Served().Any(l => l.StartsWith("POST comment/org.do -> 2")), "page 2 failed");
-            Harness.Frames(0.3f);
+            Harness.Until(() => Harness.Messages().Contains("服务器繁忙"), "failure shown");
             // 10 of 15 reviews loaded: the list is not at its end, the next scroll asks for page 2 again
             Assert.False(comments.isEnd());
         }
