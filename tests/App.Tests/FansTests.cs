@@ -139,7 +139,7 @@ public class FansTests
         {
             Harness.Frames(0.5f);
             PageJump.ToPage("Mine2.0/MineFans", new Dictionary<string, object> { { "type", 0 } });
-            Harness.Until(() => Harness.Messages().Contains("服务器繁忙"), "failure shown");
+            ActivityPages.Shows("服务器繁忙");
             var tabs = YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<My_TopBarTabList>();
             Assert.All(tabs.TabList, t => Assert.True(t.GetComponent<BoxCollider>().enabled));
         }

@@ -208,7 +208,7 @@ public class OrgTests
             var comments = OpenReviews();
             var drag = comments.listContainer.transform.parent.Find("Drag").gameObject;
             Scroll(drag, () => Harness.Served().Any(l => l.StartsWith("POST comment/org.do -> 2")));
-            Harness.Until(() => Harness.Messages().Contains("服务器繁忙"), "failure shown");
+            ActivityPages.Shows("服务器繁忙");
             // 10 of 15 reviews loaded: the list is not at its end, the next scroll asks for page 2 again
             Assert.False(comments.isEnd());
         }
