@@ -324,7 +324,7 @@ public class UIList : MonoBehaviour {
 				if (firstLineNeedSpecialObjects != null && itemIndex < firstLineNeedSpecialObjects.Count) {
 					continue;
 				}
-				if(firstLineNeedSpecialObjects != null && currmentValid_Dic_DataIndex_GameObjectIndex.ContainsKey(0)){
+				if(firstLineNeedSpecialObjects != null){
 					itemIndex = itemIndex - firstLineNeedSpecialObjects.Count;
 				}
 				if(itemIndex >= requestDatas.Count){

@@ -182,4 +182,27 @@ public class AlbumTests
             lock (store.Sync) store.Table("photos").RemoveAll(p => (long)p["personId"] == 900);
         }
     }
+
+    [Fact]
+    public void EditModeOnAScrolledAlbumShowsTheDeleteButtonsOfWholeRows()
+    {
+        Open();
+        var store = Harness.Server.Store;
+        lock (store.Sync)
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                store.Insert("photos", new JObject { ["personId"] = me, ["img"] = "", ["scaleimg"] = "", ["time"] = 0L });
+            }
+        }
+        var album = OpenAlbum(me);
+        MinePages.DragUp(album.albumItemList, 1200);
+        Harness.Frames(0.5f);
+
+        // the upload cell takes the first place, so each photo sits one place after its index
+        Assert.True(UICamera.Tap(YXFrame.Instanse().GetCurrentYXPageRoot().GetComponentInChildren<TopEditAlbum>().Btn));
+        var shown = Shown(album);
+        Assert.Contains(shown, a => a.DeleteBtn.activeSelf);
+        Assert.All(shown.GroupBy(a => a.transform.position.y), row => Assert.Single(row.Select(a => a.DeleteBtn.activeSelf).Distinct()));
+    }
 }
