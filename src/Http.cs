@@ -379,23 +379,17 @@ public class Http
                     P.Log(parseException.ToString());
                     if (errCallback != null)
                     {
-                        System.Threading.Thread thread = new System.Threading.Thread(delegate ()
-                        {
-                            errCallback(parseException.ToString());
-                            CommonErrorHalder(url, parseException.ToString());
-                            
-                            while(_OnOneLoadFinished == null){
-                                P.Log("Wait...");
-                            }
-                            _OnOneLoadFinished();
-                            if (_OnOneLoadFinishedBefore != null)
-                            {
-                                _OnOneLoadFinishedBefore();
-                            }
-                        });
-                        thread.Start();
-                        while (thread.ThreadState != System.Threading.ThreadState.Stopped) {
+                        errCallback(parseException.ToString());
+                        CommonErrorHalder(url, parseException.ToString());
+                        
+                        while(_OnOneLoadFinished == null){
+                            P.Log("Wait...");
                             yield return new WaitForSeconds(0);
+                        }
+                        _OnOneLoadFinished();
+                        if (_OnOneLoadFinishedBefore != null)
+                        {
+                            _OnOneLoadFinishedBefore();
                         }
 
                     }

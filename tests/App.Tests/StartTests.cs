@@ -100,6 +100,19 @@ public class StartTests
     }
 
     [Fact]
+    public void AReplyThatIsNotTheReplyObjectRunsItsErrorCallbackOnTheAppsThread()
+    {
+        Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
+        Harness.Frames(1f);
+        // the server answers a bare string instead of {response_code, results, msg, error}
+        Harness.Server.Api.OnRaw("test/notReply.do", r => "服务器维护中");
+        var threads = new List<int>();
+        Http.Post<ResultModel>("test", "notReply.do", null, r => threads.Add(-1), null, msg => threads.Add(System.Environment.CurrentManagedThreadId));
+        Harness.Until(() => threads.Count == 1 && Http.queueSize() == 0, "answered");
+        Assert.Equal(new[] { System.Environment.CurrentManagedThreadId }, threads);
+    }
+
+    [Fact]
     public void ARequestWithItsOwnTimeOutThatIsNotAnsweredFailsInThatTime()
     {
         Harness.Start("Test/Main", () => Harness.Page("Test/Main", typeof(ProbePage), YXPageType.Normal));
